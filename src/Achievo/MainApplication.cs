@@ -1,0 +1,65 @@
+namespace ALNERIO.Achievo;
+
+using Android.Content;
+using Android.Graphics;
+using Android.Graphics.Drawables;
+using Android.Hardware.Fingerprints;
+using Android.OS;
+using Android.Text;
+using Android.Widget;
+using AndroidX.Annotations;
+using AndroidX.AppCompat.App;
+using BarcodeScanner.Mobile;
+using ALNERIO.Achievo.DependencyServices;
+using ALNERIO.Achievo.Platforms.Android.DependencyServices;
+using ALNERIO.Achievo.Platforms.Android.OTP;
+using ALNERIO.Achievo.Renderer;
+using ImTools;
+using Java.Lang;
+using Java.Util;
+using Manage;
+using Microsoft.Maui.Controls.Compatibility.Platform.Android;
+using Mopups.Hosting;
+using Plugin.CurrentActivity;
+using Plugin.Fingerprint;
+using Plugin.Fingerprint.Abstractions;
+using ZXing.Net.Maui.Controls;
+using GridLength = Android.Widget.GridLayout.LayoutParams;
+
+/// <summary>
+/// Android application entry point that hands startup to MauiProgram.
+/// </summary>
+[Android.App.Application]
+public class MainApplication : MauiApplication
+{
+	public MainApplication(IntPtr handle, Android.Runtime.JniHandleOwnership ownership)
+		: base(handle, ownership)
+	{
+		// Registered in the constructor so DependencyService lookups resolve before any page is
+		// built.
+		DependencyService.Register<IToast, DisplayToast>();
+		DependencyService.Register<ISave, SaveFile>();
+
+		SetupHandlers();
+	}
+
+	protected override MauiApp CreateMauiApp() => MauiProgram.CreateMauiApp();
+
+	public void SetupHandlers()
+	{
+		// This runs for every Picker, and the type check limits the changes to BorderlessPicker.
+		Microsoft.Maui.Handlers.PickerHandler.Mapper.AppendToMapping("Borderless", (handler, view) =>
+		{
+			if (view is BorderlessPicker)
+			{
+				// Clears the native background and makes the colour and tint transparent, so no
+				// underline or box is drawn.
+				handler.PlatformView.Background = null;
+				handler.PlatformView.SetBackgroundColor(Android.Graphics.Color.Transparent);
+				handler.PlatformView.SetTextColor(Android.Graphics.Color.Black);
+				handler.PlatformView.SetHintTextColor(Android.Graphics.Color.Gray);
+				handler.PlatformView.BackgroundTintList = Android.Content.Res.ColorStateList.ValueOf(Microsoft.Maui.Graphics.Colors.Transparent.ToAndroid());
+			}
+		});
+	}
+}

@@ -1,0 +1,223 @@
+using System;
+using System.Collections.Generic;
+using ALNERIO.Achievo.Service.IServices;
+using ALNERIO.Achievo.Service.Services.Networking;
+using ALNERIO.Achievo.Constants;
+using Akavache;
+using System.Net.Http.Json;
+using ALNERIO.Achievo.Models;
+using System.Net;
+using Newtonsoft.Json;
+using static ALNERIO.Achievo.Models.InvoiceSubsmissionRequestModel;
+using User = ALNERIO.Achievo.Models.User;
+using Org.Json;
+using System.Text;
+
+namespace ALNERIO.Achievo.Service.Services
+{
+
+	public partial class ClaimService:IClaim
+	{
+		/// <summary>
+		/// Online, the reply body is cached under "SubmitInvoiceClaimResponse" before it is
+		/// returned. Offline, the last cached reply under that key is returned instead of sending
+		/// the payload.
+		/// </summary>
+		public async Task<ServiceResponse> PostSubmitInvoiceRequest(InvoiceSubmissionRequestNew requestPayload)
+		{
+            try
+            {
+                
+                if (NetworkConnector.CheckInternetConnectivity())
+                {
+                    Uri TenatCompanies = new Uri(AppConstants.ApiUrl.InstanceInfoData.ApiInstanceUrl + AppConstants.ApiUrl.SubmitInvoiceClaimRequest);
+                    var content = new StringContent(JsonConvert.SerializeObject(requestPayload), System.Text.Encoding.UTF8, "application/json");
+
+                    var responseContent = await NetworkConnector.CreatePostRequest(TenatCompanies, content, AppConstants.bearerToken);
+                    var msg = await responseContent.Content.ReadAsStringAsync();
+                    // The raw reply is cached whatever its status code, so a failed reply is also
+                    // what offline callers get back later.
+                    await BlobCache.UserAccount.InsertObject("SubmitInvoiceClaimResponse", msg);
+
+                    return new ServiceResponse(responseContent.StatusCode, msg);
+                }
+                else
+                {
+                    return await NetworkConnector.FetchCachedData("SubmitInvoiceClaimResponse");
+                }
+            }
+            catch (Exception ex)
+            {
+                // Any exception is reported as 500 with an empty body, and nothing is cached.
+                return new ServiceResponse(HttpStatusCode.InternalServerError, "");
+            }
+           
+          
+        }
+
+        /// <summary>
+        /// The id is put into the path through string.Format with ResubmitInvoiceId, so the
+        /// template must have a {0} slot.
+        /// </summary>
+        public async Task<ServiceResponse> ResubmitInvoiceClaim(string invoiceId)
+        {
+            try
+            {
+
+                if (NetworkConnector.CheckInternetConnectivity())
+                {
+                    var responseContent = await NetworkConnector.CreateGetRequest(AppConstants.ApiUrl.InstanceInfoData.ApiInstanceUrl + string.Format(AppConstants.ApiUrl.ResubmitInvoiceId, invoiceId), AppConstants.bearerToken);
+                    var msg = await responseContent.Content.ReadAsStringAsync();
+                    // The cache keeps only the latest reply, whichever invoice id was asked for,
+                    // so offline callers may get another invoice's data.
+                    await BlobCache.UserAccount.InsertObject("ResubmissionInvoice", msg);
+
+                    return new ServiceResponse(responseContent.StatusCode, msg);
+                }
+                else
+                {
+                    return await NetworkConnector.FetchCachedData("ResubmissionInvoice");
+                }
+            }
+            catch(Exception ex)
+            {
+                Console.WriteLine(ex);
+                return new ServiceResponse(HttpStatusCode.InternalServerError, "");
+            }
+            
+
+        }
+        /// <summary>
+        /// Unlike the other calls here, this method has no try/catch, so network or serialization
+        /// exceptions reach the caller. It shares the "SubmitInvoiceClaimResponse" cache key with
+        /// first submission, so offline callers get whichever submit or resubmit reply was stored
+        /// last.
+        /// </summary>
+        public async Task<ServiceResponse> ResubmitInvoiceClaimNew(InvoiceReSubmissionRequestNew requestPayload)
+        {
+            if (NetworkConnector.CheckInternetConnectivity())
+            {
+                Uri TenatCompanies = new Uri(AppConstants.ApiUrl.InstanceInfoData.ApiInstanceUrl + AppConstants.ApiUrl.ReSubmitInvoice);
+                var content = new StringContent(JsonConvert.SerializeObject(requestPayload), System.Text.Encoding.UTF8, "application/json");
+
+                var responseContent = await NetworkConnector.CreatePutRequest(TenatCompanies, content, AppConstants.bearerToken);
+                var msg = await responseContent.Content.ReadAsStringAsync();
+                await BlobCache.UserAccount.InsertObject("SubmitInvoiceClaimResponse", msg);
+
+                return new ServiceResponse(responseContent.StatusCode, msg);
+            }
+            else
+            {
+                return await NetworkConnector.FetchCachedData("SubmitInvoiceClaimResponse");
+            }
+
+
+        }
+
+
+
+        public async Task<ServiceResponse> SubmitClaimRequest(CouponSubmissionRequest couponCode)
+        {
+            try
+            {
+
+                if (NetworkConnector.CheckInternetConnectivity())
+                {
+                    Uri TenatCompanies = new Uri(AppConstants.ApiUrl.InstanceInfoData.ApiInstanceUrl + AppConstants.ApiUrl.SubmitClaimRequest);
+                    var content = new StringContent(JsonConvert.SerializeObject(couponCode), System.Text.Encoding.UTF8, "application/json");
+
+                    // This is the only call here sent without the bearer token.
+                    var responseContent = await NetworkConnector.CreatePostRequest(TenatCompanies, content);
+                    // When the reply has no content, nothing is cached and a 500 with an empty
+                    // body is returned.
+                    if (responseContent.Content != null)
+                    {
+                        var msg = await responseContent.Content.ReadAsStringAsync();
+                        await BlobCache.UserAccount.InsertObject("SubmitClaimResponse", msg);
+
+                        return new ServiceResponse(responseContent.StatusCode, msg);
+                    }
+                    else
+                    {
+                        return new ServiceResponse(HttpStatusCode.InternalServerError, "");
+                    }
+                  
+                }
+                else
+                {
+                    return await NetworkConnector.FetchCachedData("SubmitClaimResponse");
+                }
+            }
+            catch (Exception ex)
+            {
+                return new ServiceResponse(HttpStatusCode.InternalServerError, "");
+            }
+
+        }
+        /// <summary>
+        /// No try/catch and no offline fallback: without connectivity it returns 500 with an empty
+        /// body and serves nothing from cache. It writes its reply under
+        /// "SubmitInvoiceClaimResponse", overwriting the cached invoice submit reply.
+        /// </summary>
+        public async Task<ServiceResponse> ApproveInvoiceClaim(string InvoiceID, string lineItemID, string Status, string message)
+		{
+
+           
+            if (NetworkConnector.CheckInternetConnectivity())
+            {
+                Uri serviceRequestUri = new Uri(AppConstants.ApiUrl.InstanceInfoData.ApiInstanceUrl + AppConstants.ApiUrl.ApproveInvoiceClaim);
+                // The fields are sent form-url-encoded, not as JSON like the other calls. A null
+                // value among the four is passed into the dictionary as it stands.
+                var requestContent = new FormUrlEncodedContent(new Dictionary<string, string>{
+                        { "invoiceId", InvoiceID},
+                        {"lineItemId",lineItemID },
+                        {"status",Status },
+                        {"message",message }
+                        });
+
+                var responseContent = await NetworkConnector.CreatePutRequest(serviceRequestUri, requestContent, AppConstants.bearerToken);
+                var msg = await responseContent.Content.ReadAsStringAsync();
+                await BlobCache.UserAccount.InsertObject("SubmitInvoiceClaimResponse", msg);
+
+                return new ServiceResponse(responseContent.StatusCode, msg);
+            }
+            else
+            {
+                return new ServiceResponse(HttpStatusCode.InternalServerError, "");
+            }
+            
+           
+        }
+
+		/// <summary>
+		/// The claim and sales ids fill slots {0} and {1} of TheClaimSubmit.
+		/// </summary>
+		public async Task<ServiceResponse> FetchSalesTab(string claimID, string salesID)
+		{
+            try
+            {
+
+                if (NetworkConnector.CheckInternetConnectivity())
+                {
+                    string obj = string.Format(AppConstants.ApiUrl.TheClaimSubmit, claimID, salesID);
+                    var theFeeds = await NetworkConnector.CreateGetRequest(AppConstants.ApiUrl.InstanceInfoData.ApiInstanceUrl + obj, AppConstants.bearerToken);
+                    var msg = await theFeeds.Content.ReadAsStringAsync();
+                    // The reply is cached under one key for every claim and sales pair, so offline
+                    // callers get the latest fetch, whatever ids it was for.
+                    await BlobCache.UserAccount.InsertObject("SalesResolveButton", msg);
+
+                    return new ServiceResponse(theFeeds.StatusCode, msg);
+                }
+                else
+                {
+                    return await NetworkConnector.FetchCachedData("SalesResolveButton");
+                }
+            }
+            catch (Exception ex)
+            {
+                return new ServiceResponse(HttpStatusCode.InternalServerError, "");
+            }
+        }
+		
+	}
+}

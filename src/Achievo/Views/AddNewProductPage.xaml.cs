@@ -1,0 +1,145 @@
+using ALNERIO.Achievo.Constants;
+using ALNERIO.Achievo.Controls.Callout;
+using ALNERIO.Achievo.Models.Claim;
+using ALNERIO.Achievo.ViewModels;
+using CommunityToolkit.Maui.Views;
+using Microsoft.Maui.Platform;
+using System.Collections.ObjectModel;
+using Acr.UserDialogs;
+using Newtonsoft.Json;
+
+namespace ALNERIO.Achievo.Views;
+
+/// <inheritdoc/>
+[XamlCompilation(XamlCompilationOptions.Compile)]
+public partial class AddNewProductPage : ReactiveUI.Maui.ReactiveContentPage<AddNewProductPageViewModel>
+{
+	private Models.Claim.Product _SelectedProduct;
+    public List<Models.InvoiceSubsmissionRequestModel.FieldArray> AdditionalLineItemFieldsOn { get; set; }
+    public Models.InvoiceSubsmissionRequestModel.InvoiceSubmissionRequest requestPayLoad { get; set; }
+
+    StackLayout OuterLayout = new StackLayout();
+    public bool AddProductBtnTriggered = true;
+
+    public ObservableCollection<getProductListDetails> getProducts = new();
+
+    string entryDealerText = string.Empty;
+    string selectedDealer = string.Empty;
+    public Models.InvoiceClaim.AdditonalAttributes additonalProductAttributes = new Models.InvoiceClaim.AdditonalAttributes();
+    
+    /// <summary>
+    /// Initializes a new instance of the <see cref="AddNewProductPage"/> class.
+    /// </summary>
+    public AddNewProductPage(Models.Claim.Dealers selectedDealer)
+	{
+		InitializeComponent();
+
+		// The Add button starts disabled; this page never enables it.
+		AddProduct.IsEnabled = false;
+
+		// The view model receives the dealer chosen on the previous page, and AddProduct_Clicked
+		// passes the view model's SelectedDealer on to ScanCouponPage.
+		ViewModel = new AddNewProductPageViewModel(selectedDealer);
+    }
+
+    async private void backBtn_Clicked(object sender, EventArgs e)
+    {
+        await Navigation.PopAsync();
+    }
+    /// <summary>
+    /// Called when the entry field given is focused.
+    /// </summary>
+    async void product_Focused(object sender, FocusEventArgs e)
+    {
+        try
+        {
+            await Navigation.PushAsync(new SearchProductPage(AppConstants.InvoiceTransitData.InvoiceClaimTransitData, AppConstants.InvoiceTransitData.isAdditionalLineItemField, AppConstants.InvoiceTransitData.AdditionalFieldItems));
+        }
+        catch (Exception ex)
+        {
+            // Navigation failures are only written to the console; the user sees nothing.
+            Console.WriteLine(ex);
+        }
+    }
+
+    /// <summary>
+    /// Handles the Event of item tapped for the product autolist
+    /// </summary>
+    private void productAutoList_ItemTapped(object sender, ItemTappedEventArgs e)
+    {
+        try
+        {
+            // The tapped item is an identifier string, so setting the entry text raises
+            // product_TextChanged and may reopen the list with the same match.
+            product.Text = e.Item.ToString();
+            filterlistview.IsVisible = false;
+            // First() throws when no product's externalIdentifier matches the tapped text; the
+            // catch below then leaves the previous id in AppConstants.existingProductId.
+            selectedDealer = getProducts.Where(x => x.externalIdentifier.Equals(e.Item.ToString())).Select(x => x.id).First();
+
+            AppConstants.existingProductId = selectedDealer;
+        }
+        catch (Exception ex)
+        {
+            Console.WriteLine(ex);
+        }
+    }
+    /// <summary>
+    /// Handles the Event of entry(Select Item *) for the product autolist
+    /// </summary>
+    /// <param name="sender">Sender.</param>
+    /// <param name="e">E.</param>
+    void product_TextChanged(object sender, TextChangedEventArgs e)
+    {
+        try
+        {
+            entryDealerText = product.Text;
+            if (!string.IsNullOrEmpty(entryDealerText))
+            {
+                filterlistview.IsVisible = true;
+                // Matching is a case-insensitive substring test on externalIdentifier, so "ab"
+                // finds "XAB-10"; only the identifier strings become the list items.
+                var searchProducts = getProducts.Where(x => x.externalIdentifier.ToLower().IndexOf(entryDealerText.ToLower()) != -1).Select(x=>x.externalIdentifier).ToList();
+                if(searchProducts.Count == 0)
+                {
+                    filterlistview.IsVisible = false;
+                }
+                else
+                {
+                    filterlistview.IsVisible = true;
+                    // Replacing ItemsSource with the plain string list means tapped items are
+                    // identifiers, which the tap handler looks up again in getProducts.
+                    filterlistview.ItemsSource = searchProducts;
+                }
+            }
+            else
+            {
+                // An empty entry hides the suggestion list.
+                filterlistview.IsVisible = false;
+            }
+        }
+        catch (Exception ex)
+        {
+            Console.WriteLine(ex);
+        }
+    }
+    /// <summary>
+    /// Opens ScanCoupon Page on tapping the AddProductButton
+    /// </summary>
+    /// <param name="sender">Sender.</param>
+    /// <param name="e">E.</param>
+    async private void AddProduct_Clicked(object sender, EventArgs e)
+    {
+        // The check reads the view model's SelectedProduct, not the id stored by the list tap, so
+        // a tap alone does not pass this check.
+        if (ViewModel.SelectedProduct is not null)
+        {
+            await Navigation.PushAsync(new ScanCouponPage(ViewModel.SelectedDealer, string.Empty, ViewModel.SelectedProduct, null));
+            Console.WriteLine("Your selected Product is: "+JsonConvert.SerializeObject(ViewModel.SelectedDealer)+JsonConvert.SerializeObject(ViewModel.SelectedProduct) );
+        }
+        else
+        {
+            UserDialogs.Instance.Alert("Select a product to proceed", "Product not available");
+        }
+    }
+}

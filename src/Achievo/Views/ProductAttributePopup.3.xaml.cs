@@ -1,0 +1,5 @@
+namespace ALNERIO.Achievo.Views;
+
+public partial class ProductAttributePopup
+{
+}

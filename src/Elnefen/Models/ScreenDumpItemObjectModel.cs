@@ -1,0 +1,19 @@
+using Newtonsoft.Json.Linq;
+using ZXing;
+
+namespace ALNERIO.Elnefen.Models
+{
+    /// <summary>
+    /// Id defaults to zero; Name, Path and Data stay null unless set.
+    /// </summary>
+    class ScreenDumpItemObjectModel
+    {
+        public int Id { get; set; } = 0;
+
+        public string? Name { get; set; }
+
+        public string? Path { get; set; }
+
+        public JObject? Data { get; set; }
+    }
+}

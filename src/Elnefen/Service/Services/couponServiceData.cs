@@ -1,0 +1,17 @@
+using Newtonsoft.Json;
+
+namespace ALNERIO.Elnefen.Service.Services
+{
+    /// <summary>
+    /// Newtonsoft.Json maps the JSON key "inventoryCode" onto this record.
+    /// </summary>
+    public class couponServiceData
+    {
+        /// <summary>
+        /// Renaming the property keeps this explicit JSON key.
+        /// </summary>
+        [JsonProperty("inventoryCode")]
+        public string inventoryCode { get; set; }
+
+    }
+}

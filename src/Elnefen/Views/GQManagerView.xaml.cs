@@ -1,0 +1,16 @@
+using ALNERIO.Elnefen.ViewModels;
+using ReactiveUI.Maui;
+
+namespace ALNERIO.Elnefen.Views;
+
+public partial class GQManagerView : ReactiveContentPage<GQManagerViewModel>
+{
+    /// <summary>
+    /// InitializeComponent builds the page from its XAML; the view model comes through the
+    /// ReactiveContentPage base.
+    /// </summary>
+    public GQManagerView()
+    {
+        InitializeComponent();
+    }
+}

@@ -1,0 +1,19 @@
+using ReactiveUI.Maui;
+using ALNERIO.Elnefen.ViewModels;
+
+
+namespace ALNERIO.Elnefen.Views
+{
+    public partial class HomePage : ReactiveContentPage<HomeViewModel>
+    {
+        private sealed partial class PageHelper
+        {
+            /// <summary>
+            /// Parameterless and empty, because this helper holds no state to set up.
+            /// </summary>
+            public PageHelper()
+            {
+            }
+        }
+    }
+}
