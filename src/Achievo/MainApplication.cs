@@ -2,29 +2,20 @@ namespace ALNERIO.Achievo;
 
 using Android.Content;
 using Android.Graphics;
-using Android.Graphics.Drawables;
-using Android.Hardware.Fingerprints;
 using Android.OS;
-using Android.Text;
 using Android.Widget;
-using AndroidX.Annotations;
 using AndroidX.AppCompat.App;
 using BarcodeScanner.Mobile;
 using ALNERIO.Achievo.DependencyServices;
 using ALNERIO.Achievo.Platforms.Android.DependencyServices;
 using ALNERIO.Achievo.Platforms.Android.OTP;
 using ALNERIO.Achievo.Renderer;
-using ImTools;
 using Java.Lang;
-using Java.Util;
-using Manage;
-using Microsoft.Maui.Controls.Compatibility.Platform.Android;
 using Mopups.Hosting;
 using Plugin.CurrentActivity;
 using Plugin.Fingerprint;
 using Plugin.Fingerprint.Abstractions;
 using ZXing.Net.Maui.Controls;
-using GridLength = Android.Widget.GridLayout.LayoutParams;
 
 /// <summary>
 /// Android application entry point that hands startup to MauiProgram.

@@ -1,4 +1,3 @@
-using Android.Webkit;
 using Microsoft.Maui.Controls;
 using Microsoft.Maui.Storage;
 using SkiaSharp;

@@ -1,5 +1,5 @@
 using ALNERIO.Achievo.Constants;
-using ALNERIO.Achievo.Models.SalesClaim;
+using static ALNERIO.Achievo.Models.SalesClaim;
 
 namespace ALNERIO.Achievo.Models
 {

@@ -1,4 +1,3 @@
-using ALNERIO.Achievo.Services;
 
 namespace ALNERIO.Achievo.Models
 {

@@ -1,4 +1,3 @@
-using static ALNERIO.Achievo.Services.OTPReceiverService;
 using System.Net;
 
 namespace ALNERIO.Achievo.Models

@@ -1,8 +1,6 @@
 using System;
 using System.Threading.Tasks;
-using ALNERIO.Achievo.Fonts;
 using ALNERIO.Achievo.Models;
-using ALNERIO.Achievo.Services;
 using ALNERIO.Achievo.ViewModels;
 using ALNERIO.Achievo.Views;
 using Microcharts.Maui;
@@ -12,10 +10,8 @@ using Microsoft.Maui.Controls;
 using Microsoft.Maui.Controls.Compatibility;
 using Microsoft.Maui.Graphics;
 using Microsoft.Maui.Graphics.Converters;
-using Microsoft.Maui.Graphics.Skia;
 using Microsoft.Maui.Platform;
 using ReactiveUI.Maui;
-using static Android.Graphics.Paint;
 
 namespace ALNERIO.Achievo.Pages;
 

@@ -1,4 +1,4 @@
-using ALNERIO.Achievo.Models.PromotionsModel;
+using static ALNERIO.Achievo.Models.PromotionsModel;
 using System.ComponentModel;
 
 namespace ALNERIO.Achievo.ViewModels

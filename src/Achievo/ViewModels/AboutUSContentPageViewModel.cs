@@ -6,12 +6,10 @@ using ALNERIO.Achievo.Constants;
 using ALNERIO.Achievo.DependencyServices;
 using ALNERIO.Achievo.Models;
 using ALNERIO.Achievo.Service.Services.Networking;
-using ALNERIO.Achievo.Services.Menu;
 using Microsoft.Maui.Networking;
 using Plugin.Multilingual;
 using ReactiveUI;
 using Sentry;
-using ALNERIO.Achievo.Services.Cms;
 using ALNERIO.Achievo.ComponentData;
 
 namespace ALNERIO.Achievo.ViewModels

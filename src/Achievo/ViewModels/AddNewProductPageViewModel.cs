@@ -7,7 +7,7 @@ using System.Net.Http.Headers;
 using ALNERIO.Achievo.Service;
 using ALNERIO.Achievo.Service.Services;
 using ALNERIO.Achievo.Views;
-using ALNERIO.Achievo.Models.Claim;
+using static ALNERIO.Achievo.Models.Claim;
 
 namespace ALNERIO.Achievo.ViewModels
 {

@@ -1,6 +1,6 @@
 using System.Collections.ObjectModel;
 using ALNERIO.Achievo.Models;
-using ALNERIO.Achievo.Models.BonusStatementModel;
+using static ALNERIO.Achievo.Models.BonusStatementModel;
 
 namespace ALNERIO.Achievo.ViewModels
 {

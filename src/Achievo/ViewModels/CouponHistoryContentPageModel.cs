@@ -4,14 +4,13 @@ using static System.Net.WebRequestMethods;
 using System.Reactive;
 using System.Reactive.Linq;
 using ReactiveUI;
-using ALNERIO.Achievo.Models.Claim;
+using static ALNERIO.Achievo.Models.Claim;
 using ALNERIO.Achievo.Constants;
 using ALNERIO.Achievo.Service.Services;
 using Newtonsoft.Json;
 using System.Net;
 using System.Runtime.CompilerServices;
-using ALNERIO.Achievo.Utilities;
-using ALNERIO.Achievo.Models.chartResponse;
+using static ALNERIO.Achievo.Models.chartResponse;
 using ALNERIO.Achievo.Views;
 using ALNERIO.Achievo.Models;
 using ALNERIO.Achievo.Service.Services.Networking;
@@ -295,7 +294,7 @@ namespace ALNERIO.Achievo.ViewModels
                     if (couponGraphResponse != null && couponGraphResponse.StatusCode == HttpStatusCode.OK)
                     {
                         var couponGraphFilteredResponse = JsonConvert.DeserializeObject<List<Root>>(couponGraphResponse.Content);
-                        List<Microcharts.ChartEntry> _chartEntries = new();
+                        List<global::Microcharts.ChartEntry> _chartEntries = new();
                         // Each bar is highlighted when its month label starts with the lowercase
                         // current-month abbreviation, e.g. "jan". This depends on the server
                         // labels matching the device culture's "MMM" text.
@@ -306,7 +305,7 @@ namespace ALNERIO.Achievo.ViewModels
                             // rounding. For example, 1500 becomes "1K", 25000 becomes "25K",
                             // 150000 becomes "1L" and 2500000 becomes "25L". Eight or more digits,
                             // and anything under 1000, are shown in full.
-                            var entryValue = new Microcharts.ChartEntry(couponGraph.claimedCount)
+                            var entryValue = new global::Microcharts.ChartEntry(couponGraph.claimedCount)
                             {
                                 Label = couponGraph.month,
                                 ValueLabel = couponGraph.claimedCount.ToString().Length == 4 ? couponGraph.claimedCount.ToString().Substring(0, 1) + "K" :

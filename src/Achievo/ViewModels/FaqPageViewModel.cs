@@ -4,7 +4,7 @@ using System.Threading.Tasks;
 using System.Collections.ObjectModel;
 using System.Reactive.Linq;
 using ReactiveUI;
-using ALNERIO.Achievo.Models.FAQPageModel;
+using static ALNERIO.Achievo.Models.FAQPageModel;
 using ALNERIO.Achievo.Constants;
 using ALNERIO.Achievo.Service.Services.Networking;
 using Microsoft.Maui.Controls;

@@ -2,10 +2,9 @@ using Acr.UserDialogs;
 using ALNERIO.Achievo.Constants;
 using ALNERIO.Achievo.DependencyServices;
 using ALNERIO.Achievo.Models;
-using ALNERIO.Achievo.Models.GoalquestPageResponse;
-using ALNERIO.Achievo.Models.hubPageResponse;
+using static ALNERIO.Achievo.Models.GoalquestPageResponse;
+using static ALNERIO.Achievo.Models.hubPageResponse;
 using ALNERIO.Achievo.Service.Services;
-using ALNERIO.Achievo.Service.Services.DataAccessService;
 using ALNERIO.Achievo.Service.Services.Networking;
 using Mopups.Services;
 using Newtonsoft.Json;
@@ -19,8 +18,6 @@ using System.Globalization;
 using System.Reactive;
 using System.Reactive.Linq;
 using System.Reflection;
-using INavigation = ALNERIO.Achievo.DependencyServices.INavigation;
-using ALNERIO.Achievo.Services.Services;
 
 namespace ALNERIO.Achievo.ViewModels
 {
@@ -191,7 +188,7 @@ namespace ALNERIO.Achievo.ViewModels
         /// qualifier applies, its entry is added before the overall entry, so that order sets their
         /// position in the gauge.
         /// </summary>
-        List<Microcharts.ChartEntry> entries1 = new List<Microcharts.ChartEntry>();
+        List<global::Microcharts.ChartEntry> entries1 = new List<global::Microcharts.ChartEntry>();
         RadialGaugeChart? radialGaugeChart;
         public RadialGaugeChart? RadialChartValue
         {
@@ -833,7 +830,7 @@ namespace ALNERIO.Achievo.ViewModels
                                         // The gauge value is capped at 100 to stay within the
                                         // chart's MaxValue, even though the label may have been
                                         // computed from a larger score.
-                                        entries1.Add(new Microcharts.ChartEntry(minqualifierScore >= 100 ? 100 : (float)float.Parse(minqualifierScore.ToString()))
+                                        entries1.Add(new global::Microcharts.ChartEntry(minqualifierScore >= 100 ? 100 : (float)float.Parse(minqualifierScore.ToString()))
                                         {
                                             Color = SKColor.Parse("#ca8b2a")
                                         });
@@ -841,7 +838,7 @@ namespace ALNERIO.Achievo.ViewModels
 
                                     // The overall entry is always added, after the qualifier entry
                                     // when there is one.
-                                    entries1.Add(new Microcharts.ChartEntry(overAllScore >= 100 ? 100 : (float)float.Parse(overAllScore.ToString()))
+                                    entries1.Add(new global::Microcharts.ChartEntry(overAllScore >= 100 ? 100 : (float)float.Parse(overAllScore.ToString()))
                                     {
                                         Color = SKColor.Parse("#f7931e")
                                     });

@@ -1,6 +1,4 @@
 using ALNERIO.Achievo.Constants;
-using ALNERIO.Achievo.Helpers;
-using ALNERIO.Achievo.Interface;
 using ALNERIO.Achievo.Models;
 using ALNERIO.Achievo.Service;
 using ALNERIO.Achievo.Views;
@@ -11,7 +9,6 @@ using SkiaSharp;
 using System.Net.Http.Headers;
 using Newtonsoft.Json;
 using Sentry;
-using ALNERIO.Achievo.Services;
 using Mopups.Services;
 using Plugin.Fingerprint;
 using Plugin.Fingerprint.Abstractions;

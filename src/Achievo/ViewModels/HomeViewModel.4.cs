@@ -1,10 +1,9 @@
 using ALNERIO.Achievo.Constants;
 using ALNERIO.Achievo.DependencyServices;
 using ALNERIO.Achievo.Models;
-using ALNERIO.Achievo.Models.Global;
+using static ALNERIO.Achievo.Models.Global;
 using ALNERIO.Achievo.Pages;
 using ALNERIO.Achievo.Util;
-using ALNERIO.Achievo.Validations;
 using ALNERIO.Achievo.Views;
 using ReactiveUI;
 using System.Collections.ObjectModel;

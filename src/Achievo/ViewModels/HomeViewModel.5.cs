@@ -4,19 +4,14 @@ using System.Reactive.Linq;
 using System.Reactive.Threading.Tasks;
 using System.Threading.Tasks;
 using ALNERIO.Achievo.Models;
-using ALNERIO.Achievo.Services;
 using ALNERIO.Achievo.Views;
 using ALNERIO.Achievo.Constants;
 using ALNERIO.Achievo.DependencyServices;
 using ReactiveUI;
 using static ALNERIO.Achievo.Constants.AppConstants;
 using Device = Microsoft.Maui.Controls.Device;
-using ALNERIO.Achievo.Helpers.Commands;
-using ALNERIO.Achievo.CustomControls.Infra;
 using CommunityToolkit.Maui.Views;
-using ALNERIO.Achievo.CustomControls.Popups;
 using System.Runtime.CompilerServices;
-using UraniumUI.Dialogs;
 
 namespace ALNERIO.Achievo.ViewModels
 {

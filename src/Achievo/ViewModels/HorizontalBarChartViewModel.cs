@@ -3,7 +3,7 @@ using System.ComponentModel;
 
 namespace ALNERIO.Achievo.ViewModels
 {
-    using Microcharts;
+    using global::Microcharts;
     using SkiaSharp;
     using System.Collections.Generic;
 

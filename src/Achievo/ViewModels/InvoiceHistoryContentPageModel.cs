@@ -11,14 +11,12 @@ using Akavache;
 using ALNERIO.Achievo.Constants;
 using ALNERIO.Achievo.DependencyServices;
 using ALNERIO.Achievo.Models;
-using ALNERIO.Achievo.Models.Claim;
-using ALNERIO.Achievo.Models.Global;
-using ALNERIO.Achievo.Models.MenuModel;
-using ALNERIO.Achievo.Service.DataBaseServices.AkavacheService;
+using static ALNERIO.Achievo.Models.Claim;
+using static ALNERIO.Achievo.Models.Global;
+using static ALNERIO.Achievo.Models.MenuModel;
 using ALNERIO.Achievo.Service.Services.Networking;
 using ALNERIO.Achievo.Util;
 using ALNERIO.Achievo.Views;
-using ALNERIO.Achievo.Resx;
 using Microcharts;
 using Microsoft.Maui.ApplicationModel;
 using Microsoft.Maui.Controls;
@@ -27,7 +25,6 @@ using Newtonsoft.Json;
 using ReactiveUI;
 using SkiaSharp;
 using UraniumUI.Material.Controls;
-using UraniumUI.Pages;
 
 namespace ALNERIO.Achievo.ViewModels
 {

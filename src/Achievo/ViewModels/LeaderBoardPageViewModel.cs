@@ -8,7 +8,7 @@ using System.Reactive;
 using Microsoft.Maui.Storage;
 using Microsoft.Maui.ApplicationModel;
 using System.Linq;
-using ALNERIO.Achievo.Models.hubPageResponse;
+using static ALNERIO.Achievo.Models.hubPageResponse;
 using System.Net;
 using Microsoft.Maui.Controls;
 using System.Reactive.Linq;

@@ -1,6 +1,6 @@
 using System.Runtime.CompilerServices;
 using ALNERIO.Achievo.Models;
-using ALNERIO.Achievo.Models.ThresholdAwards;
+using static ALNERIO.Achievo.Models.ThresholdAwards;
 using ALNERIO.Achievo.Views;
 using Microsoft.Maui.Controls;
 using Mopups.Pages;

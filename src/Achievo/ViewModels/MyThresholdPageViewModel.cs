@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using ALNERIO.Achievo.Models.ThresholdAwards;
+using static ALNERIO.Achievo.Models.ThresholdAwards;
 using Mopups.Services;
 using Newtonsoft.Json;
 using System.Runtime.CompilerServices;

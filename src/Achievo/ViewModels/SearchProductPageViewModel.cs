@@ -1,9 +1,8 @@
 using ALNERIO.Achievo.Constants;
 using ALNERIO.Achievo.DependencyServices;
 using ALNERIO.Achievo.Models;
-using ALNERIO.Achievo.Models.Claim;
+using static ALNERIO.Achievo.Models.Claim;
 using ALNERIO.Achievo.Service.Services.Networking;
-using ALNERIO.Achievo.Service.Services.Networking.Invoice;
 using Microsoft.Maui.ApplicationModel;
 using Microsoft.Maui.Controls;
 using Newtonsoft.Json;

@@ -5,7 +5,6 @@ using ALNERIO.Achievo;
 using ALNERIO.Achievo.DependencyServices;
 using ALNERIO.Achievo.Models;
 using Sentry;
-using ALNERIO.Achievo.Services;
 using ALNERIO.Achievo.Util;
 using ReactiveUI;
 using Newtonsoft.Json;

@@ -1,6 +1,5 @@
 using ALNERIO.Achievo.Constants;
 using ALNERIO.Achievo.Models;
-using ALNERIO.Achievo.Resources.Strings;
 using ALNERIO.Achievo.Service.Services.Networking;
 using ALNERIO.Achievo.Views;
 using Newtonsoft.Json;

@@ -1,4 +1,3 @@
-using ALNERIO.Achievo.Models.ProfilePage;
 using ALNERIO.Achievo.ViewModels;
 using Microsoft.Extensions.DependencyInjection;
 using Microsoft.Maui.Controls;

@@ -3,7 +3,6 @@ using ALNERIO.Achievo.Constants;
 using ZXing.Net.Maui.Controls;
 using Microsoft.Maui.ApplicationModel.Communication;
 using ALNERIO.Achievo.Models;
-using ALNERIO.Achievo.Services;
 using ALNERIO.Achievo.ViewModels;
 using Newtonsoft.Json;
 using ReactiveUI.Maui;

@@ -1,12 +1,10 @@
 using ALNERIO.Achievo.ViewModels;
-using ALNERIO.Achievo.Popups;
 using Mopups.Interfaces;
 using Mopups.Services;
 using ReactiveUI;
 using ReactiveUI.Maui;
 using System.Reactive.Disposables;
 using Plugin.Multilingual;
-using ALNERIO.Achievo.API;
 
 namespace ALNERIO.Achievo.Views;
 public partial class AccountActivationPage : ReactiveContentPage<AccountActivationPageViewModel>

@@ -1,8 +1,8 @@
 using ALNERIO.Achievo.Constants;
 using ALNERIO.Achievo.Models;
-using ALNERIO.Achievo.Models.Claim;
-using ALNERIO.Achievo.Models.InvoiceClaim;
-using ALNERIO.Achievo.Models.InvoiceSubsmissionRequestModel;
+using static ALNERIO.Achievo.Models.Claim;
+using static ALNERIO.Achievo.Models.InvoiceClaim;
+using static ALNERIO.Achievo.Models.InvoiceSubsmissionRequestModel;
 using ALNERIO.Achievo.ViewModels;
 using Microsoft.Maui.Controls.Internals;
 using Newtonsoft.Json;

@@ -1,14 +1,14 @@
 using ALNERIO.Achievo.ViewModels;
-using ALNERIO.Achievo.Models.InvoiceClaim;
+using static ALNERIO.Achievo.Models.InvoiceClaim;
 using ALNERIO.Achievo.Constants;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using Newtonsoft.Json;
 using ALNERIO.Achievo.Models;
 using Plugin.Multilingual;
-using ALNERIO.Achievo.Models.Claim;
+using static ALNERIO.Achievo.Models.Claim;
 using static ALNERIO.Achievo.Models.InvoiceSubsmissionRequestModel.InvoiceSubmissionRequest;
-using ALNERIO.Achievo.Models.InvoiceSubsmissionRequestModel;
+using static ALNERIO.Achievo.Models.InvoiceSubsmissionRequestModel;
 using ReactiveUI;
 using ReactiveUI.Maui;
 using System;
@@ -20,7 +20,6 @@ using DynamicData;
 using Microsoft.Maui;
 using System.Net;
 using Microsoft.Maui.Controls.Shapes;
-using ALNERIO.Achievo.Resources.Translation;
 using System.Drawing;
 using Color = Microsoft.Maui.Graphics.Color;
 

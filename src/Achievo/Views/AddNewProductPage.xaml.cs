@@ -1,6 +1,5 @@
 using ALNERIO.Achievo.Constants;
-using ALNERIO.Achievo.Controls.Callout;
-using ALNERIO.Achievo.Models.Claim;
+using static ALNERIO.Achievo.Models.Claim;
 using ALNERIO.Achievo.ViewModels;
 using CommunityToolkit.Maui.Views;
 using Microsoft.Maui.Platform;

@@ -1,4 +1,3 @@
-using CommunityToolkit.Maui.Behaviors;
 using ReactiveUI;
 using ReactiveUI.Maui;
 using System.Reactive.Disposables;

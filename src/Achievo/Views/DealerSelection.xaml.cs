@@ -1,5 +1,4 @@
-using Achievo.services;
-using ALNERIO.Achievo.Models.Claim;
+using static ALNERIO.Achievo.Models.Claim;
 using ReactiveUI;
 using ALNERIO.Achievo.ViewModels;
 using System.Linq;
@@ -7,7 +6,6 @@ using ALNERIO.Achievo.Constants;
 using ALNERIO.Achievo.Models;
 using Application = Microsoft.Maui.Controls.Application;
 using Acr.UserDialogs;
-using ALNERIO.Achievo.Models.MultiLanguage;
 using System.Reactive.Disposables;
 using Newtonsoft.Json;
 

@@ -1,5 +1,4 @@
 using ALNERIO.Achievo.Constants;
-using ALNERIO.Achievo.Services;
 using ALNERIO.Achievo.ViewModels;
 using Microsoft.Maui.Platform;
 using ReactiveUI.Maui;

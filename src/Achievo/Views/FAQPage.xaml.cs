@@ -1,8 +1,6 @@
 using ALNERIO.Achievo.ComponentData;
-using ALNERIO.Achievo.Language;
 using ALNERIO.Achievo.Models;
-using ALNERIO.Achievo.Models.FAQPageModel;
-using ALNERIO.Achievo.SupportingFiles;
+using static ALNERIO.Achievo.Models.FAQPageModel;
 using ALNERIO.Achievo.ViewModels;
 using CommunityToolkit.Maui.Views;
 using Microsoft.Maui.ApplicationModel;

@@ -1,4 +1,3 @@
-using Android.Graphics.Drawables;
 using ALNERIO.Achievo.Constants;
 using ALNERIO.Achievo.Models;
 using ALNERIO.Achievo.ViewModels;

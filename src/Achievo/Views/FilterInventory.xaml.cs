@@ -1,5 +1,5 @@
 using ALNERIO.Achievo.Constants;
-using ALNERIO.Achievo.Models.Claim;
+using static ALNERIO.Achievo.Models.Claim;
 using Microsoft.Maui.Controls;
 using Microsoft.Maui.Controls.Xaml;
 using Mopups.Pages;

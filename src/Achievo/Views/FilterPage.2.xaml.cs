@@ -1,10 +1,7 @@
 using ALNERIO.Achievo.Constants;
 using ALNERIO.Achievo.DependencyServices;
-using ALNERIO.Achievo.Enums;
-using ALNERIO.Achievo.Helpers;
 using ALNERIO.Achievo.Models;
-using ALNERIO.Achievo.Models.Claim;
-using ALNERIO.Achievo.Models.Response;
+using static ALNERIO.Achievo.Models.Claim;
 using Mopups.Services;
 using Mopups.Pages;
 using System.Globalization;
@@ -14,7 +11,6 @@ using Microsoft.Maui.Layouts;
 using Microsoft.Maui.Controls;
 using Microsoft.Maui.Controls.Xaml;
 using Microsoft.Maui.Controls.Shapes;
-using CommunityToolkit.Maui.Core;
 using Microsoft.Maui.ApplicationModel;
 
 namespace ALNERIO.Achievo.Views;

@@ -1,6 +1,5 @@
 using ALNERIO.Achievo.Constants;
-using ALNERIO.Achievo.Models.Claim;
-using ALNERIO.Achievo.Models.Profile;
+using static ALNERIO.Achievo.Models.Claim;
 using Mopups.Pages;
 using Newtonsoft.Json;
 using System;

@@ -1,7 +1,6 @@
 using Mopups.Animations;
 using Mopups.Services;
 using Mopups.Pages;
-using CommunityToolkit.Maui.Core.Extensions;
 using ALNERIO.Achievo.Constants;
 using Microsoft.Maui.ApplicationModel;
 using Microsoft.Maui.Controls;

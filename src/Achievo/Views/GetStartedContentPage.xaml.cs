@@ -1,4 +1,3 @@
-using ALNERIO.Achievo.Services.Implementations;
 using ALNERIO.Achievo.ViewModels;
 using Microsoft.Maui.Controls.StyleSheets;
 using Plugin.Multilingual;
@@ -7,7 +6,6 @@ using ReactiveUI.Maui;
 using System;
 using System.Reactive.Disposables;
 using System.Resources;
-using Constants = ALNERIO.Achievo.Utils.Constants;
 
 namespace ALNERIO.Achievo.Views;
 

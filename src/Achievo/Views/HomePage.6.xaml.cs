@@ -1,8 +1,4 @@
-using ALNERIO.Achievo.Controls;
-using ALNERIO.Achievo.Helpers;
-using ALNERIO.Achievo.Infrastructure;
 using ALNERIO.Achievo.ViewModels;
-using ALNERIO.Achievo.Views.Shared;
 using Microsoft.Maui.Controls;
 using Microsoft.Maui.Controls.Shapes;
 using Microsoft.Maui.Controls.Xaml;

@@ -1,20 +1,14 @@
 using ALNERIO.Achievo.ViewModels;
 using Maui.DataGrid;
 using System.Reactive.Disposables;
-using CommunityToolkit.Maui.Converters;
 using System;
-using ALNERIO.Achievo.Common;
 using static Microsoft.Maui.ApplicationModel.Permissions;
 using System.Reactive.Subjects;
 using ALNERIO.Achievo.Models;
 using Sentry;
 using Microsoft.Maui.Handlers;
-using ALNERIO.Achievo.Services;
 using Microsoft.Maui.Controls;
 using Microsoft.Maui.Media;
-using ALNERIO.Achievo.Helper;
-using UraniumUI.Icons.FontAwesome;
-using UraniumUI.Icons.MaterialIcons;
 #if ANDROID
 using Android.Graphics.Drawables;
 #endif

@@ -1,8 +1,5 @@
 using ALNERIO.Achievo.Constants;
-using ALNERIO.Achievo.Interface;
-using ALNERIO.Achievo.Styling.AppStyles.Colors;
 using ALNERIO.Achievo.ViewModels;
-using ALNERIO.Achievo.Views.ContentView;
 using Mopups.Pages;
 using Mopups.Services;
 using Newtonsoft.Json.Linq;
@@ -11,9 +8,6 @@ using ReactiveUI;
 using ReactiveUI.Maui;
 using Sentry;
 using System.Reactive.Disposables;
-using ALNERIO.Achievo.Models.LoginResponse;
-using ALNERIO.Achievo.ViewModels.Language;
-using ALNERIO.Achievo.Services;
 
 namespace ALNERIO.Achievo.Views;
 

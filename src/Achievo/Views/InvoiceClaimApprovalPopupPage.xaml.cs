@@ -1,6 +1,5 @@
 using ALNERIO.Achievo.Models;
-using ALNERIO.Achievo.Models.Claim;
-using ALNERIO.Achievo.Models.Logs;
+using static ALNERIO.Achievo.Models.Claim;
 using Microsoft.Maui.Controls;
 using Microsoft.Maui.Controls.Xaml;
 using Microsoft.Maui.Graphics;
@@ -8,10 +7,8 @@ using Mopups.Pages;
 using Mopups.Services;
 using Acr.UserDialogs;
 using ALNERIO.Achievo.DependencyServices;
-using CommunityToolkit.Maui.Core.Extensions;
 using System.Text.Json;
 using System.Globalization;
-using ALNERIO.Achievo.Extensions;
 
 namespace ALNERIO.Achievo.Views;
 

@@ -1,11 +1,9 @@
 using System.Diagnostics;
-using ALNERIO.Achievo.ServicesModel;
 using ALNERIO.Achievo.ViewModels;
 using ReactiveUI.Maui;
 using BarcodeScanner.Mobile;
 using ZXing.Net.Maui.Controls;
 using ALNERIO.Achievo.Models;
-using ALNERIO.Achievo.Services;
 
 namespace ALNERIO.Achievo.Views;
 [XamlCompilation(XamlCompilationOptions.Compile)]

@@ -13,7 +13,7 @@ using ALNERIO.Achievo.Models;
 using ALNERIO.Achievo.DependencyServices;
 using System.Net.Http.Headers;
 using System.Net;
-using ALNERIO.Achievo.Models.NotificationModel;
+using static ALNERIO.Achievo.Models.NotificationModel;
 using ALNERIO.Achievo.Constants;
 using Mopups.Services;
 using Newtonsoft.Json;

@@ -1,7 +1,4 @@
-using ALNERIO.Achievo.Models.Body;
-using ALNERIO.Achievo.Models.Response;
 using ALNERIO.Achievo.ViewModels;
-using ALNERIO.Achievo.ViewModels.Controls;
 using ReactiveUI;
 using ReactiveUI.Maui;
 using System.Reactive.Disposables;

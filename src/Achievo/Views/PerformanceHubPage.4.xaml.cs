@@ -1,5 +1,4 @@
 using AndroidX.Lifecycle;
-using ALNERIO.Achievo.Helpers;
 using ALNERIO.Achievo.Models;
 using ALNERIO.Achievo.ViewModels;
 using Microsoft.Maui.Platform;

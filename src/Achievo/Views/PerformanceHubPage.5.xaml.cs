@@ -1,10 +1,7 @@
 using System.Net;
 using Achievo.Common;
 using Achievo.Services;
-using ALNERIO.Achievo.Common;
-using ALNERIO.Achievo.CoreClient.ModelDtos;
 using ALNERIO.Achievo.ViewModels;
-using ALNERIO.Common.ClientDataAccess;
 using Microcharts;
 using Mopups.Services;
 using ReactiveUI;

@@ -1,8 +1,5 @@
 using ALNERIO.Achievo.Constants;
-using ALNERIO.Achievo.Helpers;
-using ALNERIO.Achievo.Services;
 using ALNERIO.Achievo.ViewModels;
-using ALNERIO.Achievo.Views.NavPages;
 using Microcharts;
 using Microcharts.Maui;
 using Microsoft.Maui.Controls.PlatformConfiguration;

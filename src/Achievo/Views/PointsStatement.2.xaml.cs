@@ -2,7 +2,6 @@ using System.Reactive.Disposables;
 using System.Reactive.Linq;
 using ALNERIO.Achievo.ViewModels;
 using ReactiveUI;
-using ALNERIO.Achievo.Abstractions;
 using Microsoft.Maui;
 using Microsoft.Maui.Controls;
 using Microsoft.Maui.Graphics;

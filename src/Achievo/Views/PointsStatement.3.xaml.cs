@@ -1,5 +1,4 @@
 using ALNERIO.Achievo.ViewModels;
-using ALNERIO.Achievo.Utilities.Base;
 using Microsoft.Maui;
 using Microsoft.Maui.Controls;
 using Microsoft.Maui.Graphics;

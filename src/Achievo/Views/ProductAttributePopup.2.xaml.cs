@@ -1,6 +1,4 @@
 using System.Linq.Expressions;
-using ALNERIO.Achievo.Services;
-using ALNERIO.Achievo.ViewModel;
 using Microsoft.Maui;
 using Microsoft.Maui.Controls;
 using Microsoft.Maui.Graphics;

@@ -1,8 +1,6 @@
 using ALNERIO.Achievo.Constants;
 using ALNERIO.Achievo.Models;
-using ALNERIO.Achievo.Models.Claim;
-using ALNERIO.Achievo.Resources.Strings;
-using CommunityToolkit.Maui.Core.Extensions;
+using static ALNERIO.Achievo.Models.Claim;
 using Microsoft.Maui.Controls.Shapes;
 using Mopups.Pages;
 using Mopups.Services;

@@ -4,7 +4,6 @@ using Microcharts.Maui;
 using Microcharts;
 using SkiaSharp;
 using ALNERIO.Achievo.ViewModels;
-using ALNERIO.Achievo.Services;
 using System;
 
 namespace ALNERIO.Achievo.Views

@@ -4,7 +4,6 @@ using BarcodeScanner.Mobile.Maui.Controls;
 using ALNERIO.Achievo.ViewModels;
 using Android.Hardware;
 using Google.Android.Material.FloatingActionButton;
-using ALNERIO.Achievo.Resources;
 using ReactiveUI;
 using ALNERIO.Achievo.Service;
 using static Android.Media.TV.TvContract;

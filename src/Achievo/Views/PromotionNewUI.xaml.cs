@@ -10,12 +10,7 @@ using System.Collections.Generic;
 using System.Reactive.Disposables;
 using System.Reactive.Linq;
 using ALNERIO.Achievo.ViewModels;
-using ALNERIO.Achievo.Resources.Strings;
-using static ALNERIO.Achievo.Models.DataModels;
-using static ALNERIO.Achievo.Utils.CommonMethods;
-using static ALNERIO.Achievo.Repositories.UserRepository;
 using Newtonsoft.Json;
-using Xamarin.Google.Crypto.Tink.Subtle;
 using Microsoft.Extensions.DependencyInjection;
 using Microsoft.Maui.Controls;
 

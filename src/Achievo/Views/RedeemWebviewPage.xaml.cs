@@ -2,7 +2,6 @@ using Sentry;
 using System.Net;
 using ALNERIO.Achievo.DependencyServices;
 using ALNERIO.Achievo.Models;
-using ALNERIO.Achievo.Services;
 using Newtonsoft.Json;
 using ALNERIO.Achievo.Constants;
 using System.Reactive.Linq;

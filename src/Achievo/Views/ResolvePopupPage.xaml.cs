@@ -4,7 +4,7 @@ using Mopups.Pages;
 using Mopups.Services;
 using ALNERIO.Achievo.DependencyServices;
 using ALNERIO.Achievo.Constants;
-using ALNERIO.Achievo.Models.resolveClaim;
+using static ALNERIO.Achievo.Models.resolveClaim;
 using Newtonsoft.Json;
 using System.Linq;
 using Microsoft.Maui.Controls;

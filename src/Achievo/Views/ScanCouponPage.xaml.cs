@@ -11,15 +11,12 @@ using Microsoft.Maui.Dispatching;
 using Newtonsoft.Json;
 using ReactiveUI.Maui;
 using ViewModels;
-using Models.Claim;
+using static Models.Claim;
 using Microsoft.Maui.Graphics;
 using Microsoft.Maui.ApplicationModel;
 using Microsoft.Maui.Platform;
 using Mopups.Services;
-using Mopups.PreBaked.Interfaces;
-using Models.Common;
-using Microcharts;
-using Models.Dashboard;
+using global::Microcharts;
 using Plugin.Multilingual;
 using ZXing.Net.Maui.Controls;
 

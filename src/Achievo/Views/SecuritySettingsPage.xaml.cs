@@ -3,7 +3,6 @@ using ReactiveUI;
 using ALNERIO.Achievo.ViewModels;
 using System.Reactive.Disposables;
 using ALNERIO.Achievo.Constants;
-using ALNERIO.Achievo.Model;
 
 namespace ALNERIO.Achievo.Views;
 

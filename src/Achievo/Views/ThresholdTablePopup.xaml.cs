@@ -4,7 +4,7 @@ using Mopups.Animations;
 using Newtonsoft.Json;
 using System.Net;
 using ALNERIO.Achievo.Constants;
-using ALNERIO.Achievo.Models.ThresholdAwards;
+using static ALNERIO.Achievo.Models.ThresholdAwards;
 using ALNERIO.Achievo.Models;
 
 namespace ALNERIO.Achievo.Views;

@@ -1,7 +1,7 @@
 using Newtonsoft.Json.Linq;
 using ZXing;
 
-namespace ALNERIO.Elnefen.Models
+namespace ALNERIO.Achievo.Models
 {
     /// <summary>
     /// Id defaults to zero; Name, Path and Data stay null unless set.

@@ -1,6 +1,6 @@
 using Newtonsoft.Json.Linq;
 
-namespace ALNERIO.Elnefen.Models
+namespace ALNERIO.Achievo.Models
 {
     /// <summary>
     /// Counters start at zero and CompleteData stays null until a caller assigns it, so readers

@@ -4,11 +4,11 @@ using System.Net;
 using System.Reactive;
 using System.Reactive.Linq;
 using System.Text.RegularExpressions;
-using ALNERIO.Elnefen.Constants;
-using ALNERIO.Elnefen.Models;
-using ALNERIO.Elnefen.Platforms.Android.OTP;
-using ALNERIO.Elnefen.Service.Services.Networking;
-using ALNERIO.Elnefen.Views;
+using ALNERIO.Achievo.Constants;
+using ALNERIO.Achievo.Models;
+using ALNERIO.Achievo.Platforms.Android.OTP;
+using ALNERIO.Achievo.Service.Services.Networking;
+using ALNERIO.Achievo.Views;
 using Microsoft.Maui.ApplicationModel;
 using Microsoft.Maui.Controls;
 using Microsoft.Maui.Storage;
@@ -16,7 +16,7 @@ using Newtonsoft.Json;
 using ReactiveUI;
 using Sentry;
 
-namespace ALNERIO.Elnefen.ViewModels
+namespace ALNERIO.Achievo.ViewModels
 {
     /// <summary>
     /// Drives the activation screen. Three flags choose how the input is read (user ID, email or
@@ -249,7 +249,7 @@ namespace ALNERIO.Elnefen.ViewModels
         {
             try
             {
-                AppConstants.ApiUrl.MultiLanguage = JsonConvert.DeserializeObject<System.Collections.Generic.List<ALNERIO.Elnefen.Models.Language>>(AppConstants.ApiUrl.ApiLanguageJson);
+                AppConstants.ApiUrl.MultiLanguage = JsonConvert.DeserializeObject<System.Collections.Generic.List<ALNERIO.Achievo.Models.Language>>(AppConstants.ApiUrl.ApiLanguageJson);
                 System.Collections.Generic.List<Language> cultures = AppConstants.ApiUrl.MultiLanguage;
 
                 if (!string.IsNullOrEmpty(Global.userdata.culture))

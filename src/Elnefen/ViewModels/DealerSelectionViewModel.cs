@@ -1,15 +1,14 @@
-using ALNERIO.Elnefen.Models.Claim;
+using static ALNERIO.Achievo.Models.Claim;
 using System.Collections.ObjectModel;
 using System.Net;
 using System.Reactive;
 using System.Reactive.Linq;
 using ReactiveUI;
 using Newtonsoft.Json;
-using ALNERIO.Elnefen.Models;
-using ALNERIO.Elnefen.DependencyServices;
-using CommunityToolkit.Maui.Core.Extensions;
+using ALNERIO.Achievo.Models;
+using ALNERIO.Achievo.DependencyServices;
 
-namespace ALNERIO.Elnefen.ViewModels
+namespace ALNERIO.Achievo.ViewModels
 {
     /// <summary>
     /// Backs the claim screen's cascade of state, dealer, product, profile and thickness pickers,

@@ -1,9 +1,9 @@
-using ALNERIO.Elnefen.Constants;
-using ALNERIO.Elnefen.DependencyServices;
-using ALNERIO.Elnefen.Models.Claim;
-using ALNERIO.Elnefen.Service.Services;
-using ALNERIO.Elnefen.Service.Services.Networking;
-using ALNERIO.Elnefen.Util;
+using ALNERIO.Achievo.Constants;
+using ALNERIO.Achievo.DependencyServices;
+using static ALNERIO.Achievo.Models.Claim;
+using ALNERIO.Achievo.Service.Services;
+using ALNERIO.Achievo.Service.Services.Networking;
+using ALNERIO.Achievo.Util;
 using Microcharts;
 using Newtonsoft.Json;
 using ReactiveUI;
@@ -12,7 +12,7 @@ using System.Globalization;
 using System.Reactive;
 using System.Reactive.Linq;
 
-namespace ALNERIO.Elnefen.ViewModels
+namespace ALNERIO.Achievo.ViewModels
 {
     public class InvoiceApprovalContentPageViewModel : ReactiveObject
     {

@@ -4,11 +4,11 @@ using System.Linq;
 using System.Net;
 using System.Threading.Tasks;
 using System.Windows.Input;
-using ALNERIO.Elnefen.DependencyServices;
-using ALNERIO.Elnefen.Constants;
-using ALNERIO.Elnefen.Models;
-using ALNERIO.Elnefen.Util;
-using ALNERIO.Elnefen.Views;
+using ALNERIO.Achievo.DependencyServices;
+using ALNERIO.Achievo.Constants;
+using ALNERIO.Achievo.Models;
+using ALNERIO.Achievo.Util;
+using ALNERIO.Achievo.Views;
 using MvvmHelpers;
 using Newtonsoft.Json;
 using ReactiveUI;
@@ -17,15 +17,15 @@ using Microsoft.Maui.Storage;
 using System.Reactive;
 using Microsoft.Maui.ApplicationModel;
 using System.Globalization;
-using Language = ALNERIO.Elnefen.Models.Language;
+using Language = ALNERIO.Achievo.Models.Language;
 using Microsoft.Maui.Devices;
 using Plugin.Fingerprint.Abstractions;
 using Plugin.Fingerprint;
 using System.Reactive.Linq;
-using ALNERIO.Elnefen.Service.Services.Networking;
+using ALNERIO.Achievo.Service.Services.Networking;
 using Akavache;
 
-namespace ALNERIO.Elnefen.ViewModels
+namespace ALNERIO.Achievo.ViewModels
 {
     /// <summary>
     /// View model for the organisation code step: checks the code online or against the cached

@@ -3,13 +3,13 @@ using System.Net;
 using System.Reactive;
 using System.Reactive.Linq;
 using System.Threading.Tasks;
-using ALNERIO.Elnefen.DependencyServices;
-using ALNERIO.Elnefen.Models;
+using ALNERIO.Achievo.DependencyServices;
+using ALNERIO.Achievo.Models;
 using Microsoft.Maui.ApplicationModel;
 using Microsoft.Maui.Controls;
 using ReactiveUI;
 
-namespace ALNERIO.Elnefen.ViewModels;
+namespace ALNERIO.Achievo.ViewModels;
 
 public class NotificationPreferrenceViewModel : ReactiveObject
 {

@@ -1,8 +1,8 @@
-using ALNERIO.Elnefen.Constants;
-using ALNERIO.Elnefen.DependencyServices;
-using ALNERIO.Elnefen.Models;
-using ALNERIO.Elnefen.Models.hubPageResponse;
-using ALNERIO.Elnefen.Views;
+using ALNERIO.Achievo.Constants;
+using ALNERIO.Achievo.DependencyServices;
+using ALNERIO.Achievo.Models;
+using static ALNERIO.Achievo.Models.hubPageResponse;
+using ALNERIO.Achievo.Views;
 using Microcharts;
 using Microsoft.Maui.ApplicationModel;
 using Microsoft.Maui.Controls;
@@ -20,9 +20,9 @@ using System.Net;
 using System.Reactive;
 using System.Reactive.Linq;
 using System.Threading.Tasks;
-using static ALNERIO.Elnefen.Models.Global;
+using static ALNERIO.Achievo.Models.Global;
 
-namespace ALNERIO.Elnefen.ViewModels
+namespace ALNERIO.Achievo.ViewModels
 {
     public class PerformanceHubPageViewModel : ReactiveUI.ReactiveObject
     {
@@ -810,8 +810,8 @@ namespace ALNERIO.Elnefen.ViewModels
                         {
                             Entries = input,
                             BackgroundColor = SKColor.Parse("#FDE9D1"),
-                            ValueLabelOrientation = Microcharts.Orientation.Horizontal,
-                            LabelOrientation = Microcharts.Orientation.Horizontal,
+                            ValueLabelOrientation = global::Microcharts.Orientation.Horizontal,
+                            LabelOrientation = global::Microcharts.Orientation.Horizontal,
                             LabelTextSize = 30,
                             LabelColor = SKColor.Parse("#636363"),
                         };
@@ -876,7 +876,7 @@ namespace ALNERIO.Elnefen.ViewModels
                         PermissionStatus hasPermissionAfterRequest = await Permissions.RequestAsync<Permissions.Camera>();
                         if (hasPermissionAfterRequest != PermissionStatus.Granted)
                         {
-                            DependencyService.Get<ALNERIO.Elnefen.DependencyServices.IToast>().ShowToastMsg("Unable to take picture.");
+                            DependencyService.Get<ALNERIO.Achievo.DependencyServices.IToast>().ShowToastMsg("Unable to take picture.");
                             return;
                         }
                     }
@@ -899,7 +899,7 @@ namespace ALNERIO.Elnefen.ViewModels
             {
                 if (!string.IsNullOrEmpty(AppConstants.Settings.InvoiceClaimConfig))
                 {
-                    if (ALNERIO.Elnefen.Constants.AppConstants.NetworkStatus != Microsoft.Maui.Networking.NetworkAccess.Internet)
+                    if (ALNERIO.Achievo.Constants.AppConstants.NetworkStatus != Microsoft.Maui.Networking.NetworkAccess.Internet)
                     {
                         try
                         {

@@ -1,15 +1,14 @@
 using System.Net;
 using System.Reactive;
 using System.Reactive.Linq;
-using ALNERIO.Elnefen.Common;
-using ALNERIO.Elnefen.Constants;
-using ALNERIO.Elnefen.Models.PointsStatement;
+using ALNERIO.Achievo.Constants;
+using static ALNERIO.Achievo.Models.PointsStatement;
 using Newtonsoft.Json;
 using Plugin.Multilingual;
 using ReactiveUI;
 using Sentry;
 
-namespace ALNERIO.Elnefen.ViewModels;
+namespace ALNERIO.Achievo.ViewModels;
 
 public class PointsStatementViewModel : ReactiveUI.ReactiveObject
 {

@@ -1,6 +1,4 @@
-using ALNERIO.Elnefen.Dtos;
-using ALNERIO.Elnefen.Models;
-using ALNERIO.Elnefen.Resources.Localization;
+using ALNERIO.Achievo.Models;
 using ReactiveUI;
 using System;
 using System.Collections.ObjectModel;
@@ -8,7 +6,7 @@ using System.Linq;
 using System.Reactive;
 using System.Threading.Tasks;
 
-namespace ALNERIO.Elnefen.ViewModels {
+namespace ALNERIO.Achievo.ViewModels {
     /// <summary>
     /// View model for the product attributes popup. Save hands the entered values back through a
     /// TaskCompletionSource passed as the command parameter, and every closing path pops all popups

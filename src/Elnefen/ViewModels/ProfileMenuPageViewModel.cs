@@ -1,9 +1,9 @@
-using ALNERIO.Elnefen.Constants;
-using ALNERIO.Elnefen.DependencyServices;
-using ALNERIO.Elnefen.Models;
-using ALNERIO.Elnefen.Pages;
-using ALNERIO.Elnefen.Util;
-using ALNERIO.Elnefen.Views;
+using ALNERIO.Achievo.Constants;
+using ALNERIO.Achievo.DependencyServices;
+using ALNERIO.Achievo.Models;
+using ALNERIO.Achievo.Pages;
+using ALNERIO.Achievo.Util;
+using ALNERIO.Achievo.Views;
 using ReactiveUI;
 using System;
 using System.Collections.Generic;
@@ -17,7 +17,7 @@ using System.Net.Security;
 using System.Reactive;
 using System.Reactive.Linq;
 using System.Threading.Tasks;
-namespace ALNERIO.Elnefen.ViewModels
+namespace ALNERIO.Achievo.ViewModels
 {
     /// <summary>
     /// Backs the profile menu screen. It shows the member's name, phone, tier and points, builds
@@ -1006,7 +1006,7 @@ namespace ALNERIO.Elnefen.ViewModels
                     {
                         try
                         {
-                            await App.Current.MainPage.Navigation.PushAsync(new PointsStatement());
+                            await App.Current.MainPage.Navigation.PushAsync(new Views.PointsStatement());
                         }
                         catch (Exception exception)
                         {

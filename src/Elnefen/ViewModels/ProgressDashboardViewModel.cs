@@ -1,8 +1,8 @@
 using System.Collections.ObjectModel;
-using ALNERIO.Elnefen.Models;
-using ALNERIO.Elnefen.Models.PromotionsModel;
+using ALNERIO.Achievo.Models;
+using static ALNERIO.Achievo.Models.PromotionsModel;
 
-namespace ALNERIO.Elnefen.ViewModels
+namespace ALNERIO.Achievo.ViewModels
 {
     /// <summary>
     /// Holds fixed sample figures for the progress dashboard; nothing here loads or refreshes them,

@@ -2,7 +2,7 @@ using ReactiveUI;
 using System.Reactive;
 using System.Reactive.Linq;
 
-namespace ALNERIO.Elnefen.ViewModels;
+namespace ALNERIO.Achievo.ViewModels;
 
 public class PromotionNewUIViewModel : ReactiveObject
 {

@@ -1,11 +1,11 @@
 using System.Collections.ObjectModel;
-using ALNERIO.Elnefen.Models;
-using ALNERIO.Elnefen.Models.PromotionsModel;
+using ALNERIO.Achievo.Models;
+using static ALNERIO.Achievo.Models.PromotionsModel;
 using Microcharts;
 using ReactiveUI;
 using SkiaSharp;
 
-namespace ALNERIO.Elnefen.ViewModels
+namespace ALNERIO.Achievo.ViewModels
 {
     /// <summary>
     /// Twelve monthly sample entries in calendar order, all one color; the chart draws them in list

@@ -1,11 +1,11 @@
 using System.Collections.ObjectModel;
-using ALNERIO.Elnefen.Models;
-using ALNERIO.Elnefen.Models.PromotionsModel;
+using ALNERIO.Achievo.Models;
+using static ALNERIO.Achievo.Models.PromotionsModel;
 using Microcharts;
 using ReactiveUI;
 using SkiaSharp;
 
-namespace ALNERIO.Elnefen.ViewModels
+namespace ALNERIO.Achievo.ViewModels
 {
     /// <summary>
     /// Holds the same twelve monthly sample entries as the single-chart view model; change both

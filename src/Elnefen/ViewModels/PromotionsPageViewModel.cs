@@ -1,9 +1,9 @@
 using System.Collections.ObjectModel;
 using System.ComponentModel;
-using ALNERIO.Elnefen.Models;
-using ALNERIO.Elnefen.Models.PromotionsModel;
+using ALNERIO.Achievo.Models;
+using static ALNERIO.Achievo.Models.PromotionsModel;
 
-namespace ALNERIO.Elnefen.ViewModels
+namespace ALNERIO.Achievo.ViewModels
 {
     public class PromotionsPageViewModel : INotifyPropertyChanged
     {

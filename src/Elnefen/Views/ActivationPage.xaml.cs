@@ -1,7 +1,6 @@
-using ALNERIO.Elnefen.Constants;
-using ALNERIO.Elnefen.DependencyServices;
-using ALNERIO.Elnefen.Models.Login;
-using ALNERIO.Elnefen.ViewModels;
+using ALNERIO.Achievo.Constants;
+using ALNERIO.Achievo.DependencyServices;
+using ALNERIO.Achievo.ViewModels;
 using Newtonsoft.Json;
 using ReactiveUI;
 using ReactiveUI.Maui;
@@ -11,7 +10,7 @@ using System.Text.RegularExpressions;
 using Plugin.Multilingual;
 using System.Resources;
 
-namespace ALNERIO.Elnefen.Views;
+namespace ALNERIO.Achievo.Views;
 
 [XamlCompilation(XamlCompilationOptions.Compile)]
 public partial class ActivationPage : ReactiveContentPage<ActivationPageViewModel>

@@ -1,6 +1,6 @@
-using ALNERIO.Elnefen.ViewModels;
+using ALNERIO.Achievo.ViewModels;
 
-namespace ALNERIO.Elnefen.Views;
+namespace ALNERIO.Achievo.Views;
 
 public partial class AddInvoicePage : ReactiveUI.Maui.ReactiveContentPage<AddInvoicePageViewModel>
 {

@@ -1,7 +1,7 @@
-using ALNERIO.Elnefen.ViewModels;
+using ALNERIO.Achievo.ViewModels;
 using ReactiveUI.Maui;
 
-namespace ALNERIO.Elnefen.Views;
+namespace ALNERIO.Achievo.Views;
 
 public partial class GQManagerView : ReactiveContentPage<GQManagerViewModel>
 {

@@ -1,8 +1,8 @@
 using ReactiveUI.Maui;
-using ALNERIO.Elnefen.ViewModels;
+using ALNERIO.Achievo.ViewModels;
 
 
-namespace ALNERIO.Elnefen.Views
+namespace ALNERIO.Achievo.Views
 {
     public partial class HomePage : ReactiveContentPage<HomeViewModel>
     {

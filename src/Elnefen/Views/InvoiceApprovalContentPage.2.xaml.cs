@@ -1,9 +1,9 @@
-namespace ALNERIO.Elnefen.Views;
+namespace ALNERIO.Achievo.Views;
 
 using Acr.UserDialogs;
 using Microsoft.Maui.Controls.Xaml;
 using ReactiveUI.Maui;
-using ALNERIO.Elnefen.ViewModels;
+using ALNERIO.Achievo.ViewModels;
 
 [XamlCompilation(XamlCompilationOptions.Compile)]
 public partial class InvoiceApprovalContentPage : ReactiveContentPage<InvoiceApprovalContentPageViewModel>

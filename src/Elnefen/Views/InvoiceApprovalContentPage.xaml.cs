@@ -1,12 +1,10 @@
-using ALNERIO.Elnefen.CustomControl;
-using ALNERIO.Elnefen.CustomControls;
-using ALNERIO.Elnefen.ViewModels;
+using ALNERIO.Achievo.ViewModels;
 using ReactiveUI;
 using ReactiveUI.Maui;
 using Splat;
 using System.Reactive;
 
-namespace ALNERIO.Elnefen.Views;
+namespace ALNERIO.Achievo.Views;
 
 public partial class InvoiceApprovalContentPage : ReactiveContentPage<InvoiceApprovalContentPageViewModel>
 {

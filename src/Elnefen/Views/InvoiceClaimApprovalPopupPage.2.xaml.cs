@@ -1,12 +1,10 @@
 using System.Windows.Input;
 using Mopups.Services;
 using Mopups.Pages;
-using ALNERIO.Elnefen.ViewModels;
-using ALNERIO.Elnefen.Repositories;
-using ALNERIO.Elnefen.Services;
-using ALNERIO.Elnefen.Models;
+using ALNERIO.Achievo.ViewModels;
+using ALNERIO.Achievo.Models;
 using Sentry;
-namespace ALNERIO.Elnefen.Views;
+namespace ALNERIO.Achievo.Views;
 
 [XamlCompilation(XamlCompilationOptions.Compile)]
 

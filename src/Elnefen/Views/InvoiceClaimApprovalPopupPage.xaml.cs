@@ -1,26 +1,23 @@
-using ALNERIO.Elnefen.DependencyServices;
-using ALNERIO.Elnefen.Models;
-using ALNERIO.Elnefen.Models.Claim;
-using ALNERIO.Elnefen.Services;
-using ALNERIO.Elnefen.Util;
-using ALNERIO.Elnefen.ViewModels;
+using ALNERIO.Achievo.DependencyServices;
+using ALNERIO.Achievo.Models;
+using static ALNERIO.Achievo.Models.Claim;
+using ALNERIO.Achievo.Util;
+using ALNERIO.Achievo.ViewModels;
 using CommunityToolkit.Maui;
 using Microsoft.Extensions.Logging;
 using Mopups.Pages;
 using Mopups.Services;
-using UraniumUI.Dialogs;
 using Acr.UserDialogs;
-using static ALNERIO.Elnefen.Util.AppConstants;
+using static ALNERIO.Achievo.Constants.AppConstants;
 using System.Net;
 using Plugin.Fingerprint;
 using Plugin.Fingerprint.Abstractions;
-using DORRIRA.Elnefen.Util;
 using Microsoft.Maui.Controls.PlatformConfiguration;
 using Color = Microsoft.Maui.Graphics.Color;
 using TapGestureRecognizer = Microsoft.Maui.Controls.TapGestureRecognizer;
 using Newtonsoft.Json;
 
-namespace ALNERIO.Elnefen.Views;
+namespace ALNERIO.Achievo.Views;
 
 public partial class InvoiceClaimApprovalPopupPage : PopupPage
 {
@@ -57,7 +54,7 @@ public partial class InvoiceClaimApprovalPopupPage : PopupPage
                 InvoiceDate.Text = currentInvoiceHistory.createdOn;
             // A rejected claim with an empty additionalData1 is shown read-only. The detail list
             // collapses to zero height and the remarks and both button rows are hidden.
-            if(invoiceHistory.invoiceStatus == ALNERIO.Elnefen.Util.AppConstants.InvoiceHistoryStatus.REJECTED.ToString() && invoiceHistory.additionalData1=="") // VP Case
+            if(invoiceHistory.invoiceStatus == ALNERIO.Achievo.Util.AppConstants.InvoiceHistoryStatus.REJECTED.ToString() && invoiceHistory.additionalData1=="") // VP Case
             {
                 invoiceApprovalListView.HeightRequest = 0;
                 RemarksSection.IsVisible = false;
@@ -71,14 +68,14 @@ public partial class InvoiceClaimApprovalPopupPage : PopupPage
                 // The status is remapped from additionalData1. The mapped value is also written
                 // back into currentInvoiceHistory.invoiceStatus, so every later check in this page
                 // sees the mapped status, not the one the server sent.
-                if (invoiceHistory.invoiceStatus == ALNERIO.Elnefen.Util.AppConstants.InvoiceHistoryStatus.PENDFORAPPROVAL.ToString())
+                if (invoiceHistory.invoiceStatus == ALNERIO.Achievo.Util.AppConstants.InvoiceHistoryStatus.PENDFORAPPROVAL.ToString())
                 {
-                    if (invoiceHistory.additionalData1 == ALNERIO.Elnefen.Util.AppConstants.InvoiceHistoryStatus.PENDINGFORVPAPPROVAL.ToString())
+                    if (invoiceHistory.additionalData1 == ALNERIO.Achievo.Util.AppConstants.InvoiceHistoryStatus.PENDINGFORVPAPPROVAL.ToString())
                     {
                         Status.Text = InvoiceHistoryStatus.PENDINGFORVPAPPROVAL.ToString();
                         currentInvoiceHistory.invoiceStatus = InvoiceHistoryStatus.PENDINGFORVPAPPROVAL.ToString();
                     }
-                    else if (invoiceHistory.additionalData1.Equals(ALNERIO.Elnefen.Util.AppConstants.InvoiceHistoryStatus.PENDINGFORGMAPPROVAL.ToString()))
+                    else if (invoiceHistory.additionalData1.Equals(ALNERIO.Achievo.Util.AppConstants.InvoiceHistoryStatus.PENDINGFORGMAPPROVAL.ToString()))
                     {
                         Status.Text = InvoiceHistoryStatus.PENDINGFORGMAPPROVAL.ToString();
                         currentInvoiceHistory.invoiceStatus = InvoiceHistoryStatus.PENDINGFORGMAPPROVAL.ToString();
@@ -94,14 +91,14 @@ public partial class InvoiceClaimApprovalPopupPage : PopupPage
                         currentInvoiceHistory.invoiceStatus = invoiceHistory.invoiceStatus.ToUpperInvariant();
                     }
                 }
-                else if (currentInvoiceHistory.invoiceStatus.ToLowerInvariant().Equals(ALNERIO.Elnefen.Util.AppConstants.ConSentEinvoice.ISSUED.ToLowerInvariant()))
+                else if (currentInvoiceHistory.invoiceStatus.ToLowerInvariant().Equals(ALNERIO.Achievo.Util.AppConstants.ConSentEinvoice.ISSUED.ToLowerInvariant()))
                 {
-                    if (invoiceHistory.additionalData1 == ALNERIO.Elnefen.Util.AppConstants.InvoiceHistoryStatus.PENDINGFORVPAPPROVAL.ToString())
+                    if (invoiceHistory.additionalData1 == ALNERIO.Achievo.Util.AppConstants.InvoiceHistoryStatus.PENDINGFORVPAPPROVAL.ToString())
                     {
                         Status.Text = InvoiceHistoryStatus.PENDINGFORVPAPPROVAL.ToString();
                         currentInvoiceHistory.invoiceStatus = InvoiceHistoryStatus.PENDINGFORVPAPPROVAL.ToString();
                     }
-                    else if (invoiceHistory.additionalData1.Equals(ALNERIO.Elnefen.Util.AppConstants.InvoiceHistoryStatus.PENDINGFORGMAPPROVAL.ToString()))
+                    else if (invoiceHistory.additionalData1.Equals(ALNERIO.Achievo.Util.AppConstants.InvoiceHistoryStatus.PENDINGFORGMAPPROVAL.ToString()))
                     {
                         Status.Text = InvoiceHistoryStatus.PENDINGFORGMAPPROVAL.ToString();
                         currentInvoiceHistory.invoiceStatus = InvoiceHistoryStatus.PENDINGFORGMAPPROVAL.ToString();
@@ -192,8 +189,8 @@ public partial class InvoiceClaimApprovalPopupPage : PopupPage
                                 SingleButtonView.IsVisible = true;
                                 // The single-row buttons get their captions from the InvoiceStatus
                                 // enum names.
-                                ApproveBtnSingle.Text = ALNERIO.Elnefen.Util.AppConstants.InvoiceStatus.Approved.ToString();
-                                RejectBtnSingle.Text = ALNERIO.Elnefen.Util.AppConstants.InvoiceStatus.Rejected.ToString();
+                                ApproveBtnSingle.Text = ALNERIO.Achievo.Util.AppConstants.InvoiceStatus.Approved.ToString();
+                                RejectBtnSingle.Text = ALNERIO.Achievo.Util.AppConstants.InvoiceStatus.Rejected.ToString();
                                 ButtonView.IsVisible = false;
                             }
                             else

@@ -1,9 +1,9 @@
 using System;
 using System.Collections.ObjectModel;
 using System.Net;
-using ALNERIO.Elnefen.Models;
-using ALNERIO.Elnefen.Models.Claim;
-using ALNERIO.Elnefen.Service.Services;
+using ALNERIO.Achievo.Models;
+using static ALNERIO.Achievo.Models.Claim;
+using ALNERIO.Achievo.Service.Services;
 using Mopups.Pages;
 using Mopups.Animations;
 using Mopups.Enums;
@@ -11,7 +11,7 @@ using Acr.UserDialogs;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 
-namespace ALNERIO.Elnefen.Views;
+namespace ALNERIO.Achievo.Views;
 
 public partial class InvoiceClaimPopupPage : PopupPage
 {

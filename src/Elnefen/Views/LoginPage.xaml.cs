@@ -1,10 +1,9 @@
 using Akavache;
-using ALNERIO.Elnefen.Constants;
-using ALNERIO.Elnefen.DependencyServices;
-using ALNERIO.Elnefen.Models;
-using ALNERIO.Elnefen.ServiceClients;
-using ALNERIO.Elnefen.Util;
-using ALNERIO.Elnefen.Views;
+using ALNERIO.Achievo.Constants;
+using ALNERIO.Achievo.DependencyServices;
+using ALNERIO.Achievo.Models;
+using ALNERIO.Achievo.Util;
+using ALNERIO.Achievo.Views;
 using HtmlAgilityPack;
 using Maui.DataGrid;
 using Microsoft.Maui;
@@ -25,7 +24,7 @@ using System.Reactive.Linq;
 using System.Threading.Tasks;
 using static Microsoft.Maui.ApplicationModel.Permissions;
 
-namespace ALNERIO.Elnefen.Views;
+namespace ALNERIO.Achievo.Views;
 
 public partial class LoginPage : ReactiveContentPage<ViewModels.LoginPageViewModel>
 {

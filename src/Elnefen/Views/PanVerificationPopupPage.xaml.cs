@@ -4,7 +4,7 @@ using Mopups.Animations;
 using Mopups.Enums;
 using Microsoft.Maui.Controls;
 
-namespace ALNERIO.Elnefen.Views;
+namespace ALNERIO.Achievo.Views;
 
 public partial class PanVerificationPopupPage : PopupPage
 {

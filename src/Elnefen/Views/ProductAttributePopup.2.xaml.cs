@@ -1,6 +1,5 @@
 #region
 
-using ALNERIO.Elnefen.DatabaseManagers;
 using Microsoft.Maui.Controls;
 using Microsoft.Maui.Graphics;
 using Mopups.Pages;
@@ -8,7 +7,7 @@ using Mopups.Services;
 
 #endregion
 
-namespace ALNERIO.Elnefen.Views;
+namespace ALNERIO.Achievo.Views;
 
 public partial class ProductAttributePopup : PopupPage
 {

@@ -1,14 +1,12 @@
-using ALNERIO.Elnefen.Dtos;
-using ALNERIO.Elnefen.Models;
-using ALNERIO.Elnefen.Resources.Localization;
-using ALNERIO.Elnefen.ViewModels;
+using ALNERIO.Achievo.Models;
+using ALNERIO.Achievo.ViewModels;
 using Microsoft.Maui.Controls;
 using Microsoft.Maui.Graphics;
 using System;
 using System.Linq;
 using System.Threading.Tasks;
 
-namespace ALNERIO.Elnefen.Views;
+namespace ALNERIO.Achievo.Views;
 
 public partial class ProductAttributePopup : Mopups.Pages.PopupPage
 {

@@ -1,13 +1,12 @@
 using Bit.Client.Custom.Enums;
 using Bit.Client.Custom.Models;
 using Bit.Services.Custom.DataServices.RalnoZa;
-using ALNERIO.ElnefenCore.Views;
 using CommunityToolkit.Maui.Core.Extensions;
 using CommunityToolkit.Maui.Extensions;
 using Mopups.Services;
 using XC = Bit.CustomArchitecture;
 
-namespace ALNERIO.Elnefen.Views;
+namespace ALNERIO.Achievo.Views;
 
 public partial class ProductAttributePopup
 {

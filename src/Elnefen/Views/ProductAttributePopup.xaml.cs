@@ -2,7 +2,7 @@ using Mopups.Pages;
 using System.Collections.ObjectModel;
 using Color = Microsoft.Maui.Graphics.Color;
 
-namespace ALNERIO.Elnefen.Views
+namespace ALNERIO.Achievo.Views
 {
     public partial class ProductAttributePopup : PopupPage
     {

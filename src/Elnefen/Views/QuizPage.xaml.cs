@@ -1,10 +1,10 @@
-using ALNERIO.Elnefen.Constants;
-using ALNERIO.Elnefen.Models;
+using ALNERIO.Achievo.Constants;
+using ALNERIO.Achievo.Models;
 using Newtonsoft.Json;
 using System.Globalization;
 using System.Net;
 
-namespace ALNERIO.Elnefen.Views;
+namespace ALNERIO.Achievo.Views;
 
 public partial class QuizPage : ContentPage
 {

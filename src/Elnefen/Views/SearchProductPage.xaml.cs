@@ -1,20 +1,20 @@
 using System.Collections.ObjectModel;
-using ALNERIO.Elnefen.Constants;
+using ALNERIO.Achievo.Constants;
 using Microsoft.Extensions.DependencyInjection;
 using Microsoft.Maui.ApplicationModel;
 using Microsoft.Maui.Controls.Xaml;
 using Mopups.Services;
 using ReactiveUI;
 
-namespace ALNERIO.Elnefen.Views;
+namespace ALNERIO.Achievo.Views;
 
 [XamlCompilation(XamlCompilationOptions.Compile)]
 public partial class SearchProductPage
 {
     bool isAdditionalField = false;
-    private List<ALNERIO.Elnefen.Models.InvoiceSubsmissionRequestModel.FieldArray> additionLineItemFields;
+    private List<ALNERIO.Achievo.Models.InvoiceSubsmissionRequestModel.FieldArray> additionLineItemFields;
     public SearchProductPage(Models.Claim.Product selProduct = null, bool IsAdditionalField = false,
-                                List<ALNERIO.Elnefen.Models.InvoiceSubsmissionRequestModel.FieldArray> AdditionLineItemFields = null)
+                                List<ALNERIO.Achievo.Models.InvoiceSubsmissionRequestModel.FieldArray> AdditionLineItemFields = null)
     {
         InitializeComponent();
         ViewModel = new ViewModels.SearchProductPageViewModel(selProduct);
@@ -42,7 +42,7 @@ public partial class SearchProductPage
             var productList = ViewModel.MasterProductsList.Where(x => x.externalIdentifier.Contains(e.NewTextValue)).ToList();
             // A new collection is assigned rather than clearing the old one, so the ItemsSource
             // binding sees a property change and swaps the whole list.
-            ViewModel.ProductsList = new ObservableCollection<ALNERIO.Elnefen.Models.Claim.Product>();
+            ViewModel.ProductsList = new ObservableCollection<ALNERIO.Achievo.Models.Claim.Product>();
             foreach (var item in productList.ToList())
             {
                 ViewModel.ProductsList.Add(item);
@@ -59,7 +59,7 @@ public partial class SearchProductPage
         AppConstants.InvoiceTransitData.isAdditionalLineItemField = isAdditionalField;
         // The list is replaced with a new empty one before it is handed back, so any fields passed
         // to the constructor are dropped.
-        additionLineItemFields = new List<ALNERIO.Elnefen.Models.InvoiceSubsmissionRequestModel.FieldArray>();
+        additionLineItemFields = new List<ALNERIO.Achievo.Models.InvoiceSubsmissionRequestModel.FieldArray>();
         AppConstants.InvoiceTransitData.AdditionalFieldItems = additionLineItemFields;
         AppConstants.InvoiceTransitData.InvoiceClaimTransitData = selectedProduct;
         await  Navigation.PopAsync();

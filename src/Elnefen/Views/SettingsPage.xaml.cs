@@ -1,9 +1,9 @@
 using System.Reactive.Disposables;
-using ALNERIO.Elnefen.ViewModels;
+using ALNERIO.Achievo.ViewModels;
 using ReactiveUI;
 using ReactiveUI.Maui;
 
-namespace ALNERIO.Elnefen.Views;
+namespace ALNERIO.Achievo.Views;
 
 public partial class SettingsPage : ReactiveContentPage<SettingsPageViewModel>
 {

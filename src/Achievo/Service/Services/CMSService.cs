@@ -6,6 +6,7 @@ using ALNERIO.Achievo.Service.Services.Networking;
 using System.Text.Json;
 using System.Net;
 using System.Reactive.Linq;
+using FileWebResponse = ALNERIO.Achievo.Models.FileWebResponse;
 
 namespace ALNERIO.Achievo.Service.Services
 {

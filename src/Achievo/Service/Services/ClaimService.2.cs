@@ -1,7 +1,6 @@
 using ALNERIO.Achievo.Constants;
 using ALNERIO.Achievo.Models;
-using ALNERIO.Achievo.Models.AlnerioAPIModels.Request;
-using ALNERIO.Achievo.Models.Claim;
+using static ALNERIO.Achievo.Models.Claim;
 using ALNERIO.Achievo.Service.IServices;
 using System.Net;
 using System.Net.Http.Headers;

@@ -4,7 +4,7 @@ using ALNERIO.Achievo.Service.IServices;
 using ALNERIO.Achievo.Models;
 using Akavache;
 using System.Net;
-using ALNERIO.Achievo.Models.Claim;
+using static ALNERIO.Achievo.Models.Claim;
 using Newtonsoft.Json;
 using System.Reactive.Linq;
 using Sentry;

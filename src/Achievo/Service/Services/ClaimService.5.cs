@@ -7,10 +7,7 @@ using System.Net;
 using static ALNERIO.Achievo.Models.Claim;
 using static ALNERIO.Achievo.Models.InvoiceSubsmissionRequestModel;
 using System.Text.Json;
-using static ALNERIO.Achievo.Models.ClientClaimConfig;
-using static ALNERIO.Achievo.Models.ClientSearch;
 using System;
-using static ALNERIO.Achievo.Models.ClientClaimDetailV2;
 using System.Reactive.Disposables;
 
 namespace ALNERIO.Achievo.Service.Services

@@ -10,7 +10,6 @@ using System.Net;
 using Newtonsoft.Json;
 using static ALNERIO.Achievo.Models.InvoiceSubsmissionRequestModel;
 using User = ALNERIO.Achievo.Models.User;
-using Org.Json;
 using System.Text;
 
 namespace ALNERIO.Achievo.Service.Services

@@ -1,6 +1,5 @@
 using ALNERIO.Achievo.Constants;
 using ALNERIO.Achievo.Models;
-using ALNERIO.Achievo.Models.DBO;
 using ALNERIO.Achievo.Service.IServices;
 using ALNERIO.Achievo.Service.Services.Networking;
 using Mopups.Pages;
@@ -12,7 +11,6 @@ using System.Net.Http;
 using System.Net.Http.Headers;
 using System.Threading.Tasks;
 using System.Timers;
-using UraniumUI.Resources.StringResources;
 using static System.Net.WebRequestMethods;
 
 namespace ALNERIO.Achievo.Service.Services

@@ -1,8 +1,6 @@
 using Akavache;
 using ALNERIO.Achievo.Constants;
-using ALNERIO.Achievo.Helpers;
 using ALNERIO.Achievo.Models;
-using ALNERIO.Achievo.Models.Services;
 using ALNERIO.Achievo.Service.Services.Networking;
 using System;
 using System.Collections.Generic;

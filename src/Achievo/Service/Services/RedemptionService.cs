@@ -6,7 +6,6 @@ using ALNERIO.Achievo.Constants;
 using ALNERIO.Achievo.Models;
 using ALNERIO.Achievo.Service.Services.Networking;
 using ALNERIO.Achievo.Service.IServices;
-using ALNERIO.Achievo.Service.RealmTables;
 using Newtonsoft.Json;
 using HtmlAgilityPack;
 using Microsoft.Maui.Storage;

@@ -1,6 +1,6 @@
 using Newtonsoft.Json;
 
-namespace ALNERIO.Elnefen.Service.Services
+namespace ALNERIO.Achievo.Service.Services
 {
     /// <summary>
     /// Newtonsoft.Json maps the JSON key "inventoryCode" onto this record.

@@ -1,0 +1,45 @@
+// Stands in for Microsoft.Maui.Controls.MessagingCenter, which MAUI 10 made internal: a small
+// stand-in written from the app's calls (notes/externals.md §18). The app reaches it through
+// `global using Stubs.Messaging;`, which wins over MAUI's inaccessible class.
+namespace Stubs.Messaging;
+
+/// <summary>
+/// Delivers a message to the callbacks subscribed to it with the same TSender and TArgs, at once and
+/// on the sender's thread. Subscribers are held strongly.
+/// </summary>
+public static class MessagingCenter
+{
+    static readonly object Gate = new();
+    static readonly List<Subscription> Subscriptions = new();
+
+    public static void Subscribe<TSender, TArgs>(object subscriber, string message, Action<TSender, TArgs> callback)
+        where TSender : class
+    {
+        ArgumentNullException.ThrowIfNull(subscriber);
+        ArgumentNullException.ThrowIfNull(callback);
+        lock (Gate)
+        {
+            Subscriptions.Add(new Subscription(message, typeof(TSender), typeof(TArgs), subscriber, callback));
+        }
+    }
+
+    public static void Send<TSender, TArgs>(TSender sender, string message, TArgs args)
+        where TSender : class
+    {
+        ArgumentNullException.ThrowIfNull(sender);
+        List<Subscription> receivers;
+        lock (Gate)
+        {
+            receivers = Subscriptions
+                .Where(s => s.Message == message && s.SenderType == typeof(TSender) && s.ArgsType == typeof(TArgs))
+                .ToList();
+        }
+
+        foreach (var receiver in receivers)
+        {
+            ((Action<TSender, TArgs>)receiver.Callback)(sender, args);
+        }
+    }
+
+    sealed record Subscription(string Message, Type SenderType, Type ArgsType, object Subscriber, Delegate Callback);
+}
