@@ -76,13 +76,10 @@ public class MainActivity : MauiAppCompatActivity
 		base.OnActivityResult(requestCode, resultCode, data);
 	}
 
-	public override async void OnBackPressed()
+	public override void OnBackPressed()
 	{
 		// When SendBackPressed reports true, the top popup is popped; otherwise the default back
 		// action runs through the callback.
-		if (AndroidMopups.SendBackPressed(() => { base.OnBackPressed(); }))
-		{
-			await MopupService.Instance.PopAsync();
-		}
+		AndroidMopups.SendBackPressed(() => { base.OnBackPressed(); });
 	}
 }

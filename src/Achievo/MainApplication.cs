@@ -43,6 +43,7 @@ public class MainApplication : MauiApplication
 		{
 			if (view is BorderlessPicker)
 			{
+#if ANDROID
 				// Clears the native background and makes the colour and tint transparent, so no
 				// underline or box is drawn.
 				handler.PlatformView.Background = null;
@@ -50,6 +51,7 @@ public class MainApplication : MauiApplication
 				handler.PlatformView.SetTextColor(Android.Graphics.Color.Black);
 				handler.PlatformView.SetHintTextColor(Android.Graphics.Color.Gray);
 				handler.PlatformView.BackgroundTintList = Android.Content.Res.ColorStateList.ValueOf(Microsoft.Maui.Graphics.Colors.Transparent.ToAndroid());
+#endif
 			}
 		});
 	}

@@ -127,7 +127,7 @@ public class DataGrid : ContentView
 
         public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
         {
-            var paths = grid.Columns.Select(c => c.PropertyName).Where(p => !string.IsNullOrEmpty(p)).ToList();
+            var paths = grid.Columns.Where(c => c.IsVisible).Select(c => c.PropertyName).Where(p => !string.IsNullOrEmpty(p)).ToList();
             if (paths.Count == 0)
             {
                 return value as string ?? JsonConvert.SerializeObject(value);
@@ -157,6 +157,9 @@ public class DataGridColumn : BindableObject
         nameof(PropertyName), typeof(string), typeof(DataGridColumn));
 
     public string Title { get; set; }
+
+    /// <summary>A hidden column's values are not shown.</summary>
+    public bool IsVisible { get; set; } = true;
 
     /// <summary>The path, from a row's item, of the value this column shows.</summary>
     public string PropertyName

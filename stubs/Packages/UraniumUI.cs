@@ -39,6 +39,9 @@ namespace UraniumUI.Material.Controls
             set => SetValue(TextProperty, value);
         }
 
+        /// <summary>The field's caption.</summary>
+        public string Title { get; set; }
+
         public Color BorderColor { get; set; }
 
         public double CornerRadius { get; set; }

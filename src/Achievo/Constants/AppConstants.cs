@@ -314,6 +314,8 @@ namespace ALNERIO.Achievo.Constants
             public const string InvoiceClaimFileUpload = "api/invoice-claims/{0}/files";
             /// <summary>POST multipart: a new file, and deleted_0 = the file it replaces.</summary>
             public const string InvoiceReClaimFileUpload = "api/invoice-claims/{0}/files/replace";
+            /// <summary>POST form: fileLocation, fileName, filePath, fileType; answers the file's bytes.</summary>
+            public const string DownloadInvoiceFile = "api/invoice-claims/{0}/files/download";
             /// <summary>
             /// Empty filters are cut out by their "&amp;key=" text afterwards, and the caller may
             /// append "itemsPerPage=..&amp;pageNumber=.." directly, hence the trailing "&amp;".
@@ -333,6 +335,8 @@ namespace ALNERIO.Achievo.Constants
             public const string CouponClaimHistory = "api/coupon-claims/history?status={0}&couponCode={1}&productId={2}&claimedDate={3}";
             /// <summary>POST JSON: CouponSubmissionRequest.</summary>
             public const string SubmitClaimRequest = "api/coupon-claims";
+            /// <summary>POST JSON: the dealer, product, thickness and scanned coupons of a claim.</summary>
+            public const string SubmitDealerInfo = "api/coupon-claims/dealer-info";
 
             // ---- Sales claims ----
 
@@ -341,8 +345,13 @@ namespace ALNERIO.Achievo.Constants
             /// "&amp;salesStartDate=..", "&amp;salesEndDate=..", "&amp;searchTerm=..", "&amp;salesClaimStatus=..".
             /// </summary>
             public const string SalesClaim = "api/sales-claims/{0}/sales?itemsPerPage={1}&pageNumber={2}&userId={3}";
-            /// <summary>Format(X, claimConfigurationId, saleId): the sale's claim state.</summary>
+            /// <summary>
+            /// Format(X, claimConfigurationId, saleId): GET the sale's claim state; POST form
+            /// isChallenged (True/False), challengeReason: claims or challenges the sale.
+            /// </summary>
             public const string TheClaimSubmit = "api/sales-claims/{0}/sales/{1}";
+            /// <summary>POST form: resolveReason, claimedByUser.</summary>
+            public const string ResolveSalesClaim = "api/sales-claims/{0}/sales/{1}/resolution";
             /// <summary>Format(X, audienceId, userId): "true" or "false".</summary>
             public const string SalesAudience = "api/audiences/{0}/members/{1}";
             public const string GetClaimHistory = "api/audiences/{0}/claim-history";

@@ -1015,6 +1015,19 @@ namespace ALNERIO.Achievo.Models {
             public object attributes { get; set; }
             public string claimConfigurationId { get; set; }
             public string productMasterId { get; set; }
+            /// <summary>
+            /// The attribute name and value pairs typed in the product attribute pop-up, one per
+            /// entry slot.
+            /// </summary>
+            public List<products> productConfig { get; set; }
+        }
+
+        /// <summary>
+        /// One attribute name and the value searched for (getProductsByAttributes.productConfig).
+        /// </summary>
+        public class products {
+            public string name { get; set; }
+            public string value { get; set; }
         }
 
         public class Attributes {

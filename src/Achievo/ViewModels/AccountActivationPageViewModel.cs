@@ -370,7 +370,7 @@ namespace ALNERIO.Achievo.ViewModels
                             // missing before its loaderContent is assigned.
                             if (AppConstants.Web == null)
                             {
-                                AppConstants.Web = new WebResponse();
+                                AppConstants.Web = new Models.WebResponse();
                             }
 
                             if (AppConstants.Web.loaderContent == null)

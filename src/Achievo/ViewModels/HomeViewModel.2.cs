@@ -55,7 +55,7 @@ namespace ALNERIO.Achievo.ViewModels
         {
             try
             {
-                this.Tier = Global.userdata.tier;
+                this.Tier = Global.userdata.tier?.ToString();
 
 
                 OneSignalSDK.DotNet.OneSignal.Login(Global.userdata.id);
@@ -172,10 +172,10 @@ namespace ALNERIO.Achievo.ViewModels
                 HubItemCommand = ReactiveCommand.Create(HubItemExecuteCommand);
                 TheViewAllCommand = ReactiveCommand.Create(ExecuteViewAllCommand);
                 IconBackForViewAll = ReactiveCommand.Create(ExecuteViewAllBackCommand);
-                TheShowHomePageCommand = ReactiveCommand.Create(ExecuteTheShowHomePageCommand);
-                TheShowContestPageCommand = ReactiveCommand.Create(ExecuteTheShowContestPageCommand);
-                TheShowRewardsPageCommand = ReactiveCommand.Create(ExecuteTheShowRewardsPageCommand);
-                TheShowTrainingHubPageCommand = ReactiveCommand.Create(ExecuteTheShowTrainingHubPageCommand);
+                TheShowHomePageCommand = ReactiveCommand.CreateFromObservable(ExecuteTheShowHomePageCommand);
+                TheShowContestPageCommand = ReactiveCommand.CreateFromObservable(ExecuteTheShowContestPageCommand);
+                TheShowRewardsPageCommand = ReactiveCommand.CreateFromObservable(ExecuteTheShowRewardsPageCommand);
+                TheShowTrainingHubPageCommand = ReactiveCommand.CreateFromObservable(ExecuteTheShowTrainingHubPageCommand);
                 AddInvoiceCommand = ReactiveCommand.Create(ExecuteAddInvoiceCommand);
                 ScanCouponCommand = ReactiveCommand.Create(ExecuteScanCouponCommand);
                 RedeemButtonCommand = ReactiveCommand.Create(ExecuteRedeemCommand);

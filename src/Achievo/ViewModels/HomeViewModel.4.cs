@@ -32,12 +32,12 @@ namespace ALNERIO.Achievo.ViewModels
                 await Application.Current.MainPage.Navigation.PushAsync(new InvoiceHistoryContentPage());
             }
         }
-        async void uttMainBtn()
+        async void uttMainBtn(MenuModel.MenuItem menu)
         {
             // The approval summary is cached per claim, so the cache key and the page both use the
             // GUID taken from the menu URL.
             string claimGuid = StringUtil.ExtractGuid(menu.Url);
-           if(await offlineManager.isOfflineDataAvailableAsync($"GetInoviceClaimApprovalSummary_{claimGuid}"))
+           if(await isOfflineDataAvailableAsync($"GetInoviceClaimApprovalSummary_{claimGuid}"))
             {
                 await Application.Current.MainPage.Navigation.PushAsync(new InvoiceApprovalContentPage(claimGuid));
             }
@@ -48,15 +48,15 @@ namespace ALNERIO.Achievo.ViewModels
            
         }
 
-        async void invoiceDetailsBtnTapped()
+        async void invoiceDetailsBtnTapped(MenuModel.MenuItem menu = null)
         {
-            StringUtil.ExtractGuid(menu.Url);
-            if(await offlineManager.isOfflineDataAvailableAsync("AddInvoicePageVisited"))
+            StringUtil.ExtractGuid(menu?.Url);
+            if(await isOfflineDataAvailableAsync("AddInvoicePageVisited"))
             {
                 // This flag tells the add-invoice page that it was opened from the home screen
                 // rather than after validation, which is why no validation responses are passed.
                 IsNavigatedDirectlyToAddInvoicePage.isNavigatedDirectly = true;
-                await Application.Current.MainPage.Navigation.PushAsync(new AddInvoicePage(invoiceValidationResponses: null));
+                await Application.Current.MainPage.Navigation.PushAsync(new AddInvoicePage(null, ""));
             }
             else
             {
@@ -66,7 +66,7 @@ namespace ALNERIO.Achievo.ViewModels
         }
         async void settingsBtnTapped()
         {
-            if (await offlineManager.isOfflineDataAvailableAsync("SettingsPage_offlineData"))
+            if (await isOfflineDataAvailableAsync("SettingsPage_offlineData"))
             {
                 
                 Application.Current.MainPage.Navigation.PushAsync(new SettingsPage());
@@ -78,9 +78,9 @@ namespace ALNERIO.Achievo.ViewModels
                 DependencyService.Get<IToast>().ShowToastMsg(AppConstants.ApiUrl.SelectedCultureTrans.CachecTrans);
             }
         }
-        async void invoiceClaimConfigBtnTapped()
+        async void invoiceClaimConfigBtnTapped(MenuModel.MenuItem menu)
         {
-            if (await offlineManager.isOfflineDataAvailableAsync("InvoiceClaimConfig"))
+            if (await isOfflineDataAvailableAsync("InvoiceClaimConfig"))
             {
                 // Sets the shared invoice-claim URL from the menu GUID before navigating, so the
                 // coupon history page opens with the claim chosen here.
@@ -98,7 +98,7 @@ namespace ALNERIO.Achievo.ViewModels
         async void invoiceScanBtnTapped()
         {
             // Scanning needs the cached submit-claim response before it asks for the camera.
-            if (await offlineManager.isOfflineDataAvailableAsync("SubmitClaimResponse"))
+            if (await isOfflineDataAvailableAsync("SubmitClaimResponse"))
             {
 
                 // Camera permission is requested only when it is not already granted. Dealer
@@ -125,13 +125,13 @@ namespace ALNERIO.Achievo.ViewModels
 
 
         }
-        async void saImgTapped()
+        async void saImgTapped(MenuModel.MenuItem menu)
         {
             try
             {
                 // Content pages are cached per GUID, and the menu name is passed along with it.
                 string climaGuid = StringUtil.ExtractGuid(menu.Url);
-                if (await offlineManager.isOfflineDataAvailableAsync($"CMS_{climaGuid}"))
+                if (await isOfflineDataAvailableAsync($"CMS_{climaGuid}"))
                 {
                     
                     await Application.Current.MainPage.Navigation.PushAsync(new AboutUSContentPage(climaGuid, menu.Name));
@@ -152,7 +152,7 @@ namespace ALNERIO.Achievo.ViewModels
         {
             // Without cached redemption data, a generic message is shown instead of the
             // cached-data message used by the other actions.
-            if (await offlineManager.isOfflineDataAvailableAsync("Redemption"))
+            if (await isOfflineDataAvailableAsync("Redemption"))
             {
                 await Application.Current.MainPage.Navigation.PushAsync(new RedeemWebviewPage());
             }

@@ -172,5 +172,45 @@ namespace ALNERIO.Achievo.Views
         private void ImageButton_Clicked(object sender, global::System.EventArgs e)
         {
         }
+
+        private void Resubmit_Tapped(object sender, global::Microsoft.Maui.Controls.TappedEventArgs e)
+        {
+            // The tapped image's ClassId is the row's "invoiceId,lineItemID", the form AddInvoicePage
+            // splits when it loads the claim for resubmission.
+            ViewModel.Resubmit((sender as global::Microsoft.Maui.Controls.Image).ClassId);
+        }
+
+        /// <summary>
+        /// Puts the texts of the user's culture on the page's labels. With no culture, or none that
+        /// matches, the labels keep their English texts.
+        /// </summary>
+        private void getLanguage()
+        {
+            try
+            {
+                global::ALNERIO.Achievo.Constants.AppConstants.ApiUrl.MultiLanguage = global::Newtonsoft.Json.JsonConvert.DeserializeObject<global::System.Collections.Generic.List<global::ALNERIO.Achievo.Models.Language>>(global::ALNERIO.Achievo.Constants.AppConstants.ApiUrl.ApiLanguageJson);
+                var languages = global::ALNERIO.Achievo.Constants.AppConstants.ApiUrl.MultiLanguage;
+                if (!string.IsNullOrEmpty(global::ALNERIO.Achievo.Models.Global.userdata.culture))
+                {
+                    global::ALNERIO.Achievo.Constants.AppConstants.ApiUrl.SelectedCultureTrans = languages.Where(x => x.CultureName.ToLower() == global::ALNERIO.Achievo.Models.Global.userdata.culture.ToLower()).FirstOrDefault();
+                    var translation = global::ALNERIO.Achievo.Constants.AppConstants.ApiUrl.SelectedCultureTrans;
+                    if (translation != null)
+                    {
+                        lblInvoice.Text = translation.InvoiceTrans;
+                        ClaimedInvoice.Text = translation.ClaimedInvoiceTrans;
+                        Filter.Text = translation.ApplyFiltersTrans;
+                        NoRecordLabel.Text = translation.NoRecordTrans;
+                    }
+                }
+                else
+                {
+                    global::System.Console.WriteLine("failed language");
+                }
+            }
+            catch (global::System.Exception ex)
+            {
+                global::System.Console.WriteLine(ex);
+            }
+        }
     }
 }

@@ -278,7 +278,7 @@ public partial class AddInvoicePage : ReactiveUI.Maui.ReactiveContentPage<ALNERI
                                     // field.
                                     date.DateSelected += (sender, e) =>
                                     {
-                                        SetData(fieldDetail.destination, date.Date.ToString("yyyy-MM-dd"));
+                                        SetData(fieldDetail.destination, date.Date?.ToString("yyyy-MM-dd"));
                                     };
 
 
@@ -343,7 +343,7 @@ public partial class AddInvoicePage : ReactiveUI.Maui.ReactiveContentPage<ALNERI
                                     };
                                     date.DateSelected += (sender, e) =>
                                     {
-                                        SetData(fieldDetail.destination, date.Date.ToString("yyyy-MM-dd"));
+                                        SetData(fieldDetail.destination, date.Date?.ToString("yyyy-MM-dd"));
                                     };
 
 
@@ -408,7 +408,7 @@ public partial class AddInvoicePage : ReactiveUI.Maui.ReactiveContentPage<ALNERI
                                 };
                                 date.DateSelected += (sender, e) =>
                                 {
-                                    SetData(fieldDetail.destination, date.Date.ToString("yyyy-MM-dd"));
+                                    SetData(fieldDetail.destination, date.Date?.ToString("yyyy-MM-dd"));
                                 };
 
 

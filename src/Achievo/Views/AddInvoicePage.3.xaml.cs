@@ -168,14 +168,14 @@ public partial class AddInvoicePage : ReactiveContentPage<AddInvoicePageViewMode
 			invoicedate.IsVisible = true;
 			// An unset picker reads as DateTime.MinValue, so the entry shows today's date in that
 			// case.
-			invoiceDateEntry.Text = invoicedate.Date == DateTime.MinValue ? DateTime.Now.ToString("dd/MM/yyyy") : invoicedate.Date.ToString("dd/MM/yyyy");
+			invoiceDateEntry.Text = invoicedate.Date == DateTime.MinValue ? DateTime.Now.ToString("dd/MM/yyyy") : invoicedate.Date?.ToString("dd/MM/yyyy");
 			invoiceDateEntry.IsVisible = false;
 			invoicedate.Focus();
 		});
 	}
 	void invoicedate_DateSelected(System.Object sender, Microsoft.Maui.Controls.DateChangedEventArgs e)
 	{
-		invoiceDateEntry.Text = invoicedate.Date.ToString("dd/MM/yyyy");
+		invoiceDateEntry.Text = invoicedate.Date?.ToString("dd/MM/yyyy");
 	}
 	void RemoveProduct_Tapped(System.Object sender, System.EventArgs e)
 	{
@@ -211,7 +211,7 @@ public partial class AddInvoicePage : ReactiveContentPage<AddInvoicePageViewMode
 	void DatePicker_Tapped(System.Object sender, System.EventArgs e)
 	{
 		invoicedate.IsVisible = true;
-		invoiceDateEntry.Text = invoicedate.Date == DateTime.MinValue ? DateTime.Now.ToString("dd/MM/yyyy") : invoicedate.Date.ToString("dd/MM/yyyy");
+		invoiceDateEntry.Text = invoicedate.Date == DateTime.MinValue ? DateTime.Now.ToString("dd/MM/yyyy") : invoicedate.Date?.ToString("dd/MM/yyyy");
 		invoiceDateEntry.IsVisible = false;
 		invoicedate.Focus();
 	}

@@ -31,21 +31,21 @@ public partial class FilterInventory : PopupPage
 
         private void From_DateSelectedSales(object sender, DateChangedEventArgs e)
         {
-            AppConstants.Settings.SalesClaimFilter.FromSellingDate = FromDatePickerSales.Date.ToString("yyyy-MM-dd'T'00:00:00'Z'");
+            AppConstants.Settings.SalesClaimFilter.FromSellingDate = FromDatePickerSales.Date.Value.ToString("yyyy-MM-dd'T'00:00:00'Z'");
         }
 
         private void To_DateSelectedSales(object sender, DateChangedEventArgs e)
         {
             // The chosen To date is stored with a fixed 12:00:00Z time; only the calendar day
             // comes from the picker.
-            AppConstants.Settings.SalesClaimFilter.ToSellingDate = ToDatePickerSales.Date.ToString("yyyy-MM-dd'T'12:00:00'Z'");
+            AppConstants.Settings.SalesClaimFilter.ToSellingDate = ToDatePickerSales.Date.Value.ToString("yyyy-MM-dd'T'12:00:00'Z'");
         }
 
         private async void Button_Clicked(object sender, EventArgs e)
         {
             // Apply overwrites ToSellingDate even if the To picker never fired DateSelected;
             // adding 23 hours keeps the same calendar day, so the string is unchanged.
-            AppConstants.Settings.SalesClaimFilter.ToSellingDate = ToDatePickerSales.Date.AddHours(23).ToString("yyyy-MM-dd'T'12:00:00'Z'");
+            AppConstants.Settings.SalesClaimFilter.ToSellingDate = ToDatePickerSales.Date.Value.AddHours(23).ToString("yyyy-MM-dd'T'12:00:00'Z'");
 
             await MopupService.Instance.PopAllAsync();
         }

@@ -410,14 +410,14 @@ public partial class FilterPage : PopupPage
 
 	private void CouponClaimDatePicker_DateSelected(object sender, DateChangedEventArgs e)
 	{
-		CouponClaimedDate = CouponClaimDatePicker.Date;
+		CouponClaimedDate = CouponClaimDatePicker.Date.Value;
 	}
 
 	private void CouponClaimDatePicker_Focused(object sender, FocusEventArgs e)
 	{
 		// Focusing the picker fills CouponClaimedDate at once, so the filter can be applied
 		// without changing the date. MinValue in the picker is replaced by today.
-		CouponClaimedDate = CouponClaimDatePicker.Date.Equals(DateTime.MinValue) ? DateTime.Today.Date : CouponClaimDatePicker.Date;
+		CouponClaimedDate = CouponClaimDatePicker.Date.Equals(DateTime.MinValue) ? DateTime.Today.Date : CouponClaimDatePicker.Date.Value;
 	}
 
 	private void TapGestureRecognizer_Tapped(object sender, EventArgs e)

@@ -229,20 +229,20 @@ public partial class FilterPage : PopupPage
     /// </summary>
     private void To_DateSelectedSales(object sender, DateChangedEventArgs e)
     {
-        SaleToDate = ToDatePickerSales.Date;
+        SaleToDate = ToDatePickerSales.Date.Value;
     }
     private void From_DateSelectedSales(object sender, DateChangedEventArgs e)
     {
-        SaleFromDate = FromDatePickerSales.Date;
+        SaleFromDate = FromDatePickerSales.Date.Value;
     }
 
     private void To_DateSelectedClaim(object sender, DateChangedEventArgs e)
     {
-        ClaimToDate = ToDatePickerClaim.Date;
+        ClaimToDate = ToDatePickerClaim.Date.Value;
     }
     private void From_DateSelectedClaim(object sender, DateChangedEventArgs e)
     {
-        ClaimFromDate = FromDatePickerClaim.Date;
+        ClaimFromDate = FromDatePickerClaim.Date.Value;
 
     }
     /// <summary>

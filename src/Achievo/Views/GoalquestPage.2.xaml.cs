@@ -2,6 +2,15 @@ namespace ALNERIO.Achievo.Views;
 
 public partial class GoalquestPage 
 {
+    /// <summary>
+    /// Bottom-sheet state: the sheet slides in to openY and out to 560 over duration ms; lastPanY
+    /// holds the drag distance of the current pan, and backdrop taps are ignored while a pan runs.
+    /// </summary>
+    uint duration = 250;
+    double openY = 0;
+    double lastPanY = 0;
+    bool isBackdropTapEnabled = true;
+
     async Task CloseDrawer()    {
        
        await Task.WhenAll(

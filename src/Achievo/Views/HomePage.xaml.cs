@@ -21,6 +21,7 @@ public partial class HomePage
     uint duration = 100;
     double openY = Device.RuntimePlatform == "Android" ? 50 : 60; // Android, else iOS
     bool isBackdropTapEnabled = true;
+    double lastPanY;
     public HomePage(bool IsFirstTimeLogin, bool ShowFingerPrintPopUp = false, bool isCachedData = false, bool updatecheck = true)
     {
         

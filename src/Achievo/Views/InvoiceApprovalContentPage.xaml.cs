@@ -36,6 +36,7 @@ public partial class InvoiceApprovalContentPage : ReactiveContentPage<InvoiceApp
     public InvoiceApprovalContentPage(string guidClaimApprovalConfigId)
     {
         InitializeComponent();
+        invoiceHistoryListView.ItemTemplate = CreateInvoiceItemTemplate();
 
         ViewModel = new InvoiceApprovalContentPageViewModel(guidClaimApprovalConfigId);
 

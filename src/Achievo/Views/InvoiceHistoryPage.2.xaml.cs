@@ -211,7 +211,7 @@ namespace ALNERIO.Achievo.Views
             };
             Grid.SetRow(resubmitImage, 2);
             Grid.SetRowSpan(resubmitImage, 2);
-            resubmitImage.SetBinding(Element.ClassIdProperty, "InvoiceId");
+            resubmitImage.SetBinding(Element.ClassIdProperty, "combineProductId");
             resubmitImage.SetBinding(VisualElement.IsVisibleProperty, "isResubmitActionEnabled");
             var resubmitTap = new TapGestureRecognizer();
             resubmitTap.Tapped += Resubmit_Tapped;

@@ -7,7 +7,6 @@ using System.Reactive.Disposables;
 
 namespace ALNERIO.Achievo.Views;
 
-[XamlFilePath("Views\\NotificationPreferrencePage.xaml")]
 public partial class NotificationPreferrencePage : ReactiveContentPage<NotificationPreferrenceViewModel>
 {
     private NotificationPreferrenceViewModel _viewModel;

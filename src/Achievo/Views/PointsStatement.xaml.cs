@@ -2,14 +2,104 @@ namespace ALNERIO.Achievo.Views;
 using Microsoft.Maui.Controls;
 using Microsoft.Maui.Graphics;
 using ReactiveUI.Maui;
+using System.Reactive.Disposables;
+using ALNERIO.Achievo.Constants;
+using Mopups.Services;
 using DataGrid = Maui.DataGrid.DataGrid;
-using DashboardViewModel = Achievo.ViewModels.PointsStatementViewModel;
+using DashboardViewModel = ALNERIO.Achievo.ViewModels.PointsStatementViewModel;
 
 public partial class PointsStatement: ReactiveContentPage<DashboardViewModel>
 {
 	public PointsStatement()
 	{
 		InitializeComponent();
+		ViewModel = new DashboardViewModel();
+
+		// Each tab command is bound to both its active and inactive label, and each tab flag drives
+		// the tab's view, underline and label pair.
+		this.WhenActivated(d =>
+		{
+			this.OneWayBind(ViewModel, vm => vm.TheEarnedTabClicked, v => v.EarnedTabClicked.Command).DisposeWith(d);
+			this.OneWayBind(ViewModel, vm => vm.TheEarnedTabClicked, v => v.EarnedTabClickedActive.Command).DisposeWith(d);
+			this.OneWayBind(ViewModel, vm => vm.TheRedeemedTabClicked, v => v.RedeemedTabClicked.Command).DisposeWith(d);
+			this.OneWayBind(ViewModel, vm => vm.TheRedeemedTabClicked, v => v.RedeemedTabClickedActive.Command).DisposeWith(d);
+
+			this.OneWayBind(ViewModel, vm => vm.ShowEarnedTab, v => v.EarnedTabView.IsVisible).DisposeWith(d);
+			this.OneWayBind(ViewModel, vm => vm.ShowEarnedTab, v => v.EarnedTabBoxView.IsVisible).DisposeWith(d);
+			this.OneWayBind(ViewModel, vm => vm.ShowEarnedTab, v => v.EarnedTabTextActive.IsVisible).DisposeWith(d);
+			this.OneWayBind(ViewModel, vm => vm.ShowEarnedTab, v => v.RedeemedTabTextInactive.IsVisible).DisposeWith(d);
+			this.OneWayBind(ViewModel, vm => vm.ShowRedeemedTab, v => v.RedeemedTabView.IsVisible).DisposeWith(d);
+			this.OneWayBind(ViewModel, vm => vm.ShowRedeemedTab, v => v.RedeemedTabBoxView.IsVisible).DisposeWith(d);
+			this.OneWayBind(ViewModel, vm => vm.ShowRedeemedTab, v => v.RedeemedTabTextActive.IsVisible).DisposeWith(d);
+			this.OneWayBind(ViewModel, vm => vm.ShowRedeemedTab, v => v.EarnedTabInactive.IsVisible).DisposeWith(d);
+
+			this.OneWayBind(ViewModel, vm => vm.ListOfPointsStatementEarned, v => v.pointsEarnedListView.ItemsSource).DisposeWith(d);
+			this.OneWayBind(ViewModel, vm => vm.ListOfPointsStatementRedeemed, v => v.pointsRedeemedListView.ItemsSource).DisposeWith(d);
+			this.OneWayBind(ViewModel, vm => vm.NoRecordMessageEarned, v => v.NoRecordLabelForEarned.IsVisible).DisposeWith(d);
+			this.OneWayBind(ViewModel, vm => vm.NoRecordMessageRedeemed, v => v.NoRecordLabelForRedeemed.IsVisible).DisposeWith(d);
+		});
+	}
+
+	private async void TapGestureRecognizer_Tapped(object sender, TappedEventArgs e)
+	{
+		try
+		{
+			await Navigation.PopAsync();
+		}
+		catch (Exception ex)
+		{
+			Console.WriteLine(ex);
+		}
+	}
+
+	private void Filter_Tapped(object sender, TappedEventArgs e)
+	{
+		OpenDateFilter(isEarned: true);
+	}
+
+	private void RedeemFilter_Tapped(object sender, TappedEventArgs e)
+	{
+		OpenDateFilter(isEarned: false);
+	}
+
+	/// <summary>
+	/// Opens the date filter. When it closes with a from and a to date chosen, the tab's statement
+	/// is loaded again for that range (AppConstants.Settings.FromDate/ToDate); otherwise the list
+	/// stays as it is.
+	/// </summary>
+	private async void OpenDateFilter(bool isEarned)
+	{
+		try
+		{
+			FilterPage filterPage = new FilterPage("PointsStatement");
+			filterPage.Disappearing += (s, args) =>
+			{
+				if (filterPage.ClaimFromDate == DateTime.MinValue || filterPage.ClaimToDate == DateTime.MinValue)
+					return;
+				AppConstants.Settings.FromDate = filterPage.ClaimFromDate;
+				AppConstants.Settings.ToDate = filterPage.ClaimToDate;
+				if (isEarned)
+					ViewModel.getEarnedStatement(true);
+				else
+					ViewModel.getRedeemedStatement(true);
+			};
+			await MopupService.Instance.PushAsync(filterPage, true);
+		}
+		catch (Exception ex)
+		{
+			Console.WriteLine(ex);
+		}
+	}
+
+	private void pointsEarnedListView_ItemTapped(object sender, ItemTappedEventArgs e)
+	{
+		// The statement rows open nothing; the tap only clears the selection.
+		((ListView)sender).SelectedItem = null;
+	}
+
+	private void pointsRedeemedListView_ItemTapped(object sender, ItemTappedEventArgs e)
+	{
+		((ListView)sender).SelectedItem = null;
 	}
 
 	/// <summary>

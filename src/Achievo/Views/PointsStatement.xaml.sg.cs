@@ -52,61 +52,61 @@ public partial class PointsStatement : global::ReactiveUI.Maui.ReactiveContentPa
         global::Microsoft.Maui.Controls.Internals.NameScope namescope;
         namescope = (global::Microsoft.Maui.Controls.Internals.NameScope)(global::Microsoft.Maui.Controls.Internals.NameScope.GetNameScope(__that) ?? new global::Microsoft.Maui.Controls.Internals.NameScope());
         global::Microsoft.Maui.Controls.Internals.NameScope.SetNameScope(__that, namescope);
-        namescope.RegisterName("titlebar", titlebar);
+        ((global::Microsoft.Maui.Controls.Internals.INameScope)namescope).RegisterName("titlebar", titlebar);
         if (titlebar.StyleId is null)
             titlebar.StyleId = "titlebar";
-        namescope.RegisterName("btnBack", btnBack);
+        ((global::Microsoft.Maui.Controls.Internals.INameScope)namescope).RegisterName("btnBack", btnBack);
         if (btnBack.StyleId is null)
             btnBack.StyleId = "btnBack";
-        namescope.RegisterName("HeaderText", HeaderText);
+        ((global::Microsoft.Maui.Controls.Internals.INameScope)namescope).RegisterName("HeaderText", HeaderText);
         if (HeaderText.StyleId is null)
             HeaderText.StyleId = "HeaderText";
-        namescope.RegisterName("EarnedTabTextActive", EarnedTabTextActive);
+        ((global::Microsoft.Maui.Controls.Internals.INameScope)namescope).RegisterName("EarnedTabTextActive", EarnedTabTextActive);
         if (EarnedTabTextActive.StyleId is null)
             EarnedTabTextActive.StyleId = "EarnedTabTextActive";
-        namescope.RegisterName("EarnedTabClickedActive", EarnedTabClickedActive);
+        ((global::Microsoft.Maui.Controls.Internals.INameScope)namescope).RegisterName("EarnedTabClickedActive", EarnedTabClickedActive);
         if (EarnedTabClickedActive.StyleId is null)
             EarnedTabClickedActive.StyleId = "EarnedTabClickedActive";
-        namescope.RegisterName("EarnedTabInactive", EarnedTabInactive);
+        ((global::Microsoft.Maui.Controls.Internals.INameScope)namescope).RegisterName("EarnedTabInactive", EarnedTabInactive);
         if (EarnedTabInactive.StyleId is null)
             EarnedTabInactive.StyleId = "EarnedTabInactive";
-        namescope.RegisterName("EarnedTabClicked", EarnedTabClicked);
+        ((global::Microsoft.Maui.Controls.Internals.INameScope)namescope).RegisterName("EarnedTabClicked", EarnedTabClicked);
         if (EarnedTabClicked.StyleId is null)
             EarnedTabClicked.StyleId = "EarnedTabClicked";
-        namescope.RegisterName("EarnedTabBoxView", EarnedTabBoxView);
+        ((global::Microsoft.Maui.Controls.Internals.INameScope)namescope).RegisterName("EarnedTabBoxView", EarnedTabBoxView);
         if (EarnedTabBoxView.StyleId is null)
             EarnedTabBoxView.StyleId = "EarnedTabBoxView";
-        namescope.RegisterName("RedeemedTabTextActive", RedeemedTabTextActive);
+        ((global::Microsoft.Maui.Controls.Internals.INameScope)namescope).RegisterName("RedeemedTabTextActive", RedeemedTabTextActive);
         if (RedeemedTabTextActive.StyleId is null)
             RedeemedTabTextActive.StyleId = "RedeemedTabTextActive";
-        namescope.RegisterName("RedeemedTabClickedActive", RedeemedTabClickedActive);
+        ((global::Microsoft.Maui.Controls.Internals.INameScope)namescope).RegisterName("RedeemedTabClickedActive", RedeemedTabClickedActive);
         if (RedeemedTabClickedActive.StyleId is null)
             RedeemedTabClickedActive.StyleId = "RedeemedTabClickedActive";
-        namescope.RegisterName("RedeemedTabTextInactive", RedeemedTabTextInactive);
+        ((global::Microsoft.Maui.Controls.Internals.INameScope)namescope).RegisterName("RedeemedTabTextInactive", RedeemedTabTextInactive);
         if (RedeemedTabTextInactive.StyleId is null)
             RedeemedTabTextInactive.StyleId = "RedeemedTabTextInactive";
-        namescope.RegisterName("RedeemedTabClicked", RedeemedTabClicked);
+        ((global::Microsoft.Maui.Controls.Internals.INameScope)namescope).RegisterName("RedeemedTabClicked", RedeemedTabClicked);
         if (RedeemedTabClicked.StyleId is null)
             RedeemedTabClicked.StyleId = "RedeemedTabClicked";
-        namescope.RegisterName("RedeemedTabBoxView", RedeemedTabBoxView);
+        ((global::Microsoft.Maui.Controls.Internals.INameScope)namescope).RegisterName("RedeemedTabBoxView", RedeemedTabBoxView);
         if (RedeemedTabBoxView.StyleId is null)
             RedeemedTabBoxView.StyleId = "RedeemedTabBoxView";
-        namescope.RegisterName("EarnedTabView", EarnedTabView);
+        ((global::Microsoft.Maui.Controls.Internals.INameScope)namescope).RegisterName("EarnedTabView", EarnedTabView);
         if (EarnedTabView.StyleId is null)
             EarnedTabView.StyleId = "EarnedTabView";
-        namescope.RegisterName("NoRecordLabelForEarned", NoRecordLabelForEarned);
+        ((global::Microsoft.Maui.Controls.Internals.INameScope)namescope).RegisterName("NoRecordLabelForEarned", NoRecordLabelForEarned);
         if (NoRecordLabelForEarned.StyleId is null)
             NoRecordLabelForEarned.StyleId = "NoRecordLabelForEarned";
-        namescope.RegisterName("pointsEarnedListView", pointsEarnedListView);
+        ((global::Microsoft.Maui.Controls.Internals.INameScope)namescope).RegisterName("pointsEarnedListView", pointsEarnedListView);
         if (pointsEarnedListView.StyleId is null)
             pointsEarnedListView.StyleId = "pointsEarnedListView";
-        namescope.RegisterName("RedeemedTabView", RedeemedTabView);
+        ((global::Microsoft.Maui.Controls.Internals.INameScope)namescope).RegisterName("RedeemedTabView", RedeemedTabView);
         if (RedeemedTabView.StyleId is null)
             RedeemedTabView.StyleId = "RedeemedTabView";
-        namescope.RegisterName("NoRecordLabelForRedeemed", NoRecordLabelForRedeemed);
+        ((global::Microsoft.Maui.Controls.Internals.INameScope)namescope).RegisterName("NoRecordLabelForRedeemed", NoRecordLabelForRedeemed);
         if (NoRecordLabelForRedeemed.StyleId is null)
             NoRecordLabelForRedeemed.StyleId = "NoRecordLabelForRedeemed";
-        namescope.RegisterName("pointsRedeemedListView", pointsRedeemedListView);
+        ((global::Microsoft.Maui.Controls.Internals.INameScope)namescope).RegisterName("pointsRedeemedListView", pointsRedeemedListView);
         if (pointsRedeemedListView.StyleId is null)
             pointsRedeemedListView.StyleId = "pointsRedeemedListView";
         this.titlebar = titlebar;

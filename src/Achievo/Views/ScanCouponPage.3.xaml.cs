@@ -291,7 +291,7 @@ public partial class ScanCouponPage : ReactiveContentPage<ScanCouponPageViewMode
         Grid.SetRow(scanStack, 0);
         CouponScanView.WidthRequest = 300;
         CouponScanView.HeightRequest = 400;
-        CouponScanView.BarcodesDetected += CouponScanView_OnScanResult_1;
+        CouponScanView.BarcodesDetected += TrianglecameraBarcodeReaderView_BarcodesDetected;
         CouponScanView.IsTorchOn = false;
         CouponScanView.IsDetecting = true;
         CouponScanView.VerticalOptions = LayoutOptions.Start;

@@ -34,7 +34,10 @@ public partial class ScanCouponPage : ReactiveContentPage<ScanCouponPageViewMode
         Products thickness = null)
     {
         this.InitializeComponent();
+#if ELNEFEN_ORIGINAL
         this.getLanguage();
+#endif
+        this.LoadWindDataAsync();
         Methods.AskForRequiredPermission();
         this.ViewModel = new ScanCouponPageViewModel(selectedDealer, selectedProducts, product, thickness);
         // Sets the starting state before the bindings come alive. Once activated, the button's
@@ -107,6 +110,7 @@ public partial class ScanCouponPage : ReactiveContentPage<ScanCouponPageViewMode
                         .DisposeWith(disposable);
                 });
     }
+#if ELNEFEN_ORIGINAL
     /// <summary>
     /// Async void, so the constructor goes on before the stored language is read. The culture may
     /// change after InitializeComponent has already run, and a failure here is not seen by the
@@ -167,6 +171,7 @@ public partial class ScanCouponPage : ReactiveContentPage<ScanCouponPageViewMode
             Console.WriteLine(error);
         }
     }
+#endif
     private void ExpandEntryCoupon_Tapped(object sender, EventArgs e){
         this.ViewModel.CollapseCouponVisible = true;
         this.ViewModel.ExpandCouponVisible = false;
@@ -200,6 +205,8 @@ public partial class ScanCouponPage : ReactiveContentPage<ScanCouponPageViewMode
     }
     protected override void OnAppearing(){
         base.OnAppearing();
+        App.AppWentToSleep += (this.OnAppSleep);
+        App.AppResumed += (this.OnAppResume);
         // Detection restarts only if the scanner was left visible. A panel the user collapsed
         // stays off when they return to the page.
         if (this.CouponScanView.IsVisible) {

@@ -34,7 +34,7 @@ public partial class splashScreenPage : ContentPage
         OneSignal.Debug.LogLevel = OneSignalSDK.DotNet.Core.Debug.LogLevel.VERBOSE;
         OneSignal.Initialize("YOUR_ONESIGNAL_APP_ID");
         OneSignal.Notifications.RequestPermissionAsync(true);
-        Registrations.Start("Achievo2.0");
+        Akavache.Registrations.Start("Achievo2.0");
         // localStorage must run before Instancedetail, because Instancedetail reads
         // AppConstants.instanceInfo and AppConstants.preLoggedInOrgCode, which are loaded here.
         localStorage();

@@ -21,6 +21,7 @@ using System.Reactive;
 using System.Reactive.Linq;
 using System.Threading.Tasks;
 using static ALNERIO.Achievo.Models.Global;
+using Permissions = Microsoft.Maui.ApplicationModel.Permissions;
 
 namespace ALNERIO.Achievo.ViewModels
 {

@@ -265,6 +265,17 @@ namespace ALNERIO.Achievo.ViewModels
         }
 
         /// <summary>
+        /// Routes menu taps made outside the profile menu (the home page's menu) through
+        /// ExecuteMenuGroupClickCommand. It is built without the loading the public constructor
+        /// does, since only the dispatcher is used.
+        /// </summary>
+        internal static ProfileMenuPageViewModel MenuRouter { get; } = new ProfileMenuPageViewModel(true);
+
+        private ProfileMenuPageViewModel(bool menuRoutingOnly)
+        {
+        }
+
+        /// <summary>
         /// Fetches the unread notification count and caches it in settings. Any non-OK status is
         /// treated as an expired token: it refreshes the token, and a successful refresh calls this
         /// method again.

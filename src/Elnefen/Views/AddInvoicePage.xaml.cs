@@ -150,7 +150,7 @@ public partial class AddInvoicePage : ReactiveUI.Maui.ReactiveContentPage<AddInv
 			CornerRadius = 50,
 			Padding = 10
         };
-		uploadInvoiceFrame.SetDynamicResource(Frame.BorderColorProperty, "primaryColor");
+		uploadInvoiceFrame.SetDynamicResource(Microsoft.Maui.Controls.Frame.BorderColorProperty, "primaryColor");
 		uploadInvoice = new TapGestureRecognizer()
 		{
 			NumberOfTapsRequired= 1
@@ -327,7 +327,7 @@ public partial class AddInvoicePage : ReactiveUI.Maui.ReactiveContentPage<AddInv
             CornerRadius = 50,
             Padding = 10,
         };
-        AddProductFrame.SetDynamicResource(Frame.BorderColorProperty, "primaryColor");
+        AddProductFrame.SetDynamicResource(Microsoft.Maui.Controls.Frame.BorderColorProperty, "primaryColor");
         Grid.SetRow(AddProductFrame, 4);
         Grid.SetColumn(AddProductFrame, 1);
         AddProduct = new TapGestureRecognizer();
@@ -423,7 +423,7 @@ public partial class AddInvoicePage : ReactiveUI.Maui.ReactiveContentPage<AddInv
             CornerRadius = 50,
             Padding = 10,
         };
-        AddItemFrame.SetDynamicResource(Frame.BorderColorProperty, "primaryColor");
+        AddItemFrame.SetDynamicResource(Microsoft.Maui.Controls.Frame.BorderColorProperty, "primaryColor");
         Grid.SetRow(AddItemFrame, 0);
         Grid.SetRowSpan(AddItemFrame, 2);
         Grid.SetColumn(AddItemFrame, 1);

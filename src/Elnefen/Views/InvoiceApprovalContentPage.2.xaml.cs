@@ -5,9 +5,12 @@ using Microsoft.Maui.Controls.Xaml;
 using ReactiveUI.Maui;
 using ALNERIO.Achievo.ViewModels;
 
+#if ELNEFEN_ORIGINAL
 [XamlCompilation(XamlCompilationOptions.Compile)]
+#endif
 public partial class InvoiceApprovalContentPage : ReactiveContentPage<InvoiceApprovalContentPageViewModel>
 {
+#if ELNEFEN_ORIGINAL
     public InvoiceApprovalContentPage()
     {
         this.InitializeComponent();
@@ -51,6 +54,7 @@ public partial class InvoiceApprovalContentPage : ReactiveContentPage<InvoiceApp
             UserDialogs.Instance.Alert(Translate("INVOICESMSGANEFA16"), "Error");
         }
     }
+#endif
 
     /// <summary>
     /// Page resources take precedence over application resources. A key found in neither yields
@@ -147,7 +151,7 @@ public partial class InvoiceApprovalContentPage : ReactiveContentPage<InvoiceApp
             };
             statusButton.SetBinding(Button.ImageSourceProperty, "StatusImg");
             statusButton.SetBinding(Button.BorderColorProperty, "ButtonBorderColor");
-            statusButton.SetBinding(VisualElement.BackgroundColorProperty, "FrameBgcolor");
+            statusButton.SetBinding(VisualElement.BackgroundColorProperty, "FrameBgColor");
             statusButton.SetBinding(Button.TextColorProperty, "StatusTextColor");
             statusButton.SetBinding(Button.TextProperty, "status");
             // Values set directly or bound on the button take precedence over setters in this

@@ -6,7 +6,9 @@ using ALNERIO.Achievo.Models;
 using Sentry;
 namespace ALNERIO.Achievo.Views;
 
+#if ELNEFEN_ORIGINAL
 [XamlCompilation(XamlCompilationOptions.Compile)]
+#endif
 
 public partial class InvoiceClaimApprovalPopupPage : PopupPage
 {
@@ -40,6 +42,7 @@ public partial class InvoiceClaimApprovalPopupPage : PopupPage
     Button ApproveBtnSingle;
     Button RejectBtnSingle;
 
+#if ELNEFEN_ORIGINAL
     public ICommand Showcase = new Command(execute: (() =>
     {
         VirtualShowcase.Init();
@@ -143,7 +146,9 @@ public partial class InvoiceClaimApprovalPopupPage : PopupPage
         }     
 
     }
+#endif
 
+#if ELNEFEN_ORIGINAL
     /// <summary>
     /// Approve handler. Both approve buttons share it, and the loader call disables every action
     /// button so a second tap cannot send another save while one is running.
@@ -246,6 +251,7 @@ public partial class InvoiceClaimApprovalPopupPage : PopupPage
             await App.Current.MainPage.DisplayAlert("Alert", "Something went wrong while processing rejection", "OK");
         }
     }
+#endif
 
 
     /// <summary>
@@ -270,6 +276,7 @@ public partial class InvoiceClaimApprovalPopupPage : PopupPage
         }
     }
 
+#if ELNEFEN_ORIGINAL
     /// <summary>
     /// Closing pops this page and then reopens the invoice list popup, passing false.
     /// </summary>
@@ -279,7 +286,9 @@ public partial class InvoiceClaimApprovalPopupPage : PopupPage
 
         await LibraryInvoicePopUpPage.PopUp(false);
     }
+#endif
 
+#if ELNEFEN_ORIGINAL
     /// <summary>
     /// Remarks change only when the entry's Completed event fires, which is when the user submits
     /// it from the keyboard. Text typed without submitting is never sent.
@@ -319,6 +328,7 @@ public partial class InvoiceClaimApprovalPopupPage : PopupPage
         await ((App)Application.Current).ShowReportPrintView();
 
     }
+#endif
 
     private static object FindStaticResource(string key) => Application.Current.Resources[key];
 
@@ -338,6 +348,42 @@ public partial class InvoiceClaimApprovalPopupPage : PopupPage
         };
         button.Clicked += clicked;
         return button;
+    }
+
+    /// <summary>
+    /// Item template of the claim lines (InvoiceProduct rows): the product name, then the quantity
+    /// on the left and the value on the right, each shown only while its field is enabled.
+    /// </summary>
+    private static ViewCell LoadDataTemplate()
+    {
+        Label CreateLineLabel(string text, string path, string visiblePath)
+        {
+            var label = new Label { Text = text, TextColor = Color.FromArgb("#113264"), FontSize = 13 };
+            if (path != null)
+                label.SetBinding(Label.TextProperty, path);
+            label.SetBinding(VisualElement.IsVisibleProperty, visiblePath);
+            return label;
+        }
+        var productName = new Label { FontAttributes = FontAttributes.Bold, TextColor = Color.FromArgb("#113264"), FontSize = 17 };
+        productName.SetBinding(Label.TextProperty, "ProductName");
+        var quantityGrid = new Grid { VerticalOptions = LayoutOptions.Start, HorizontalOptions = LayoutOptions.Start, ColumnDefinitions = { new ColumnDefinition(GridLength.Auto), new ColumnDefinition(GridLength.Auto) } };
+        quantityGrid.Add(CreateLineLabel("Qty:", null, "IsQuantityEnabled"), 0, 0);
+        quantityGrid.Add(CreateLineLabel(null, "quantity", "IsQuantityEnabled"), 1, 0);
+        var valueGrid = new Grid { VerticalOptions = LayoutOptions.Start, HorizontalOptions = LayoutOptions.EndAndExpand, ColumnDefinitions = { new ColumnDefinition(GridLength.Auto), new ColumnDefinition(GridLength.Star) } };
+        valueGrid.Add(CreateLineLabel("Value:", null, "IsValueEnabled"), 0, 0);
+        valueGrid.Add(CreateLineLabel(null, "valueInCurrency", "IsValueEnabled"), 1, 0);
+        var linesGrid = new Grid { VerticalOptions = LayoutOptions.Start, HorizontalOptions = LayoutOptions.FillAndExpand, ColumnDefinitions = { new ColumnDefinition(GridLength.Auto), new ColumnDefinition(GridLength.Star), new ColumnDefinition(GridLength.Star), new ColumnDefinition(GridLength.Star) } };
+        linesGrid.Add(quantityGrid, 0, 0);
+        linesGrid.Add(valueGrid, 3, 0);
+        Grid.SetColumnSpan(valueGrid, 2);
+        var itemGrid = new Grid { VerticalOptions = LayoutOptions.CenterAndExpand, HorizontalOptions = LayoutOptions.Fill, RowDefinitions = { new RowDefinition(GridLength.Auto), new RowDefinition(GridLength.Auto) }, ColumnDefinitions = { new ColumnDefinition(GridLength.Auto), new ColumnDefinition(GridLength.Star) } };
+        itemGrid.Add(productName, 0, 0);
+        itemGrid.Add(linesGrid, 0, 1);
+        Grid.SetColumnSpan(linesGrid, 2);
+        return new ViewCell
+        {
+            View = new Frame { VerticalOptions = LayoutOptions.Start, HorizontalOptions = LayoutOptions.Fill, BorderColor = Colors.LightGray, BackgroundColor = (Color)FindStaticResource("colorPale"), CornerRadius = 5, HasShadow = false, Margin = new Thickness(0, 0, 0, 10), Content = itemGrid }
+        };
     }
 
     private void InitializeComponent()

@@ -26,6 +26,7 @@ public partial class InvoiceClaimApprovalPopupPage : PopupPage
     public bool IsSearch;
     InvoiceHistory currentInvoiceHistory = new InvoiceHistory();
     List<InvoiceProduct> ApprovalProductList= new List<InvoiceProduct>();
+#if ELNEFEN_ORIGINAL
     public InvoiceClaimApprovalPopupPage(InvoiceHistory invoiceHistory, string invoiceNumber, string lineItemId="")
     {
         // The whole constructor body is queued to the UI thread, so it runs after the constructor
@@ -261,6 +262,7 @@ public partial class InvoiceClaimApprovalPopupPage : PopupPage
             }
         });
     }
+#endif
     private void RejectReason_Completed(object sender, EventArgs e)
     {
         try
@@ -274,6 +276,7 @@ public partial class InvoiceClaimApprovalPopupPage : PopupPage
             Console.WriteLine(ex);
         }
     }
+#if ELNEFEN_ORIGINAL
     private async void getProfileImage()
     {
         // The stored photo is expected to be a data URI. Only the text after the first comma is
@@ -293,6 +296,7 @@ public partial class InvoiceClaimApprovalPopupPage : PopupPage
             profileBtn.Source = ImageSource.FromStream(() => new MemoryStream(Convert.FromBase64String(Preferences.Default.Get(ConApp.ThePhotos, null).Split(',')[1])));
         }
     }
+#endif
     private async void TapGestureRecognizer_Tapped(object? sender, EventArgs e)
     {
         await MopupService.Instance.PopAsync();
@@ -395,7 +399,7 @@ public partial class InvoiceClaimApprovalPopupPage : PopupPage
             // placeholder colours remain red.
             rejectReason.ClearValue(BackgroundColorProperty);
             rejectReason.PlaceholderColor = Microsoft.Maui.Graphics.Colors.Red;
-            rejectReason.SetValue(TextColorProperty, Colors.Red);
+            rejectReason.SetValue(Entry.TextColorProperty, Colors.Red);
             DependencyService.Get<IToast>().ShowToastMsg($"Please fill in Reject Reason.");
             return;
         }

@@ -37,6 +37,7 @@ namespace ALNERIO.Achievo.Views
             return null;
         }
 
+#if ELNEFEN_ORIGINAL
         private void lblAttribute_BindingContextChanged(object sender, EventArgs e)
         {
             var label = sender as Label;
@@ -82,6 +83,7 @@ namespace ALNERIO.Achievo.Views
 
             }
         }
+#endif
 
 
         

@@ -19,7 +19,7 @@ namespace ALNERIO.Achievo.Service.IServices
         Task<ServiceResponse> GetSalesResolvingAudience(string resolvingId);
         Task<ServiceResponse> GetClaimData(string menuURL, int itemPerPage, int pageNumber);
         Task<ServiceResponse> GetProductHeader(string productMasterID, string claimhistoryId);
-        Task<ServiceResponse> GetProductsByAttributes(Claim.getProductsByAttributes attributes);
+        Task<ServiceResponse> GetProductByAttributes(Claim.getProductsByAttributes attributes);
         Task<ServiceResponse> GetInventoryClaimHistory(int itemPerPage, int pageNumber);
         /// <summary>
         /// IsPageNo chooses whether RecordsToFetch is passed on as a page number or as a count.
@@ -45,7 +45,7 @@ namespace ALNERIO.Achievo.Service.IServices
         /// <summary>
         /// When isChallenged is set, challengeReason gives the reason for disputing the sale.
         /// </summary>
-        Task<ServiceResponse> SalesClaimSubmit(string salesID, string claimID, bool isChallenged, string challengeReason);
+        Task<ServiceResponse> SalesClaimSubmit(string salesID, string claimID, bool isChallenged = false, string challengeReason = "");
         Task<ServiceResponse> ResolveClaimSubmission(string salesID, string claimID, string resolveReason, string claimedByUser);
         Task<ServiceResponse> SalesResolveButton(string salesID, string claimID);
         Task<ServiceResponse> ReSubmitInvoiceClaim(InvoiceReSubmissionRequestNew requestPayload);

@@ -68,10 +68,10 @@ namespace ALNERIO.Achievo.Service.Services
             }
         }
         /// <summary>
-        /// Uses the same GetClaimProducts endpoint as GetClaimHistoryProducts, but caches under
+        /// Uses the same GetClaimProducts endpoint as the GetClaimProducts method, but caches under
         /// "InvoiceProductList" so the two screens keep separate offline copies.
         /// </summary>
-        public async Task<ServiceResponse> GetClaimedProducts(string ProductMasterID,string ClaimConfigID)
+        public async Task<ServiceResponse> GetClaimProductMasterData(string ProductMasterID,string ClaimConfigID)
         {
             try
             {
@@ -108,7 +108,7 @@ namespace ALNERIO.Achievo.Service.Services
         /// query keys whose filter is empty, and caches the body under "GetClaimSummary" so it can
         /// be replayed offline.
         /// </summary>
-        public async Task<ServiceResponse> GetClaimSummaryData(string ClaimConfigID, bool IsPageNo)
+        public async Task<ServiceResponse> GetClaimSummary(string ClaimConfigID, int RecordsToFetch, bool IsPageNo)
         {
             try
             {
@@ -183,9 +183,9 @@ namespace ALNERIO.Achievo.Service.Services
             }
         }
         /// <summary>
-        /// The claim history ID fills the same slot that ClaimConfigID fills in GetClaimedProducts.
+        /// The claim history ID fills the same slot that ClaimConfigID fills in GetClaimProductMasterData.
         /// </summary>
-        public async Task<ServiceResponse> GetClaimHistoryProducts(string productMasterID, string claimhistoryId)
+        public async Task<ServiceResponse> GetClaimProducts(string productMasterID, string claimhistoryId)
         {
             try
             {

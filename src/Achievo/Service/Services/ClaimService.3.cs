@@ -18,7 +18,7 @@ namespace ALNERIO.Achievo.Service.Services
         /// cached copy, even when that status is an error; offline, the cached copy is returned as
         /// OK.
         /// </summary>
-        public async Task<ServiceResponse> getCouponGraph(string year)
+        public async Task<ServiceResponse> GetCouponGraph(string year)
         {
             try
             {
@@ -96,8 +96,8 @@ namespace ALNERIO.Achievo.Service.Services
                 else
                 {
                     // Offline reads go through FetchCachedData with OK as the status to report,
-                    // unlike getCouponGraph, which reads the cache directly.
-                    var Responsedata = await NetworkConnector.FetchCachedData("GetCouponClaimHistoryResponse", shouldSimulateError: false, HttpStatusCode.OK);
+                    // unlike GetCouponGraph, which reads the cache directly.
+                    var Responsedata = await NetworkConnector.FetchCachedData("GetCouponClaimHistoryResponse", canBeReDirected: false, HttpStatusCode.OK);
                     return Responsedata;
                 }
             }
@@ -109,7 +109,7 @@ namespace ALNERIO.Achievo.Service.Services
             }
         }
 
-        public async Task<ServiceResponse> getFile(string InvoiceID)
+        public async Task<ServiceResponse> GetFileInfo(string InvoiceID)
         {
             try
             {
@@ -133,7 +133,7 @@ namespace ALNERIO.Achievo.Service.Services
                 else
                 {
                     // The file body is cached as text; offline callers get that same string back.
-                    var Responsedata = await NetworkConnector.FetchCachedData("GetFileInfoResponse", shouldSimulateError: false, HttpStatusCode.OK);
+                    var Responsedata = await NetworkConnector.FetchCachedData("GetFileInfoResponse", canBeReDirected: false, HttpStatusCode.OK);
                     return Responsedata;
                 }
             }
@@ -143,7 +143,52 @@ namespace ALNERIO.Achievo.Service.Services
             }
         }
 
-        public async Task<ServiceResponse> getEligibleOrganisation(string claimConfigId)
+        /// <summary>
+        /// Fetches one file of an invoice, as named by an entry of the GetFileInfo list, as raw
+        /// bytes. A good download is cached per invoice and file name, so offline the bytes of a
+        /// file fetched before come back as OK.
+        /// </summary>
+        public async Task<FileResponse> DownloadFile(string fileLocation, string fileName, string filePath, string fileType, string invoiceId)
+        {
+            try
+            {
+                if (NetworkConnector.CheckInternetConnectivity())
+                {
+                    Uri url = new Uri(string.Format(AppConstants.ApiUrl.InstanceInfoData.ApiInstanceUrl + AppConstants.ApiUrl.DownloadInvoiceFile, invoiceId));
+                    FormUrlEncodedContent formData = new FormUrlEncodedContent(new Dictionary<string, string>
+                        {
+                            {"fileLocation", fileLocation },
+                            {"fileName", fileName },
+                            {"filePath", filePath },
+                            {"fileType", fileType }
+                        });
+                    HttpResponseMessage response = await NetworkConnector.CreatePostRequest(url, formData, AppConstants.bearerToken);
+                    if (response.Content == null)
+                        return new FileResponse(HttpStatusCode.InternalServerError, null);
+
+                    byte[] fileData = await response.Content.ReadAsByteArrayAsync();
+                    if (response.StatusCode == HttpStatusCode.OK)
+                    {
+                        await BlobCache.UserAccount.InsertObject("DownloadFile_" + invoiceId + "_" + fileName, fileData);
+                    }
+                    return new FileResponse(response.StatusCode, fileData);
+                }
+                else
+                {
+                    // A file never downloaded before is not in the cache; GetObject throws and
+                    // the catch reports InternalServerError.
+                    var fileData = await BlobCache.UserAccount.GetObject<byte[]>("DownloadFile_" + invoiceId + "_" + fileName);
+                    return new FileResponse(HttpStatusCode.OK, fileData);
+                }
+            }
+            catch (Exception ex)
+            {
+                Console.WriteLine(ex);
+                return new FileResponse(HttpStatusCode.InternalServerError, null);
+            }
+        }
+
+        public async Task<ServiceResponse> GetEligibleOrganisation(string claimConfigId)
         {
             try
             {
@@ -161,7 +206,7 @@ namespace ALNERIO.Achievo.Service.Services
                 }
                 else
                 {
-                    var Responsedata = await NetworkConnector.FetchCachedData("GetEligibleOrganisation", shouldSimulateError: false, HttpStatusCode.OK);
+                    var Responsedata = await NetworkConnector.FetchCachedData("GetEligibleOrganisation", canBeReDirected: false, HttpStatusCode.OK);
                     return Responsedata;
                 }
             }
@@ -172,13 +217,13 @@ namespace ALNERIO.Achievo.Service.Services
             return new ServiceResponse(HttpStatusCode.InternalServerError, "");
         }
 
-        public async Task<ServiceResponse> getGQFileInfo(string guid)
+        public async Task<ServiceResponse> GetGQFileInfo(string guid)
         {
             try
             {
                 if (NetworkConnector.CheckInternetConnectivity())
                 {
-                    // As in getFile, formatting covers the whole joined URL, and the body is
+                    // As in GetFileInfo, formatting covers the whole joined URL, and the body is
                     // cached under a key that does not vary with guid.
                     HttpResponseMessage response = await NetworkConnector.CreateGetRequest(string.Format(AppConstants.ApiUrl.InstanceInfoData.ApiInstanceUrl + AppConstants.ApiUrl.DownloadGQMFiles, guid), AppConstants.bearerToken);
 
@@ -193,7 +238,7 @@ namespace ALNERIO.Achievo.Service.Services
                 }
                 else
                 {
-                    var Responsedata = await NetworkConnector.FetchCachedData("GetGQFileInfo", shouldSimulateError: false, HttpStatusCode.OK);
+                    var Responsedata = await NetworkConnector.FetchCachedData("GetGQFileInfo", canBeReDirected: false, HttpStatusCode.OK);
                     return Responsedata;
                 }
             }

@@ -126,7 +126,7 @@ namespace ALNERIO.Achievo.Service.Services
             }
         }
 
-        public async Task<ServiceResponse> GetInvoiceBasedClaimFields(string claimConfigId)
+        public async Task<ServiceResponse> GetInvoiceClaimFields(string claimConfigId)
         {
             try
             {
@@ -150,7 +150,7 @@ namespace ALNERIO.Achievo.Service.Services
             }
         }
 
-        public async Task<ServiceResponse> GetInvoiceGraphData(string year)
+        public async Task<ServiceResponse> GetInvoiceGraph(string year)
         {
             try
             {

@@ -46,7 +46,7 @@ namespace ALNERIO.Achievo.Service.Services
             }
         }
 
-        public async Task<ServiceResponse> ProductSelection()
+        public async Task<ServiceResponse> ProductListSelection()
         {
             try
             {
@@ -59,7 +59,7 @@ namespace ALNERIO.Achievo.Service.Services
                 }
                 string responseData = await response.Content.ReadAsStringAsync();
 
-                // The "SubmitClaimResponse" key is shared with getProductsByAttributes and
+                // The "SubmitClaimResponse" key is shared with GetProductByAttributes and
                 // getResubmissionProductsByAttributes, so whichever of the three ran last owns the
                 // cached copy.
                 await Akavache.BlobCache.UserAccount.InsertObject("SubmitClaimResponse", responseData);
@@ -73,6 +73,16 @@ namespace ALNERIO.Achievo.Service.Services
 
             }
         }
+
+        /// <summary>
+        /// The state list of the dealer selection; the dealer service fetches and caches it.
+        /// </summary>
+        public Task<ServiceResponse> StateSelection() => App.dealerService.GetState();
+
+        /// <summary>
+        /// The dealers of one state, through the dealer service as well.
+        /// </summary>
+        public Task<ServiceResponse> DealerSelection(string state) => App.dealerService.GetDealerList(state);
 
         /// <summary>
         /// Fetches the claim history header; its offline copy lives under "GetClaimHistoryHeader",
@@ -109,7 +119,7 @@ namespace ALNERIO.Achievo.Service.Services
         /// Only one chart is cached, under "GetSalesGraph", whatever the year, so offline the last
         /// fetched year is returned even when a different year is asked for.
         /// </summary>
-        public async Task<ServiceResponse> GetSalesMonthlyGraph(string year)
+        public async Task<ServiceResponse> GetSalesGraph(string year)
         {
             try
             {
@@ -142,7 +152,7 @@ namespace ALNERIO.Achievo.Service.Services
             }
         }
 
-        public async Task<ServiceResponse> GetproductHeader(string productMasterID, string claimhistoryId)
+        public async Task<ServiceResponse> GetProductHeader(string productMasterID, string claimhistoryId)
         {
             try
             {
@@ -200,7 +210,7 @@ namespace ALNERIO.Achievo.Service.Services
             }
         }
 
-        public async Task<ServiceResponse> getProductsByAttributes(Claim.getProductsByAttributes attributes)
+        public async Task<ServiceResponse> GetProductByAttributes(Claim.getProductsByAttributes attributes)
         {
             try
             {
@@ -231,7 +241,7 @@ namespace ALNERIO.Achievo.Service.Services
                 {
                     // Offline, the reply to the last product lookup is returned whatever
                     // attributes are passed now, and it may come from a resubmission or from
-                    // ProductSelection.
+                    // ProductListSelection.
                     return await NetworkConnector.FetchCachedData("SubmitClaimResponse");
                 }
             }
@@ -298,6 +308,7 @@ namespace ALNERIO.Achievo.Service.Services
             }
         }
 
+#if ELNEFEN_ORIGINAL
         public async Task<ServiceResponse> getClientConfigDetails(PostClient client)
         {
             try
@@ -321,6 +332,7 @@ namespace ALNERIO.Achievo.Service.Services
                 return new ServiceResponse(HttpStatusCode.InternalServerError, "");
             }
         }
+#endif
 
     }
 }

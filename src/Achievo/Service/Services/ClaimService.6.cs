@@ -58,7 +58,7 @@ namespace ALNERIO.Achievo.Service.Services
         /// The id is put into the path through string.Format with ResubmitInvoiceId, so the
         /// template must have a {0} slot.
         /// </summary>
-        public async Task<ServiceResponse> ResubmitInvoiceClaim(string invoiceId)
+        public async Task<ServiceResponse> ResubmissionInvoice(string invoiceId)
         {
             try
             {
@@ -92,7 +92,7 @@ namespace ALNERIO.Achievo.Service.Services
         /// first submission, so offline callers get whichever submit or resubmit reply was stored
         /// last.
         /// </summary>
-        public async Task<ServiceResponse> ResubmitInvoiceClaimNew(InvoiceReSubmissionRequestNew requestPayload)
+        public async Task<ServiceResponse> ReSubmitInvoiceClaim(InvoiceReSubmissionRequestNew requestPayload)
         {
             if (NetworkConnector.CheckInternetConnectivity())
             {
@@ -115,7 +115,7 @@ namespace ALNERIO.Achievo.Service.Services
 
 
 
-        public async Task<ServiceResponse> SubmitClaimRequest(CouponSubmissionRequest couponCode)
+        public async Task<ServiceResponse> SubmitClaim(CouponSubmissionRequest couponCode)
         {
             try
             {
@@ -158,7 +158,7 @@ namespace ALNERIO.Achievo.Service.Services
         /// body and serves nothing from cache. It writes its reply under
         /// "SubmitInvoiceClaimResponse", overwriting the cached invoice submit reply.
         /// </summary>
-        public async Task<ServiceResponse> ApproveInvoiceClaim(string InvoiceID, string lineItemID, string Status, string message)
+        public async Task<ServiceResponse> SubmitClaimApproveReject(string InvoiceID, string lineItemID, string Status, string message)
 		{
 
            
@@ -188,10 +188,114 @@ namespace ALNERIO.Achievo.Service.Services
            
         }
 
+        /// <summary>
+        /// Claims one sale for the signed-in user or, with isChallenged set, challenges the claim
+        /// already made on it for challengeReason. Posted form-url-encoded to the sale's
+        /// TheClaimSubmit path (claim id in {0}, sale id in {1}); callers count 202 (or 200 for a
+        /// single claim) with a body as success. Offline nothing is sent and 500 is returned.
+        /// </summary>
+        public async Task<ServiceResponse> SalesClaimSubmit(string salesID, string claimID, bool isChallenged = false, string challengeReason = "")
+        {
+            try
+            {
+                if (NetworkConnector.CheckInternetConnectivity())
+                {
+                    Uri serviceRequestUri = new Uri(AppConstants.ApiUrl.InstanceInfoData.ApiInstanceUrl + string.Format(AppConstants.ApiUrl.TheClaimSubmit, claimID, salesID));
+                    var requestContent = new FormUrlEncodedContent(new Dictionary<string, string>{
+                        {"isChallenged", isChallenged.ToString() },
+                        {"challengeReason", challengeReason }
+                        });
+
+                    var responseContent = await NetworkConnector.CreatePostRequest(serviceRequestUri, requestContent, AppConstants.bearerToken);
+                    var msg = await responseContent.Content.ReadAsStringAsync();
+                    return new ServiceResponse(responseContent.StatusCode, msg);
+                }
+                else
+                {
+                    return new ServiceResponse(HttpStatusCode.InternalServerError, "");
+                }
+            }
+            catch (Exception ex)
+            {
+                return new ServiceResponse(HttpStatusCode.InternalServerError, "");
+            }
+        }
+
+        /// <summary>
+        /// Settles a challenged sale: claimedByUser is the user id of the winner (the original
+        /// claimant or the challenger) and resolveReason the resolver's reason. Posted
+        /// form-url-encoded; callers count 200 or 202 with a body as success. Offline nothing is
+        /// sent and 500 is returned.
+        /// </summary>
+        public async Task<ServiceResponse> ResolveClaimSubmission(string salesID, string claimID, string resolveReason, string claimedByUser)
+        {
+            try
+            {
+                if (NetworkConnector.CheckInternetConnectivity())
+                {
+                    Uri serviceRequestUri = new Uri(AppConstants.ApiUrl.InstanceInfoData.ApiInstanceUrl + string.Format(AppConstants.ApiUrl.ResolveSalesClaim, claimID, salesID));
+                    var requestContent = new FormUrlEncodedContent(new Dictionary<string, string>{
+                        {"resolveReason", resolveReason },
+                        {"claimedByUser", claimedByUser }
+                        });
+
+                    var responseContent = await NetworkConnector.CreatePostRequest(serviceRequestUri, requestContent, AppConstants.bearerToken);
+                    var msg = await responseContent.Content.ReadAsStringAsync();
+                    return new ServiceResponse(responseContent.StatusCode, msg);
+                }
+                else
+                {
+                    return new ServiceResponse(HttpStatusCode.InternalServerError, "");
+                }
+            }
+            catch (Exception ex)
+            {
+                return new ServiceResponse(HttpStatusCode.InternalServerError, "");
+            }
+        }
+
+        /// <summary>
+        /// Sends the dealer, product, thickness (may be null) and product description chosen
+        /// before scanning, with the coupon codes claimed since, as JSON. The caller counts 200
+        /// with "success" in the body as success and shows the message of a 400 reply. Offline
+        /// nothing is sent and 500 is returned.
+        /// </summary>
+        public async Task<ServiceResponse> SubmitDealerInfo(Claim.Dealers selectedDealer, Claim.Products selectedProducts, Claim.Products Thickness, string productdesc, List<string> coupons)
+        {
+            try
+            {
+                if (NetworkConnector.CheckInternetConnectivity())
+                {
+                    Uri serviceRequestUri = new Uri(AppConstants.ApiUrl.InstanceInfoData.ApiInstanceUrl + AppConstants.ApiUrl.SubmitDealerInfo);
+                    var payload = new
+                    {
+                        dealer = selectedDealer,
+                        product = selectedProducts,
+                        thickness = Thickness,
+                        productDescription = productdesc,
+                        coupons = coupons
+                    };
+                    var content = new StringContent(JsonConvert.SerializeObject(payload), System.Text.Encoding.UTF8, "application/json");
+
+                    var responseContent = await NetworkConnector.CreatePostRequest(serviceRequestUri, content, AppConstants.bearerToken);
+                    var msg = await responseContent.Content.ReadAsStringAsync();
+                    return new ServiceResponse(responseContent.StatusCode, msg);
+                }
+                else
+                {
+                    return new ServiceResponse(HttpStatusCode.InternalServerError, "");
+                }
+            }
+            catch (Exception ex)
+            {
+                return new ServiceResponse(HttpStatusCode.InternalServerError, "");
+            }
+        }
+
 		/// <summary>
 		/// The claim and sales ids fill slots {0} and {1} of TheClaimSubmit.
 		/// </summary>
-		public async Task<ServiceResponse> FetchSalesTab(string claimID, string salesID)
+		public async Task<ServiceResponse> SalesResolveButton(string salesID, string claimID)
 		{
             try
             {

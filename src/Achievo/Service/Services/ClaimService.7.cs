@@ -17,7 +17,7 @@ namespace ALNERIO.Achievo.Service.Services
         /// Posts an invoice claim as JSON and caches the raw response body, so that when offline
         /// the last cached claim response is returned instead of a new submission being made.
         /// </summary>
-        public async Task<ServiceResponse> submitInvoiceClaim(InvoiceSubsmissionRequestModel.InvoiceSubmissionRequestNew requestPayload)
+        public async Task<ServiceResponse> SubmitInvoiceClaim(InvoiceSubsmissionRequestModel.InvoiceSubmissionRequestNew requestPayload)
         {
             if (NetworkConnector.CheckInternetConnectivity())
             {
@@ -48,7 +48,7 @@ namespace ALNERIO.Achievo.Service.Services
         /// Uploads one supporting document for the given invoice as multipart form data, with the
         /// same offline fallback to the last cached upload response.
         /// </summary>
-        public async Task<ServiceResponse> submitDocuments(string InvoiceID, byte[] fileData, string fileName)
+        public async Task<ServiceResponse> SubmitInvoiceFileUpload(string InvoiceID, byte[] fileData, string fileName)
         {
             HttpResponseMessage httpResponseMessage = new HttpResponseMessage();
             try
@@ -87,10 +87,10 @@ namespace ALNERIO.Achievo.Service.Services
 
 
         /// <summary>
-        /// Like submitDocuments, but posts to the reclaim endpoint and marks a file for deletion in
+        /// Like SubmitInvoiceFileUpload, but posts to the reclaim endpoint and marks a file for deletion in
         /// the same request, replacing the earlier document.
         /// </summary>
-        public async Task<ServiceResponse> submitReInvoice(string InvoiceID, byte[] fileData, string fileName)
+        public async Task<ServiceResponse> SubmitReInvoiceFileUpload(string InvoiceID, byte[] fileData, string fileName)
         {
             HttpResponseMessage httpResponseMessage = new HttpResponseMessage();
             try

@@ -17,7 +17,7 @@ namespace ALNERIO.Achievo.Service.Services
 {
     public partial class ClaimService : IClaim
     {
-        public async Task<ServiceResponse> FetchInvoiceListAgainstClaimAsync(string ClaimConfigID, int RecordsToFetch)
+        public async Task<ServiceResponse> GetClaimApprovalList(string ClaimConfigID, int RecordsToFetch, bool isSearch)
         {
             try
             {
@@ -76,7 +76,7 @@ namespace ALNERIO.Achievo.Service.Services
             }
         }
 
-        public async Task<ServiceResponse> GetClaimConfigAsync(string menuURL)
+        public async Task<ServiceResponse> GetClaimConfigInfo(string menuURL)
         {
             try
             {
@@ -101,13 +101,13 @@ namespace ALNERIO.Achievo.Service.Services
             }
         }
 
-        public async Task<ServiceResponse> GetClaimConfigAsyncResponse(string claimConfigId)
+        public async Task<ServiceResponse> GetClaimConfigAsync(string claimConfigId)
         {
             try
             {
                 if (NetworkConnector.CheckInternetConnectivity())
                 {
-                    // This uses the same ClaimConfig template as GetClaimConfigAsync but caches
+                    // This uses the same ClaimConfig template as GetClaimConfigInfo but caches
                     // under its own key. Offline, the two methods may return different last
                     // replies.
                     var getClaimResponses = AppConstants.ApiUrl.InstanceInfoData.ApiInstanceUrl + string.Format(AppConstants.ApiUrl.ClaimConfig, claimConfigId);

@@ -46,11 +46,11 @@ namespace com.alnerio.talsavik
                         // Any other OTP type stores the code but notifies no screen.
                         if (AppConstants.OTPType == "Activation")
                         {
-                            Microsoft.Maui.Controls.MessagingCenter.Send<object, string>(this, "ACTIVATION", AppConstants.OTP.OTPCODE);
+                            MessagingCenter.Send<object, string>(this, "ACTIVATION", AppConstants.OTP.OTPCODE);
                         }
                         else if (AppConstants.OTPType == "Login")
                         {
-                            Microsoft.Maui.Controls.MessagingCenter.Send<object, string>(this, "OTP", AppConstants.OTP.OTPCODE);
+                            MessagingCenter.Send<object, string>(this, "OTP", AppConstants.OTP.OTPCODE);
                         }
                         break;
                     // A timeout leaves the stored code unchanged; any other status is ignored too.
