@@ -1,5 +1,6 @@
-// Stands in for the phone's platform views: headless handlers for the Window, navigation pages and
-// pages. Their platform view is a plain object; they carry the host's MauiContext, so that a page is
+// Stands in for the phone's platform views: headless handlers for the application (so that code off
+// the UI thread finds its dispatcher, as on Android), the Window, navigation pages and pages. Their
+// platform view is a plain object; they carry the host's MauiContext, so that a page is
 // "on the platform" (its alerts are sent at once) and the window's AlertManager subscribes to the
 // host's alert, action sheet and prompt delegates (MAUI's keyed services, which the host's service
 // provider adds to the app's). A navigation request finishes as a phone's would, on the UI queue.
@@ -10,6 +11,11 @@ using Microsoft.Maui.Controls.Internals;
 using Microsoft.Maui.Handlers;
 
 namespace Achievo.Host;
+
+sealed class HostApplicationHandler : ApplicationHandler
+{
+    protected override object CreatePlatformElement() => new object();
+}
 
 sealed class HostWindowHandler : WindowHandler
 {

@@ -122,6 +122,9 @@ public sealed class PhoneHost
         Activity.PerformCreate(null);
         Window = (Window)Activity.MauiWindow;
         context = new MauiContext(new HostServices(Activity.MauiContext.Services, this));
+        var applicationHandler = new HostApplicationHandler();
+        applicationHandler.SetMauiContext(context);
+        ((Application)application.Application).Handler = applicationHandler;
         var handler = new HostWindowHandler();
         handler.SetMauiContext(context);
         Window.Handler = handler;

@@ -94,7 +94,7 @@ namespace ALNERIO.Achievo.ViewModels
                         AppConstants.Settings.ShouldShowIntroBlocks = true;
                         // Pushes onto the current stack rather than replacing the root, so back
                         // navigation can return to this carousel.
-                        await Application.Current.MainPage.Navigation.PushAsync(new LoginPage(false));
+                        await Application.Current.MainPage.Navigation.PushAsync(string.IsNullOrEmpty(AppConstants.instanceInfo) ? new LoginPageOrgCodeContentPage() : new LoginPage(false));
                     }
                     catch (Exception ex)
                     {

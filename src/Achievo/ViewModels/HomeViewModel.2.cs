@@ -717,11 +717,11 @@ namespace ALNERIO.Achievo.ViewModels
                     // A fresh home page is pushed only when the choice differs from the language
                     // saved in secure storage, so the new translations get loaded; the choice is
                     // saved afterwards.
-                    if (!string.IsNullOrEmpty(selectedItem) && updatedLang != selectedItem)
+                    if (!string.IsNullOrEmpty(selectedItem) && updatedLang != Global.userdata.culture)
                     {
                         await App.Current.MainPage.Navigation.PushAsync(new HomePage(AppConstants.Settings.ShouldShowIntroBlocks, false, false, false));
                     }
-                    await SecureStorage.SetAsync("updatedLang", selectedItem);
+                    await SecureStorage.SetAsync("updatedLang", Global.userdata.culture);
                 }
             }
             catch (Exception ex)

@@ -119,7 +119,7 @@ public partial class splashScreenPage : ContentPage
             }
             else
             {
-                Application.Current.MainPage = new NavigationPage(new LoginPage(false));
+                Application.Current.MainPage = new NavigationPage(string.IsNullOrEmpty(AppConstants.instanceInfo) ? new LoginPageOrgCodeContentPage() : new LoginPage(false));
             }
         });
     }
@@ -284,7 +284,7 @@ public partial class splashScreenPage : ContentPage
             // Every read falls back to an empty string when the key is absent, so these properties
             // hold "" rather than null on a fresh install or after a logout.
             AppConstants.preLoggedInOrgCode = Preferences.Get("orgCode", "");
-            AppConstants.instanceInfo = Preferences.Get("instanceInfo", "");
+            AppConstants.instanceInfo = Preferences.Get(AppStrings.InstanceInfo, "");
             IsLoggedIn = Preferences.Get(AppStrings.IsLoggedIn, "");
             tokenResponse = Preferences.Get(AppStrings.TokenResponse, "");
             appInstanceData = Preferences.Get(AppStrings.InstanceInfo, "");

@@ -685,14 +685,14 @@ namespace ALNERIO.Achievo.ViewModels
                     // the home and profile screens get rebuilt with the new language. The new
                     // value is stored afterwards.
                     string updatedLag = await SecureStorage.GetAsync("updatedLang");
-                    if (!string.IsNullOrEmpty(selectedItem) && updatedLag != selectedItem)
+                    if (!string.IsNullOrEmpty(selectedItem) && updatedLag != Global.userdata.culture)
                     {
                         await App.Current.MainPage.Navigation.PushAsync(new HomePage(AppConstants.Settings.ShouldShowIntroBlocks, false, false, false));
 
                         await App.Current.MainPage.Navigation.PushAsync(new ProfileMenuPage());
 
                     }
-                    await SecureStorage.SetAsync("updatedLang", selectedItem);
+                    await SecureStorage.SetAsync("updatedLang", Global.userdata.culture);
                 }
             }
             catch (Exception e)
