@@ -19,6 +19,15 @@ public static class Phone
         return dir;
     }
 
+    /// <summary>From a first start to the home page: onboarding, organisation code, password sign-in.</summary>
+    public static readonly string[] SignIn =
+    {
+        "tap 4", "type 2 ACHIEVO", "tap 3", "type 2 asha", "type 4 Asha@1234", "tap 6",
+    };
+
+    /// <summary>The screen printed last, from its "== Page" line on.</summary>
+    public static string LastScreen(string output) => output[output.LastIndexOf("\n== ", StringComparison.Ordinal)..];
+
     public static string Run(string dataDir, string api, params string[] commands)
     {
         var script = Path.Combine(dataDir, "script.txt");
