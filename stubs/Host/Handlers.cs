@@ -1,5 +1,5 @@
 // Stands in for the phone's platform views: headless handlers for the application (so that code off
-// the UI thread finds its dispatcher, as on Android), the Window, navigation pages and pages. Their
+// the UI thread finds its dispatcher, as on Android), the Window, navigation pages, pages and web views. Their
 // platform view is a plain object; they carry the host's MauiContext, so that a page is
 // "on the platform" (its alerts are sent at once) and the window's AlertManager subscribes to the
 // host's alert, action sheet and prompt delegates (MAUI's keyed services, which the host's service
@@ -94,4 +94,29 @@ sealed class HostServices : IServiceProvider, IKeyedServiceProvider
 
     static object Key(string name) =>
         AlertManager.GetField(name, System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).GetRawConstantValue();
+}
+
+/// <summary>A web view: the scripts the app runs in the page are printed (as the page would run them) and return nothing.</summary>
+sealed class HostWebViewHandler : WebViewHandler
+{
+    static readonly CommandMapper<IWebView, IWebViewHandler> Commands =
+        new(CommandMapper)
+        {
+            [nameof(IWebView.Eval)] = (handler, view, script) => ((HostWebViewHandler)handler).host.Message("[web] run " + script),
+            [nameof(IWebView.EvaluateJavaScriptAsync)] = (handler, view, request) =>
+            {
+                ((HostWebViewHandler)handler).host.Message("[web] run " + ((EvaluateJavaScriptAsyncRequest)request).Script);
+                ((EvaluateJavaScriptAsyncRequest)request).SetResult(null);
+            },
+        };
+
+    readonly PhoneHost host;
+
+    public HostWebViewHandler(PhoneHost host)
+        : base(Mapper, Commands)
+    {
+        this.host = host;
+    }
+
+    protected override object CreatePlatformView() => new object();
 }

@@ -166,6 +166,17 @@ public sealed class PhoneHost
             popup.Parent ??= root;
             Attach(popup);
         }
+
+        // A web view on the page on top gets one too, so that the scripts the app runs in it finish.
+        foreach (var web in ((IVisualTreeElement)ScreenReader.TopPage(Window))?.GetVisualTreeDescendants().OfType<WebView>() ?? Enumerable.Empty<WebView>())
+        {
+            if (web.Handler == null)
+            {
+                var handler = new HostWebViewHandler(this);
+                handler.SetMauiContext(context);
+                web.Handler = handler;
+            }
+        }
     }
 
     /// <summary>Waits until the app has settled (see <see cref="UiThread.WaitUntilIdle"/>).</summary>

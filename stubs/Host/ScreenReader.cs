@@ -251,7 +251,7 @@ sealed class ScreenReader
         {
             if (grouped && source[g] is IEnumerable group)
             {
-                lines.Add($"    {new string(' ', depth * 2)}group    {Describe(source[g])}");
+                GroupHeader((GroupableItemsView)list, source[g], depth);
                 var index = 0;
                 foreach (var item in group)
                 {
@@ -272,8 +272,22 @@ sealed class ScreenReader
         Walk(view, depth + 2, view);
     }
 
-    /// <summary>The view of a CollectionView item, made from its template as the platform would.</summary>
-    static Element ItemView(ItemsView list, object item)
+    /// <summary>A group's header, made from the group header template; a tap on its line taps the header.</summary>
+    void GroupHeader(GroupableItemsView list, object group, int depth)
+    {
+        if (list.GroupHeaderTemplate == null)
+        {
+            lines.Add($"    {new string(' ', depth * 2)}group    {Describe(group)}");
+            return;
+        }
+
+        var view = ItemView(list, group, list.GroupHeaderTemplate);
+        Add("group", TextOf(view), ItemTap(view) ?? view, depth);
+        Walk(view, depth + 1, view);
+    }
+
+    /// <summary>The view of a CollectionView item (or group header), made from its template as the platform would.</summary>
+    static Element ItemView(ItemsView list, object item, DataTemplate template = null)
     {
         var views = ItemViews.GetOrCreateValue(list);
         if (item != null && !item.GetType().IsValueType && views.TryGetValue(item, out var known))
@@ -281,7 +295,8 @@ sealed class ScreenReader
             return known;
         }
 
-        var template = list.ItemTemplate is DataTemplateSelector selector ? selector.SelectTemplate(item, list) : list.ItemTemplate;
+        template ??= list.ItemTemplate;
+        template = template is DataTemplateSelector selector ? selector.SelectTemplate(item, list) : template;
         var view = template?.CreateContent() as View ?? new Label { Text = Describe(item) };
         view.BindingContext = item;
         view.Parent = list;

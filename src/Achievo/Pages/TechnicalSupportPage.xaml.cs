@@ -47,6 +47,7 @@ public partial class TechnicalSupportPage : ReactiveContentPage<TechnicalSupport
 		// The address is read from the tapped image's ClassId, which the XAML sets to the same
 		// text as lblEmailIDText.
 		var email = (sender as Image).ClassId;
+		await Email.Default.ComposeAsync(new EmailMessage { To = new System.Collections.Generic.List<string> { email } });
 	}
 
 	private void Facebook_Tapped(object sender, EventArgs e)
