@@ -77,6 +77,7 @@ public partial class App : Application
             hubService = new HubService();
             gqService = new GoalquestService();
             dealerService = new DealerService();
+            Connectivity.ConnectivityChanged += Connectivity_ConnectivityChanged;
 
             // Wrapping the splash page in a NavigationPage allows the push navigation that
             // follows. The bar is hidden by the App.xaml setting.

@@ -122,7 +122,7 @@ public static class InvoiceEndpoints
             {
                 return Api.NotFound($"You have no invoice claim with the id '{id}'.");
             }
-            return Api.Json(ResubmissionJson(invoice));
+            return Api.Json(ResubmissionJson(store, invoice));
         }));
 
         app.MapGet("/api/invoice-claims/{id}/files", (HttpContext ctx, string id) => store.Authed(ctx, user =>
@@ -403,9 +403,17 @@ public static class InvoiceEndpoints
         invoice.Attributes = attributes;
         invoice.OrganisationCode = organisationCode ?? invoice.OrganisationCode;
         int changed = 0;
+        var matched = new HashSet<InvoiceLineRecord>();
         foreach (var input in lines)
         {
-            var line = invoice.Lines.FirstOrDefault(l => l.LineItemId == input.LineItemId);
+            // The app sends the id of the line being resubmitted on every line of the claim: a line
+            // is the one its id names unless that one is taken, then the untaken one of its product.
+            var line = invoice.Lines.FirstOrDefault(l => l.LineItemId == input.LineItemId && !matched.Contains(l))
+                ?? invoice.Lines.FirstOrDefault(l => l.ProductId == input.Product.Id && !matched.Contains(l));
+            if (line != null)
+            {
+                matched.Add(line);
+            }
             if (line == null)
             {
                 invoice.Lines.Add(new InvoiceLineRecord
@@ -819,6 +827,8 @@ public static class InvoiceEndpoints
         var product = store.Product(x.Line.ProductId);
         string status = x.Line.Status;
         bool open = status is "Submitted" or "Challenged" or "Resubmitted";
+        // The history shows the challenge icon when disableChallenge is true (its IsVisible is bound
+        // to it): only a rejected line can be challenged.
         return new
         {
             lineItemID = x.Line.LineItemId,
@@ -840,7 +850,7 @@ public static class InvoiceEndpoints
             attributes = JsonConvert.SerializeObject(x.Invoice.Attributes.Select(a => new { a.Name, a.ValueAsString })),
             disableApprove = !open,
             disableReject = !open,
-            disableChallenge = status != "Rejected",
+            disableChallenge = status == "Rejected",
             phoneNumber = owner?.Mobile,
             emailId = owner?.Email,
             deviceId = owner?.Devices.LastOrDefault()?.PlayerId,
@@ -851,11 +861,16 @@ public static class InvoiceEndpoints
         };
     }
 
-    private static object ResubmissionJson(InvoiceRecord invoice)
+    private static object ResubmissionJson(Store store, InvoiceRecord invoice)
     {
-        static object Dto(AttributeRecord a) => new
+        // A header value comes back under its field's destination, the name the claim form matches
+        // its header fields by; line attributes keep their names.
+        var config = store.ClaimConfig(invoice.ClaimConfigurationId);
+        object Header(AttributeRecord a) => Dto(a, config?.HeaderFields.FirstOrDefault(f =>
+            string.Equals(f.Source, a.Name, StringComparison.OrdinalIgnoreCase))?.Destination ?? a.Name);
+        static object Dto(AttributeRecord a, string name = null) => new
         {
-            name = a.Name,
+            name = name ?? a.Name,
             valueAsString = a.ValueAsString,
             dataType = new { displayName = a.DataType, name = a.DataType, index = a.DataTypeIndex },
             sortOrder = a.SortOrder,
@@ -868,8 +883,8 @@ public static class InvoiceEndpoints
             claimConfigurationId = invoice.ClaimConfigurationId,
             invoiceNumber = invoice.InvoiceNumber,
             dateOfSale = invoice.DateOfSale,
-            attributes = JsonConvert.SerializeObject(invoice.Attributes.Select(Dto)),
-            attributesDto = invoice.Attributes.Select(Dto),
+            attributes = JsonConvert.SerializeObject(invoice.Attributes.Select(Header)),
+            attributesDto = invoice.Attributes.Select(Header),
             salesLineItems = invoice.Lines.Select(l => new
             {
                 lineItemId = l.LineItemId,
@@ -877,8 +892,8 @@ public static class InvoiceEndpoints
                 quantity = l.Quantity,
                 value = l.Value,
                 attributeJson = l.AttributeJson,
-                additionalAttributes = JsonConvert.SerializeObject(l.AdditionalAttributes.Select(Dto)),
-                additionalAttributesDto = l.AdditionalAttributes.Select(Dto),
+                additionalAttributes = JsonConvert.SerializeObject(l.AdditionalAttributes.Select(a => Dto(a))),
+                additionalAttributesDto = l.AdditionalAttributes.Select(a => Dto(a)),
                 status = l.Status,
             }),
             uploadedFiles = invoice.Files.Select(f => f.FileName),

@@ -414,6 +414,11 @@ public sealed class PhoneHost
             case View view when ScreenReader.HasTap(view):
                 TapView(view);
                 break;
+            case InputView input:
+                // A tapped field takes the focus (raising Focused again when it already had it).
+                ((IView)input).IsFocused = false;
+                ((IView)input).IsFocused = true;
+                break;
             default:
                 Message("(nothing happens: use type, pick or go for it)");
                 break;

@@ -185,6 +185,9 @@ sealed class ScreenReader
                 }
 
                 return;
+            case Microcharts.Maui.ChartView { Chart: { } chart }:
+                Add("chart", $"{chart.GetType().Name} " + string.Join(" | ", chart.Entries.Select(e => $"{e.Label} {e.ValueLabel ?? e.Value?.ToString()}".Trim())), element, depth);
+                return;
             case ProgressBar progress:
                 Add("progress", $"{progress.Progress:P0}", progress, depth);
                 return;

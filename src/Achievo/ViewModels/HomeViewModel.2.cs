@@ -127,6 +127,7 @@ namespace ALNERIO.Achievo.ViewModels
 
                                      getUserMenus();
                                      getBalancePoints();
+                                     isOfflineAsync();
 
                                      // Falls back to "English" when no culture has been chosen in
                                      // this session; the second condition is the exact opposite of

@@ -705,6 +705,7 @@ namespace ALNERIO.Achievo.ViewModels
                         remarks=item.remarks,
                         UserName=item.userName,
                         invoiceId=item.invoiceId,
+                        lineItemID=item.lineItemID,
                         disableChallenge=item.disableChallenge
 
                     };

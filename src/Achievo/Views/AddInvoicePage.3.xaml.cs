@@ -176,6 +176,7 @@ public partial class AddInvoicePage : ReactiveContentPage<AddInvoicePageViewMode
 	void invoicedate_DateSelected(System.Object sender, Microsoft.Maui.Controls.DateChangedEventArgs e)
 	{
 		invoiceDateEntry.Text = invoicedate.Date?.ToString("dd/MM/yyyy");
+		ViewModel.InvoiceDate = invoicedate.Date ?? ViewModel.InvoiceDate;
 	}
 	void RemoveProduct_Tapped(System.Object sender, System.EventArgs e)
 	{

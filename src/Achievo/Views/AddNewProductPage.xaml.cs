@@ -41,6 +41,26 @@ public partial class AddNewProductPage : ReactiveUI.Maui.ReactiveContentPage<Add
 		ViewModel = new AddNewProductPageViewModel(selectedDealer);
     }
 
+    /// <summary>
+    /// Back from SearchProductPage: the product picked there becomes a line item of the claim
+    /// (AppConstants.ClaimItems.lineItems, which AddInvoicePage shows), and the claim form comes back.
+    /// </summary>
+    protected override async void OnAppearing()
+    {
+        base.OnAppearing();
+        if (AppConstants.InvoiceTransitData.InvoiceClaimTransitData is Models.Claim.Product picked)
+        {
+            AppConstants.InvoiceTransitData.InvoiceClaimTransitData = null;
+            AppConstants.ClaimItems.lineItems.Add(new Models.InvoiceSubsmissionRequestModel.InvoiceSubmissionRequest.SalesLineItem
+            {
+                product = picked.id,
+                productName = picked.externalIdentifier,
+                additionalAttributes = new List<Models.InvoiceSubsmissionRequestModel.InvoiceSubmissionRequest.addAttr>()
+            });
+            await Navigation.PopAsync();
+        }
+    }
+
     async private void backBtn_Clicked(object sender, EventArgs e)
     {
         await Navigation.PopAsync();

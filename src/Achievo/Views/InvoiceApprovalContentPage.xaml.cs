@@ -36,7 +36,21 @@ public partial class InvoiceApprovalContentPage : ReactiveContentPage<InvoiceApp
     public InvoiceApprovalContentPage(string guidClaimApprovalConfigId)
     {
         InitializeComponent();
-        invoiceHistoryListView.ItemTemplate = CreateInvoiceItemTemplate();
+        // An item is one invoice (Claim.InvoiceHistory); CreateInvoiceItemTemplate draws a row per
+        // line of its ProductList (bindings of Claim.InvoiceProduct).
+        invoiceHistoryListView.ItemTemplate = new DataTemplate(() =>
+        {
+            var products = new VerticalStackLayout();
+            BindableLayout.SetItemTemplate(products, new DataTemplate(() =>
+            {
+                var cell = (ViewCell)CreateInvoiceItemTemplate().CreateContent();
+                var row = cell.View;
+                cell.View = null;
+                return row;
+            }));
+            products.SetBinding(BindableLayout.ItemsSourceProperty, "ProductList");
+            return new ViewCell { View = products };
+        });
 
         ViewModel = new InvoiceApprovalContentPageViewModel(guidClaimApprovalConfigId);
 

@@ -206,6 +206,19 @@ public partial class AddInvoicePage : ReactiveUI.Maui.ReactiveContentPage<AddInv
             HorizontalScrollBarVisibility = ScrollBarVisibility.Never,
             VerticalScrollBarVisibility = ScrollBarVisibility.Never
         };
+        // A row per invoice file: its name and the cross that removes it (RemoveInvoice_Tapped
+        // reads the file name from the image's ClassId).
+        InvoiceFileList.ItemTemplate = new DataTemplate(() =>
+        {
+            Label fileName = new Label { VerticalOptions = LayoutOptions.Center, FontFamily = "Metropolis-Regular" };
+            fileName.SetBinding(Label.TextProperty, "fileName");
+            Image removeFile = new Image { Source = "icon_cross.svg", WidthRequest = 25, HeightRequest = 25, HorizontalOptions = LayoutOptions.End };
+            removeFile.SetBinding(Element.ClassIdProperty, "fileName");
+            TapGestureRecognizer removeFileTapped = new TapGestureRecognizer();
+            removeFileTapped.Tapped += RemoveInvoice_Tapped;
+            removeFile.GestureRecognizers.Add(removeFileTapped);
+            return new ViewCell { View = new Grid { Children = { fileName, removeFile } } };
+        });
         InvoiceFileListGrid.Children.Add(InvoiceFileList);
         grid.Children.Add(InvoiceFileListGrid);
 
@@ -472,6 +485,22 @@ public partial class AddInvoicePage : ReactiveUI.Maui.ReactiveContentPage<AddInv
             VerticalScrollBarVisibility = ScrollBarVisibility.Never,
             RowHeight = 5
         };
+        // A row per line item: the product, its quantity and value, and the cross that removes it
+        // (RemoveProduct_Tapped takes the line item from the image's BindingContext).
+        lstLineItems.ItemTemplate = new DataTemplate(() =>
+        {
+            Label productName = new Label { FontFamily = "Metropolis-SemiBold" };
+            productName.SetBinding(Label.TextProperty, "productName");
+            Entry quantity = new Entry { Placeholder = "Quantity", Keyboard = Keyboard.Numeric, HorizontalOptions = LayoutOptions.FillAndExpand };
+            quantity.SetBinding(Entry.TextProperty, "quantity");
+            Entry value = new Entry { Placeholder = "Value", Keyboard = Keyboard.Numeric, HorizontalOptions = LayoutOptions.FillAndExpand };
+            value.SetBinding(Entry.TextProperty, "value");
+            Image removeProduct = new Image { Source = "icon_cross.svg", WidthRequest = 25, HeightRequest = 25 };
+            TapGestureRecognizer removeProductTapped = new TapGestureRecognizer();
+            removeProductTapped.Tapped += RemoveProduct_Tapped;
+            removeProduct.GestureRecognizers.Add(removeProductTapped);
+            return new ViewCell { View = new VerticalStackLayout { productName, new HorizontalStackLayout { quantity, value, removeProduct } } };
+        });
         Grid.SetRow(lstLineItems, 2);
         Grid.SetColumn(lstLineItems, 0);
         Grid.SetColumnSpan(lstLineItems, 2);

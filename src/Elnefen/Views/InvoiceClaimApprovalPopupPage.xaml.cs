@@ -372,7 +372,7 @@ public partial class InvoiceClaimApprovalPopupPage : PopupPage
     }
     private async void Button_Clicked(object? sender, EventArgs e)
     {
-        ServiceResponse apiResult = await App.claimService.SubmitClaimApproveReject(currentInvoiceHistory.invoiceId, currentInvoiceHistory.lineItemID, InvoiceStatus.Approved.ToString(), "");
+        ServiceResponse apiResult = await App.claimService.SubmitClaimApproveReject(currentInvoiceHistory.invoiceId, ApprovalProductList.FirstOrDefault()?.lineItemID, InvoiceStatus.Approved.ToString(), "");
         // Approval counts as successful on either 200 or 202, as long as the response has content.
         if ((apiResult.StatusCode == System.Net.HttpStatusCode.OK || apiResult.StatusCode == System.Net.HttpStatusCode.Accepted) && apiResult.Content != null)
         {
@@ -403,18 +403,18 @@ public partial class InvoiceClaimApprovalPopupPage : PopupPage
             DependencyService.Get<IToast>().ShowToastMsg($"Please fill in Reject Reason.");
             return;
         }
-        // The entered reason is sent as the remark, and the claim's own invoiceId and lineItemID
-        // identify what is rejected.
-        ServiceResponse apiResult = await App.claimService.SubmitClaimApproveReject(currentInvoiceHistory.invoiceId, currentInvoiceHistory.lineItemID, InvoiceStatus.Rejected.ToString(), rejectReason.Text);
+        // The entered reason is sent as the remark; the claim's invoiceId and the line shown (the
+        // one checked in the list) identify what is rejected.
+        ServiceResponse apiResult = await App.claimService.SubmitClaimApproveReject(currentInvoiceHistory.invoiceId, ApprovalProductList.FirstOrDefault()?.lineItemID, InvoiceStatus.Rejected.ToString(), rejectReason.Text);
         // A reject counts as successful only on 200 with content.
         if (apiResult.StatusCode == System.Net.HttpStatusCode.OK && apiResult.Content != null)
         {
-            DependencyService.Get<IToast>().ShowToastMsg($"Invoice Approved successfully!");
+            DependencyService.Get<IToast>().ShowToastMsg($"Invoice Rejected successfully!");
             await MopupService.Instance.PopAsync();
         }
         else
         {
-            DependencyService.Get<IToast>().ShowToastMsg($"Invoice Approved failed!");
+            DependencyService.Get<IToast>().ShowToastMsg($"Invoice Reject failed!");
             await MopupService.Instance.PopAsync();
         }
     }
