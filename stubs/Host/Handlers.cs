@@ -4,6 +4,7 @@
 // "on the platform" (its alerts are sent at once) and the window's AlertManager subscribes to the
 // host's alert, action sheet and prompt delegates (MAUI's keyed services, which the host's service
 // provider adds to the app's). A navigation request finishes as a phone's would, on the UI queue.
+// A web view that navigates gets one too: the scripts the app runs in its page are printed.
 using Microsoft.Extensions.DependencyInjection;
 using Microsoft.Maui;
 using Microsoft.Maui.Controls;
@@ -56,6 +57,32 @@ sealed class HostNavigationHandler : NavigationViewHandler
         var view = VirtualView;
         host.Ui.Dispatch(() => view.NavigationFinished(request.NavigationStack));
     }
+}
+
+/// <summary>A web view: the scripts the app runs in its page are printed, and give no result.</summary>
+sealed class HostWebViewHandler : WebViewHandler
+{
+    static readonly CommandMapper<IWebView, IWebViewHandler> Commands =
+        new(CommandMapper)
+        {
+            [nameof(IWebView.Eval)] = (handler, view, script) => ((HostWebViewHandler)handler).host.Message("Script: " + script),
+            [nameof(IWebView.EvaluateJavaScriptAsync)] = (handler, view, request) =>
+            {
+                var run = (EvaluateJavaScriptAsyncRequest)request;
+                ((HostWebViewHandler)handler).host.Message("Script: " + run.Script);
+                run.SetResult(null);
+            },
+        };
+
+    readonly PhoneHost host;
+
+    public HostWebViewHandler(PhoneHost host)
+        : base(new PropertyMapper<IWebView, IWebViewHandler>(), Commands)
+    {
+        this.host = host;
+    }
+
+    protected override object CreatePlatformView() => new object();
 }
 
 /// <summary>The app's services with the host's alert delegates added under MAUI's keys.</summary>

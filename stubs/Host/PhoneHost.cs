@@ -459,8 +459,15 @@ public sealed class PhoneHost
     }
 
     /// <summary>The web page navigates to <paramref name="url"/> (as a link or a redirect inside it would).</summary>
-    static void Go(WebView web, string url)
+    void Go(WebView web, string url)
     {
+        if (web.Handler == null)
+        {
+            IElementHandler handler = new HostWebViewHandler(this);
+            handler.SetMauiContext(context);
+            web.Handler = (IViewHandler)handler;
+        }
+
         var controller = (IWebViewController)web;
         var navigating = new WebNavigatingEventArgs(WebNavigationEvent.NewPage, web.Source, url);
         controller.SendNavigating(navigating);

@@ -185,6 +185,9 @@ sealed class ScreenReader
                 }
 
                 return;
+            case Microcharts.Maui.ChartView { Chart: { } chart }:
+                Add("chart", $"{chart.GetType().Name} " + string.Join(" | ", chart.Entries.Select(e => $"{e.Label} {e.ValueLabel ?? e.Value?.ToString()}".Trim())), element, depth);
+                return;
             case ProgressBar progress:
                 Add("progress", $"{progress.Progress:P0}", progress, depth);
                 return;
@@ -251,7 +254,15 @@ sealed class ScreenReader
         {
             if (grouped && source[g] is IEnumerable group)
             {
-                lines.Add($"    {new string(' ', depth * 2)}group    {Describe(source[g])}");
+                if (((GroupableItemsView)list).GroupHeaderTemplate is { } header)
+                {
+                    Walk(ItemView(list, source[g], header), depth + 1, null);
+                }
+                else
+                {
+                    lines.Add($"    {new string(' ', depth * 2)}group    {Describe(source[g])}");
+                }
+
                 var index = 0;
                 foreach (var item in group)
                 {
@@ -272,8 +283,8 @@ sealed class ScreenReader
         Walk(view, depth + 2, view);
     }
 
-    /// <summary>The view of a CollectionView item, made from its template as the platform would.</summary>
-    static Element ItemView(ItemsView list, object item)
+    /// <summary>The view of a CollectionView item (or group header), made from its template as the platform would.</summary>
+    static Element ItemView(ItemsView list, object item, DataTemplate header = null)
     {
         var views = ItemViews.GetOrCreateValue(list);
         if (item != null && !item.GetType().IsValueType && views.TryGetValue(item, out var known))
@@ -281,7 +292,7 @@ sealed class ScreenReader
             return known;
         }
 
-        var template = list.ItemTemplate is DataTemplateSelector selector ? selector.SelectTemplate(item, list) : list.ItemTemplate;
+        var template = header ?? (list.ItemTemplate is DataTemplateSelector selector ? selector.SelectTemplate(item, list) : list.ItemTemplate);
         var view = template?.CreateContent() as View ?? new Label { Text = Describe(item) };
         view.BindingContext = item;
         view.Parent = list;

@@ -460,7 +460,8 @@ namespace ALNERIO.Achievo.ViewModels
 
                             if (status == PermissionStatus.Granted)
                             {
-                                DependencyService.Get<ALNERIO.Achievo.DependencyServices.IToast>(DependencyFetchTarget.GlobalInstance).ShowToastMsg("Something went wrong with download..Please try later");
+                                DependencyService.Get<ALNERIO.Achievo.DependencyServices.ISave>().Save(System.Text.Encoding.UTF8.GetBytes(response.Content), "GoalQuest-" + guid + ".csv");
+                                DependencyService.Get<ALNERIO.Achievo.DependencyServices.IToast>(DependencyFetchTarget.GlobalInstance).ShowToastMsg("File(s) downloaded!");
 
                             }
                             else

@@ -647,10 +647,9 @@ namespace ALNERIO.Achievo.ViewModels
                                     var dt3 = DateTime.Now;
                                     dt3 = DateTime.ParseExact(dt3.ToString("dd MM yyyy hh:mm:ss"), "dd MM yyyy hh:mm:ss", CultureInfo.InvariantCulture);
                                     var dt6 = dt3.ToUniversalTime();
-                                    // Whole days from the goal-selection end to now. This is
-                                    // negative while selection is still open. It is replaced below
-                                    // when the promotion period is running.
-                                    this.DaysLeft = (dt6 - dt4).Days;
+                                    // Whole days from now to the goal-selection end. It is
+                                    // replaced below when the promotion period is running.
+                                    this.DaysLeft = (dt4 - dt6).Days;
                                     totalAchieved = gqResponse.Achievement.ToString();
                                     double selectedTarget = 0;
                                     #region Show target here
@@ -1074,8 +1073,8 @@ namespace ALNERIO.Achievo.ViewModels
                         SubmitBtnVisible = false;
                         SubmitBtnEnabled = true;
                         CancelBtnVisible = false;
-                        SelectedRewardsPoints = userSelectedReward[0].Target;
-                        SelectedRewardsTarget = userSelectedReward[0].Points;
+                        SelectedRewardsPoints = userSelectedReward[0].Points;
+                        SelectedRewardsTarget = userSelectedReward[0].Target;
                         // Updating this text makes later Change presses compare against the newly
                         // saved level.
                         SelectedRewardGoalText = AppConstants.ApiUrl.SelectedCultureTrans.GoalText + "#" + userSelectedReward[0].TargetLevel.ToString();

@@ -119,6 +119,7 @@ namespace ALNERIO.Achievo.ViewModels
                                      // awaited, so they start in this order but may complete in
                                      // any order, and their failures stay inside their own catch
                                      // blocks.
+                                     isOfflineAsync();
                                      GetAppSettings();
                                      GetHubPageAllComponents(false, isCachedData);
                                      getLanguage();

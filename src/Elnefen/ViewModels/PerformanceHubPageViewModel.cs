@@ -404,7 +404,7 @@ namespace ALNERIO.Achievo.ViewModels
                 getMonthlyGraph(guid);
             });
             // With no component JSON, only the monthly line chart and the initial state are set
-            // up. The loader flag and the profile picture are left as they are.
+            // up; the chart hides the loader, and the profile picture is left as it is.
             if (!string.IsNullOrEmpty(hubComponent))
             {
                 IsLineChartVisible = false;
@@ -816,6 +816,7 @@ namespace ALNERIO.Achievo.ViewModels
                             LabelTextSize = 30,
                             LabelColor = SKColor.Parse("#636363"),
                         };
+                        IsLoaderVisible = false;
                     }
                 }
                 catch (Exception ex)
