@@ -251,7 +251,16 @@ sealed class ScreenReader
         {
             if (grouped && source[g] is IEnumerable group)
             {
-                lines.Add($"    {new string(' ', depth * 2)}group    {Describe(source[g])}");
+                if (list is GroupableItemsView { GroupHeaderTemplate: { } header })
+                {
+                    // The group's header, made from its template as the platform would; it can be tapped.
+                    Walk(ItemView(list, source[g], header), depth, null);
+                }
+                else
+                {
+                    lines.Add($"    {new string(' ', depth * 2)}group    {Describe(source[g])}");
+                }
+
                 var index = 0;
                 foreach (var item in group)
                 {
@@ -273,7 +282,7 @@ sealed class ScreenReader
     }
 
     /// <summary>The view of a CollectionView item, made from its template as the platform would.</summary>
-    static Element ItemView(ItemsView list, object item)
+    static Element ItemView(ItemsView list, object item, DataTemplate template = null)
     {
         var views = ItemViews.GetOrCreateValue(list);
         if (item != null && !item.GetType().IsValueType && views.TryGetValue(item, out var known))
@@ -281,7 +290,7 @@ sealed class ScreenReader
             return known;
         }
 
-        var template = list.ItemTemplate is DataTemplateSelector selector ? selector.SelectTemplate(item, list) : list.ItemTemplate;
+        template ??= list.ItemTemplate is DataTemplateSelector selector ? selector.SelectTemplate(item, list) : list.ItemTemplate;
         var view = template?.CreateContent() as View ?? new Label { Text = Describe(item) };
         view.BindingContext = item;
         view.Parent = list;

@@ -127,6 +127,7 @@ namespace ALNERIO.Achievo.ViewModels
 
                                      getUserMenus();
                                      getBalancePoints();
+                                     isOfflineAsync();
 
                                      // Falls back to "English" when no culture has been chosen in
                                      // this session; the second condition is the exact opposite of
@@ -424,6 +425,9 @@ namespace ALNERIO.Achievo.ViewModels
                     {
                         this.TheHomeText = AppConstants.ApiUrl.SelectedCultureTrans.Home;
                         this.TheContestTextHeader = AppConstants.ApiUrl.SelectedCultureTrans.Contest;
+                        this.TheContestText = AppConstants.ApiUrl.SelectedCultureTrans.Contest;
+                        this.TheRewardsText = AppConstants.ApiUrl.SelectedCultureTrans.Reward;
+                        this.TheTrainingText = AppConstants.ApiUrl.SelectedCultureTrans.Training;
                         this.NewsHeaderText = AppConstants.ApiUrl.SelectedCultureTrans.News;
                         this.BalancePoints = AppConstants.ApiUrl.SelectedCultureTrans.YourBalancePoints;
 

@@ -5,12 +5,9 @@ using System.IO;
 using System.Linq;
 using System.Net;
 using System.Reactive;
-using System.Reactive.Linq;
 using System.Threading.Tasks;
 using ALNERIO.Achievo.Constants;
-using ALNERIO.Achievo.DependencyServices;
 using ALNERIO.Achievo.Models;
-using ALNERIO.Achievo.Pages;
 using ALNERIO.Achievo.Util;
 using ALNERIO.Achievo.Views;
 using Microsoft.Maui.ApplicationModel;
@@ -23,8 +20,8 @@ namespace ALNERIO.Achievo.ViewModels
 {
     /// <summary>
     /// The home page's loaders (hub, menus, points, profile picture, most redeemed items, training
-    /// hub), its command handlers and its menu dispatcher. The handlers hand on to the older ones
-    /// in the other parts of this class wherever one exists.
+    /// hub) and its command handlers, which hand on to the older ones in the other parts of this
+    /// class.
     /// </summary>
     public partial class HomeViewModel : ReactiveObject
     {
@@ -34,24 +31,17 @@ namespace ALNERIO.Achievo.ViewModels
         private string hubPageId;
 
         /// <summary>
-        /// Every hub item of the last load, so the contest view can go from the three-item preview
-        /// to the full list without asking the server again.
-        /// </summary>
-        private ObservableCollection<ContestCarousel> allContestItems = new ObservableCollection<ContestCarousel>();
-
-        /// <summary>
         /// Reads the hub page id from the programme configuration (GetConfig) the first time it is
-        /// needed. Null when the configuration cannot be read.
+        /// needed.
         /// </summary>
         private async Task<string> GetHubPageId()
         {
             if (string.IsNullOrEmpty(hubPageId))
             {
                 ServiceResponse response = await App.PagesService.GetConfig(AppConstants.bearerToken);
-                if (response != null && response.StatusCode == HttpStatusCode.OK && !string.IsNullOrEmpty(response.Content))
+                if (response.StatusCode == HttpStatusCode.OK)
                 {
-                    ConfigResponse config = JsonConvert.DeserializeObject<ConfigResponse>(response.Content);
-                    hubPageId = config?.HubPageID;
+                    hubPageId = JsonConvert.DeserializeObject<ConfigResponse>(response.Content).HubPageID;
                 }
             }
             return hubPageId;
@@ -67,46 +57,29 @@ namespace ALNERIO.Achievo.ViewModels
         {
             try
             {
-                if (isViewAllToggle)
-                {
-                    ShowContestFullViewLoader = ContestFullView;
-                    ShowContestLoader = !ContestFullView;
-                }
-                else
-                {
-                    ShowContestLoader = true;
-                    ShowBannerLoader = true;
-                }
-
-                string pageId = await GetHubPageId();
-                if (string.IsNullOrEmpty(pageId))
-                    return;
-
-                ServiceResponse response = await App.PagesService.GetHubPIndividualComponents(AppConstants.bearerToken, pageId, isCachedData);
-                if (response == null || response.StatusCode != HttpStatusCode.OK || string.IsNullOrEmpty(response.Content))
+                ServiceResponse response = await App.PagesService.GetHubPIndividualComponents(AppConstants.bearerToken, await GetHubPageId(), isCachedData);
+                if (response.StatusCode != HttpStatusCode.OK)
                     return;
 
                 hubPageResponse.HubData hubData = JsonConvert.DeserializeObject<hubPageResponse.HubData>(response.Content);
-                List<hubPageResponse.Item> hubItems = hubData?.HubDatas?
-                    .Where(row => row?.Items != null)
-                    .SelectMany(row => row.Items)
-                    .Where(item => item != null && item.hasAccess)
-                    .ToList() ?? new List<hubPageResponse.Item>();
+                List<hubPageResponse.Item> hubItems = hubData.HubDatas.SelectMany(row => row.Items).Where(item => item.hasAccess).ToList();
 
-                var contests = new ObservableCollection<ContestCarousel>();
-                foreach (var item in hubItems.Where(x => string.IsNullOrEmpty(x.messageType)))
+                // Each contest card's Id is the item's JSON, which HubItemTappedCommand reads back;
+                // the item's text is the description handed to the page it opens.
+                ItemsContest = new ObservableCollection<ContestCarousel>(hubItems.Where(x => string.IsNullOrEmpty(x.messageType)).Select(item => new ContestCarousel
                 {
-                    contests.Add(await BuildContestItem(item));
-                }
-                allContestItems = contests;
-                ItemsContest = new ObservableCollection<ContestCarousel>(allContestItems);
+                    Id = JsonConvert.SerializeObject(item),
+                    Title1 = GetHubItemName(item),
+                    ImageSource = "contest_image_1.png",
+                    htmlContent = item.text
+                }));
+                ShowContestLabel = ItemsContest.Count > 0;
                 // The home view shows a preview of three items and a "ViewAll" tile; the full
                 // contest view shows them all.
                 if (!ContestFullView)
                 {
                     showLimitedContestData();
                 }
-                ShowContestLabel = allContestItems.Count > 0;
 
                 if (!isViewAllToggle)
                 {
@@ -114,22 +87,19 @@ namespace ALNERIO.Achievo.ViewModels
                     var news = new ObservableCollection<BannerCarousel>();
                     foreach (var item in hubItems.Where(x => !string.IsNullOrEmpty(x.messageType)))
                     {
-                        var articles = await GetMessageArticles(item.selectedItem?.id);
                         // Banner messages feed the carousel at the top; any other message type is
                         // news.
                         var target = item.messageType.ToLower() == "banner" ? banners : news;
-                        foreach (var articleItem in articles)
+                        foreach (var articleItem in await GetMessageArticles(item.selectedItem.id))
                         {
                             target.Add(articleItem);
                         }
                     }
                     Items = banners;
                     ItemsNews = news;
-                    CarouselPosition = 0;
                     ShowBannerSection = banners.Count > 0;
                     ShowNewsLabel = news.Count > 0;
                 }
-                IsPageLoaded = true;
             }
             catch (Exception ex)
             {
@@ -138,78 +108,17 @@ namespace ALNERIO.Achievo.ViewModels
             finally
             {
                 ShowContestLoader = false;
-                ShowContestFullViewLoader = false;
                 ShowBannerLoader = false;
             }
         }
 
         /// <summary>
-        /// One carousel card for a hub item. Its Id is the item's JSON, which HubItemTappedCommand
-        /// reads back; the item's text is the description handed to the page it opens. A promotion
-        /// also shows what was achieved against its highest target.
-        /// </summary>
-        private async Task<ContestCarousel> BuildContestItem(hubPageResponse.Item item)
-        {
-            string itemJson = JsonConvert.SerializeObject(item);
-            var contest = new ContestCarousel
-            {
-                Id = itemJson,
-                Title1 = GetHubItemName(item),
-                Title2 = "",
-                Title3 = "",
-                Title4 = "",
-                Value1 = "",
-                Value2 = "",
-                Percentage = "",
-                ImageSource = "contest_image_1.png",
-                htmlContent = item.text,
-                ShowContent = true,
-                DefaultValue = false
-            };
-
-            if (item.type == "promotion" && item.selectedItem != null)
-            {
-                try
-                {
-                    ServiceResponse response = await App.PagesService.GetHubPIndividualComponents(AppConstants.bearerToken, item.selectedItem.id, itemJson);
-                    if (response != null && response.StatusCode == HttpStatusCode.OK && !string.IsNullOrEmpty(response.Content))
-                    {
-                        var promotion = JsonConvert.DeserializeObject<hubPageResponse.AOTHubItem>(response.Content);
-                        double highestTarget = promotion?.ContestTargets != null && promotion.ContestTargets.Count > 0 ? promotion.ContestTargets.Max(x => x.Target) : 0;
-                        contest.Title2 = AppConstants.ApiUrl.SelectedCultureTrans?.Achieved;
-                        contest.Value1 = promotion.Achieved.ToString();
-                        contest.Title3 = AppConstants.ApiUrl.SelectedCultureTrans?.Target;
-                        contest.Value2 = highestTarget.ToString();
-                        if (highestTarget > 0)
-                        {
-                            var percent = (promotion.Achieved / highestTarget) * 100;
-                            contest.Percentage = percent >= 100 ? "100%" : Math.Round(percent).ToString() + "%";
-                        }
-                    }
-                }
-                catch (Exception ex)
-                {
-                    Console.WriteLine(ex);
-                }
-            }
-            return contest;
-        }
-
-        /// <summary>
-        /// The item's name in the user's culture, else the selected item's display name or name.
+        /// The item's name in the user's culture, else the selected item's name.
         /// </summary>
         private static string GetHubItemName(hubPageResponse.Item item)
         {
-            string name = null;
-            if (item.displayName != null)
-            {
-                name = Global.userdata.culture?.ToLower() == "fr-fr" ? item.displayName.FrFR : item.displayName.EnGB;
-            }
-            if (string.IsNullOrEmpty(name))
-            {
-                name = !string.IsNullOrEmpty(item.selectedItem?.displayName) ? item.selectedItem.displayName : item.selectedItem?.name;
-            }
-            return name ?? string.Empty;
+            string name = Global.userdata.culture?.ToLower() == "fr-fr" ? item.displayName?.FrFR : item.displayName?.EnGB;
+            return string.IsNullOrEmpty(name) ? item.selectedItem?.name : name;
         }
 
         /// <summary>
@@ -219,134 +128,83 @@ namespace ALNERIO.Achievo.ViewModels
         /// </summary>
         private async Task<List<BannerCarousel>> GetMessageArticles(string messagePageId)
         {
-            var result = new List<BannerCarousel>();
-            if (string.IsNullOrEmpty(messagePageId))
-                return result;
-
             ServiceResponse response = await App.PagesService.GetMessagePageArticle(AppConstants.bearerToken, messagePageId);
-            if (response == null || response.StatusCode != HttpStatusCode.OK || string.IsNullOrEmpty(response.Content))
-                return result;
+            if (response.StatusCode != HttpStatusCode.OK)
+                return new List<BannerCarousel>();
 
             var messagePage = JsonConvert.DeserializeObject<hubPageResponse.MessagePageItems>(response.Content);
-            foreach (var articleItem in messagePage?.Articles ?? new List<hubPageResponse.Article>())
+            return messagePage.Articles.Select(articleItem => new BannerCarousel
             {
-                result.Add(new BannerCarousel
-                {
-                    Id = articleItem.Id ?? "",
-                    Title = articleItem.Title ?? "",
-                    Title1 = articleItem.ArticleDate.ToString("dd MMM yyyy"),
-                    carouselImage = articleItem.TeaserImage ?? "",
-                    Description = articleItem.TeaserText ?? "",
-                    content = articleItem.Description ?? "",
-                    argument = messagePageId + "&split&" + articleItem.Id + "&split&" + articleItem.TeaserImage + "&split&" + articleItem.TeaserText,
-                    ShowContent = true
-                });
-            }
-            return result;
+                Id = articleItem.Id,
+                Title = articleItem.Title,
+                carouselImage = articleItem.TeaserImage,
+                Description = articleItem.TeaserText,
+                argument = messagePageId + "&split&" + articleItem.Id + "&split&" + articleItem.TeaserImage + "&split&" + articleItem.TeaserText
+            }).ToList();
         }
 
         /// <summary>
         /// Training hub tab: the articles of the hub page's components (GetHubDataAsync, cached for
-        /// offline use). The "no content" text shows when there are none.
+        /// offline use).
         /// </summary>
         public async void getTypeHubPageComponents()
         {
             try
             {
-                IsLoaderVisible = true;
-                string pageId = await GetHubPageId();
-                ServiceResponse response = await App.hubService.GetHubDataAsync(pageId);
-                var hubItems = new ObservableCollection<HubPageCarousel>();
-                if (response != null && response.StatusCode == HttpStatusCode.OK && !string.IsNullOrEmpty(response.Content))
+                ServiceResponse response = await App.hubService.GetHubDataAsync(await GetHubPageId());
+                if (response.StatusCode != HttpStatusCode.OK)
+                    return;
+
+                HubPageData hubPage = JsonConvert.DeserializeObject<HubPageData>(response.Content);
+                ItemsHubPage = new ObservableCollection<HubPageCarousel>(hubPage.Components.OrderBy(x => x.DisplayOrder).SelectMany(x => x.Data.Articles).Select(articleItem => new HubPageCarousel
                 {
-                    HubPageData hubPage = JsonConvert.DeserializeObject<HubPageData>(response.Content);
-                    foreach (var component in (hubPage?.Components ?? new List<Component>()).OrderBy(x => x.DisplayOrder))
-                    {
-                        foreach (var articleItem in component.Data?.Articles ?? new List<Models.Article>())
-                        {
-                            hubItems.Add(new HubPageCarousel
-                            {
-                                Title = articleItem.Title ?? "",
-                                TeaserText = articleItem.TeaserText ?? "",
-                                TeaserImage = articleItem.TeaserImage ?? ""
-                            });
-                        }
-                    }
-                }
-                ItemsHubPage = hubItems;
-                ShowTrainingHubLabel = hubItems.Count > 0;
-                IsNoContentTextVisible = hubItems.Count == 0;
+                    Title = articleItem.Title,
+                    TeaserText = articleItem.TeaserText,
+                    TeaserImage = articleItem.TeaserImage
+                }));
             }
             catch (Exception ex)
             {
                 Console.WriteLine(ex);
             }
-            finally
-            {
-                IsLoaderVisible = false;
-            }
         }
 
         /// <summary>
-        /// Fetches the server menu into Data.MenuList (which the menu dispatchers search) and this
-        /// view-model's menu. The invoice claim entry's id becomes the claim configuration, and the
-        /// first four entries fill the home page's four menu slots (name, icon, visibility).
+        /// Fetches the server menu into Data.MenuList, which the menu dispatchers and the profile
+        /// menu read. The invoice claim entry's id becomes the claim configuration, as the profile
+        /// menu's loader does, and the first four entries fill the home drawer's four slots.
         /// </summary>
         public async void getUserMenus()
         {
             try
             {
                 ServiceResponse response = await App.menuService.GetMenus(AppConstants.bearerToken);
-                if (response == null || response.StatusCode != HttpStatusCode.OK || string.IsNullOrEmpty(response.Content))
+                if (response.StatusCode != HttpStatusCode.OK)
                     return;
 
                 Data.MenuList = JsonConvert.DeserializeObject<ObservableCollection<MenuModel.MenuItem>>(response.Content);
-                menu = Data.MenuList;
-                if (Data.MenuList == null)
-                    return;
-
-                foreach (var menuItem in Data.MenuList.Concat(Data.MenuList.Where(x => x.Children != null).SelectMany(x => x.Children)))
+                foreach (var menuItem in Data.MenuList.Concat(Data.MenuList.SelectMany(x => x.Children)).Where(x => x.MenuType.Equals("invoiceClaimSubmission")))
                 {
-                    if (menuItem.MenuType != null && menuItem.MenuType.Equals("invoiceClaimSubmission"))
-                    {
-                        AppConstants.Settings.InvoiceClaimConfig = StringUtil.ExtractGuid(menuItem.Url);
-                    }
+                    AppConstants.Settings.InvoiceClaimConfig = StringUtil.ExtractGuid(menuItem.Url);
                 }
 
-                var primaryMenus = Data.MenuList.Take(4).ToList();
-                var slotIcons = new string[4];
-                var slotNames = new string[4];
-                for (int i = 0; i < primaryMenus.Count; i++)
-                {
-                    // The slot shows the entry's name in the user's culture; the page passes that
-                    // text back to ExecuteMenuGroupClickCommand when the slot is tapped.
-                    string translatedName = null;
-                    primaryMenus[i].Translations?.TryGetValue(Global.userdata.culture ?? string.Empty, out translatedName);
-                    slotNames[i] = string.IsNullOrEmpty(translatedName) ? primaryMenus[i].Name : translatedName;
-                    try
-                    {
-                        slotIcons[i] = primaryMenus[i].MenuIcon;
-                    }
-                    catch (Exception)
-                    {
-                        // MenuIcon throws for an entry with no icon name; its slot keeps the
-                        // default icon.
-                        slotIcons[i] = "settings.svg";
-                    }
-                }
-                UploadInvoice = slotNames[0];
-                UploadScan = slotNames[1];
-                SelExistFile = slotNames[2];
-                ViewInvoiceAll = slotNames[3];
-                FirstMenuIcon = slotIcons[0] ?? string.Empty;
-                SecondMenuIcon = slotIcons[1] ?? string.Empty;
-                ThirdMenuIcon = slotIcons[2] ?? string.Empty;
-                FourthMenuIcon = slotIcons[3] ?? string.Empty;
-                Menu1Visibility = primaryMenus.Count > 0;
-                Menu2Visibility = primaryMenus.Count > 1;
-                Menu3Visibility = primaryMenus.Count > 2;
-                Menu4Visibility = primaryMenus.Count > 3;
-                isPrimaryMenuConfigured = primaryMenus.Count > 0;
+                // A slot shows the entry's name in the user's culture; the page passes that text
+                // back to ExecuteMenuGroupClickCommand when the slot is tapped.
+                var slots = Data.MenuList.Take(4).ToList();
+                string SlotName(int i) => i < slots.Count ? slots[i].Translations[Global.userdata.culture] : null;
+                string SlotIcon(int i) => i < slots.Count ? slots[i].MenuIcon : string.Empty;
+                UploadInvoice = SlotName(0);
+                UploadScan = SlotName(1);
+                SelExistFile = SlotName(2);
+                ViewInvoiceAll = SlotName(3);
+                FirstMenuIcon = SlotIcon(0);
+                SecondMenuIcon = SlotIcon(1);
+                ThirdMenuIcon = SlotIcon(2);
+                FourthMenuIcon = SlotIcon(3);
+                Menu1Visibility = slots.Count > 0;
+                Menu2Visibility = slots.Count > 1;
+                Menu3Visibility = slots.Count > 2;
+                Menu4Visibility = slots.Count > 3;
             }
             catch (Exception ex)
             {
@@ -363,19 +221,10 @@ namespace ALNERIO.Achievo.ViewModels
             try
             {
                 ServiceResponse response = await App.PagesService.FetchPoints(AppConstants.bearerToken);
-                if (response != null && response.StatusCode == HttpStatusCode.OK && !string.IsNullOrEmpty(response.Content))
+                if (response.StatusCode == HttpStatusCode.OK)
                 {
-                    PointsSummary points = JsonConvert.DeserializeObject<PointsSummary>(response.Content);
-                    if (points != null)
-                    {
-                        PointsData = points;
-                        AppConstants.ApiUrl.pointsData = points;
-                        PointsSummaryDisplay = points.endingBalance.ToString();
-                    }
-                }
-                else
-                {
-                    DependencyService.Get<IToast>().ShowToastMsg("Points Summary could not be refreshed");
+                    AppConstants.ApiUrl.pointsData = JsonConvert.DeserializeObject<PointsSummary>(response.Content);
+                    PointsSummaryDisplay = AppConstants.ApiUrl.pointsData.endingBalance.ToString();
                 }
             }
             catch (Exception ex)
@@ -394,15 +243,15 @@ namespace ALNERIO.Achievo.ViewModels
             try
             {
                 ServiceResponse response = await App.PagesService.GetUserProfilePicture();
-                if (response != null && response.StatusCode == HttpStatusCode.OK && !string.IsNullOrEmpty(response.Content))
+                if (response.StatusCode != HttpStatusCode.OK)
+                    return;
+
+                var result = JsonConvert.DeserializeObject<hubPageResponse.UserProfilePic>(response.Content);
+                if (!string.IsNullOrEmpty(result.profileImage))
                 {
-                    var result = JsonConvert.DeserializeObject<hubPageResponse.UserProfilePic>(response.Content);
-                    if (result != null && !string.IsNullOrEmpty(result.profileImage))
-                    {
-                        byte[] imageBytes = Convert.FromBase64String(result.profileImage.Split(',')[1]);
-                        Global.editProfile.ImageURL = imageBytes;
-                        ProfileImage = ImageSource.FromStream(() => new MemoryStream(imageBytes));
-                    }
+                    byte[] imageBytes = Convert.FromBase64String(result.profileImage.Split(',')[1]);
+                    Global.editProfile.ImageURL = imageBytes;
+                    ProfileImage = ImageSource.FromStream(() => new MemoryStream(imageBytes));
                 }
             }
             catch (Exception ex)
@@ -421,22 +270,16 @@ namespace ALNERIO.Achievo.ViewModels
             {
                 ServiceResponse response = await App.PagesService.GetMostRedeemedProducts(AppConstants.bearerToken, "10");
                 IsMostRedeemAPIInvoked = true;
-                var products = new ObservableCollection<MostRedeemedItems>();
-                if (response != null && response.StatusCode == HttpStatusCode.OK && !string.IsNullOrEmpty(response.Content))
+                if (response.StatusCode != HttpStatusCode.OK)
+                    return;
+
+                ItemsMostRedeemed = new ObservableCollection<MostRedeemedItems>(JsonConvert.DeserializeObject<List<MostRedeemedResponse>>(response.Content).Select(product => new MostRedeemedItems
                 {
-                    var result = JsonConvert.DeserializeObject<List<MostRedeemedResponse>>(response.Content);
-                    foreach (var product in result ?? new List<MostRedeemedResponse>())
-                    {
-                        products.Add(new MostRedeemedItems
-                        {
-                            Name = product.Name ?? "",
-                            Points = product.Points,
-                            ImageURL = !string.IsNullOrEmpty(product.PrimaryImageUrl) && Uri.TryCreate(product.PrimaryImageUrl, UriKind.Absolute, out var imageUri) ? ImageSource.FromUri(imageUri) : "placeholder.png"
-                        });
-                    }
-                }
-                ItemsMostRedeemed = products;
-                IsMostRedeemVisible = products.Count > 0;
+                    Name = product.Name,
+                    Points = product.Points,
+                    ImageURL = ImageSource.FromUri(new Uri(product.PrimaryImageUrl))
+                }));
+                IsMostRedeemVisible = ItemsMostRedeemed.Count > 0;
             }
             catch (Exception ex)
             {
@@ -447,39 +290,22 @@ namespace ALNERIO.Achievo.ViewModels
         /// <summary>
         /// The profile button opens the profile menu.
         /// </summary>
-        private void ProfileExecuteCommand()
+        private async void ProfileExecuteCommand()
         {
-            MainThread.BeginInvokeOnMainThread(async () =>
-            {
-                try
-                {
-                    await Application.Current.MainPage.Navigation.PushAsync(new ProfileMenuPage());
-                }
-                catch (Exception ex)
-                {
-                    Console.WriteLine(ex);
-                }
-            });
+            await Application.Current.MainPage.Navigation.PushAsync(new ProfileMenuPage());
         }
 
         /// <summary>
-        /// The hub tile without an item of its own: the "ViewAll" switch between the preview and
-        /// the full contest list.
+        /// The "ViewAll" switch between the contest preview and the full contest list.
         /// </summary>
         private void HubItemExecuteCommand()
         {
             HubItemTappedCommand("ViewAll");
         }
 
-        /// <summary>
-        /// Opens the full contest list; it does nothing when the list is already open.
-        /// </summary>
         private void ExecuteViewAllCommand()
         {
-            if (ShowHomePage)
-            {
-                HubItemTappedCommand("ViewAll");
-            }
+            HubItemTappedCommand("ViewAll");
         }
 
         /// <summary>
@@ -494,24 +320,18 @@ namespace ALNERIO.Achievo.ViewModels
         /// Add invoice: the configured invoice claim opens the add-invoice page when it needs an
         /// invoice upload, else the invoice history (claimBtnTapped).
         /// </summary>
-        private void ExecuteAddInvoiceCommand()
+        private async void ExecuteAddInvoiceCommand()
         {
-            MainThread.BeginInvokeOnMainThread(async () =>
+            try
             {
-                try
-                {
-                    await claimBtnTapped();
-                }
-                catch (Exception ex)
-                {
-                    Console.WriteLine(ex);
-                }
-            });
+                await claimBtnTapped();
+            }
+            catch (Exception ex)
+            {
+                Console.WriteLine(ex);
+            }
         }
 
-        /// <summary>
-        /// Scan coupon: dealer selection once the camera is allowed (invoiceScanBtnTapped).
-        /// </summary>
         private void ExecuteScanCouponCommand()
         {
             invoiceScanBtnTapped();
@@ -525,9 +345,6 @@ namespace ALNERIO.Achievo.ViewModels
             crimgTapped();
         }
 
-        /// <summary>
-        /// Opens the add-invoice page for a claim that needs an invoice upload (invoiceDetailsBtnTapped).
-        /// </summary>
         private void NavigationAnimation()
         {
             invoiceDetailsBtnTapped();
@@ -542,56 +359,12 @@ namespace ALNERIO.Achievo.ViewModels
         }
 
         /// <summary>
-        /// Routes a home menu tap by menu name. The server entry is found by a case-insensitive
-        /// name match or an exact match on its translation for the user's culture. Entries this
-        /// page has its own handler for go to that handler; logout, the name-based pages and the
-        /// other menu types go to the profile menu's dispatcher.
+        /// The home drawer's menu taps go to the profile menu's dispatcher, which routes a menu
+        /// name to its page.
         /// </summary>
         public IObservable<Unit> ExecuteMenuGroupClickCommand(string menuNme)
         {
-            MenuModel.MenuItem menuItem = Data.MenuList?.ToList().Where(x => (x.Name != null && x.Name.ToLower().Equals(menuNme.ToLower()))
-                || (x.Translations != null && x.Translations.TryGetValue(Global.userdata.culture, out var translation) && translation == menuNme)).FirstOrDefault();
-            string menuType = menuItem?.MenuType?.ToLower() ?? string.Empty;
-
-            if (menuNme.Equals(AppConstants.ApiUrl.SelectedCultureTrans?.SettingsMenuTrans))
-            {
-                settingsBtnTapped();
-            }
-            else if (menuType == "invoiceclaimsubmission")
-            {
-                AppConstants.Settings.InvoiceClaimConfig = StringUtil.ExtractGuid(menuItem.Url);
-                ExecuteAddInvoiceCommand();
-            }
-            else if (menuType == "invoiceclaimapproval")
-            {
-                uttMainBtn(menuItem);
-            }
-            else if (menuType == "couponclaimhistory")
-            {
-                invoiceClaimConfigBtnTapped(menuItem);
-            }
-            else if (menuType == "couponclaim")
-            {
-                invoiceScanBtnTapped();
-            }
-            else if (menuType == "contentmanaged")
-            {
-                saImgTapped(menuItem);
-            }
-            else if (menuType == "merchandise")
-            {
-                crimgTapped();
-            }
-            else if (menuType == "custombuiltpage")
-            {
-                checkAccessAsync(menuNme);
-            }
-            else
-            {
-                return ProfileMenuPageViewModel.MenuRouter.ExecuteMenuGroupClickCommand(menuNme);
-            }
-
-            return Observable.Return(Unit.Default);
+            return ProfileMenuPageViewModel.MenuRouter.ExecuteMenuGroupClickCommand(menuNme);
         }
     }
 }

@@ -265,9 +265,8 @@ namespace ALNERIO.Achievo.ViewModels
         }
 
         /// <summary>
-        /// Routes menu taps made outside the profile menu (the home page's menu) through
-        /// ExecuteMenuGroupClickCommand. It is built without the loading the public constructor
-        /// does, since only the dispatcher is used.
+        /// Routes the home drawer's menu taps through ExecuteMenuGroupClickCommand. It is built
+        /// without the loading the public constructor does, since only the dispatcher is used.
         /// </summary>
         internal static ProfileMenuPageViewModel MenuRouter { get; } = new ProfileMenuPageViewModel(true);
 
@@ -983,12 +982,10 @@ namespace ALNERIO.Achievo.ViewModels
                         if (await isOfflineDataAvailableAsync("SubmitClaimResponse"))
                         {
                             // Checks the camera permission and asks for it when not granted. A
-                            // refusal shows a toast.
+                            // refusal shows a toast; with it, dealer selection opens.
                             var status = await Permissions.CheckStatusAsync<Permissions.Camera>();
 
-                            if (status == PermissionStatus.Granted)
-                                return;
-                            else
+                            if (status != PermissionStatus.Granted)
                                 status = await Permissions.RequestAsync<Permissions.Camera>();
 
                             if (status != PermissionStatus.Granted)
@@ -997,6 +994,7 @@ namespace ALNERIO.Achievo.ViewModels
                                 toast.ShowToastMsg("Unable to take picture.");
                                 return;
                             }
+                            await App.Current.MainPage.Navigation.PushAsync(new DealerSelection());
                         }
                         else
                         {
