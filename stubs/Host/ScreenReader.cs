@@ -175,6 +175,11 @@ sealed class ScreenReader
                 };
                 Add("web", source, web, depth);
                 return;
+            case Microcharts.Maui.ChartView chart:
+                // Drawn, not touched: one unnumbered line with its bars (label=value).
+                lines.Add($"    {new string(' ', depth * 2)}chart    " + (chart.Chart == null ? "(none)"
+                    : string.Join(" ", chart.Chart.Entries.Select(e => $"{e.Label}={e.ValueLabel ?? e.Value?.ToString()}"))));
+                return;
             case CameraBarcodeReaderView camera:
                 Add("camera", camera.IsDetecting ? "scanning (scan CODE)" : "paused", camera, depth);
                 return;
@@ -214,7 +219,16 @@ sealed class ScreenReader
         for (var g = 0; g < groups; g++)
         {
             var group = cells.GetGroup(g);
-            lines.Add($"    {new string(' ', depth * 2)}group    {TextOf(group.HeaderContent)}");
+            if (group.HeaderContent != null && ItemTap(group.HeaderContent) != null)
+            {
+                // A header the user can tap (e.g. to check a whole group) is a numbered target.
+                Add("group", TextOf(group.HeaderContent), group.HeaderContent, depth, new Target("item", group.HeaderContent));
+            }
+            else
+            {
+                lines.Add($"    {new string(' ', depth * 2)}group    {TextOf(group.HeaderContent)}");
+            }
+
             Items(list, group, g, depth);
         }
     }

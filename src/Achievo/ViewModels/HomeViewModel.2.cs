@@ -100,6 +100,8 @@ namespace ALNERIO.Achievo.ViewModels
                 ShowContestPage = false;
                 string deviceModel = string.Empty;
                 Akavache.BlobCache.UserAccount.InsertObject<bool>("Logout", false);
+                // The offline checks of the menu entries read the network state recorded here.
+                isOfflineAsync();
                 // Work queued here runs after the constructor returns, so the loaders it starts
                 // finish later than the command setup below and can overlap the update check
                 // queued in the finally block.

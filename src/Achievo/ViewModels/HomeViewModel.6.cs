@@ -584,6 +584,8 @@ namespace ALNERIO.Achievo.ViewModels
             }
             else if (menuType == "custombuiltpage")
             {
+                // The claim history page reads its sales claim id from here.
+                Global.salesClaimURL.salesClaimUrl = StringUtil.ExtractGuid(menuItem.Url);
                 checkAccessAsync(menuNme);
             }
             else

@@ -384,9 +384,11 @@ public class SalesHistoryPageViewModel :ReactiveObject
         try
         {
         // Sales are grouped by date of sale formatted as "dd MMM yyyy", so every sale on 05 Mar
-        // 2024 lands in one group keyed "05 Mar 2024" whatever its time of day. A null list sets
-        // ListSalesData to null rather than to an empty list.
-        ListSalesData = items == null ? null : items.GroupBy(x => x.dateOfSale.ToString("dd MMM yyyy")).Select(x => new ListSalesClaimData(x.Key, x.ToList())).ToList();
+        // 2024 lands in one group keyed "05 Mar 2024" whatever its time of day. Unclaimed sales go
+        // to the unclaimed tab's list, the others to the claimed tab's. A null list sets both
+        // lists to null rather than to empty lists.
+        ListSalesData = items == null ? null : items.Where(x => !x.claimBtnEnable).GroupBy(x => x.dateOfSale.ToString("dd MMM yyyy")).Select(x => new ListSalesClaimData(x.Key, x.ToList())).ToList();
+        ListUnClaimedSalesData = items == null ? null : items.Where(x => x.claimBtnEnable).GroupBy(x => x.dateOfSale.ToString("dd MMM yyyy")).Select(x => new ListSalesClaimData(x.Key, x.ToList())).ToList();
 
         return listSalesData;
 

@@ -34,6 +34,15 @@ public partial class CouponHistoryContentPage : ReactiveContentPage<CouponHistor
         }
     }
 
+    /// <summary>
+    /// Starts a new invoice claim (ExecuteNavigateCommand) with an empty line-item list.
+    /// </summary>
+    private void AddInvoice_Tapped(object sender, EventArgs e)
+    {
+        AppConstants.ClaimItems.lineItems = new System.Collections.ObjectModel.ObservableCollection<Models.InvoiceSubsmissionRequestModel.InvoiceSubmissionRequest.SalesLineItem>();
+        ViewModel.ExecuteNavigateCommand();
+    }
+
     private async void Filter_Tapped(object sender, EventArgs e)
     {
         try

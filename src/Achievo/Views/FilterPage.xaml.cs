@@ -68,9 +68,9 @@ public partial class FilterPage : PopupPage
             this.filterFrame.BackgroundColor = Colors.White;
         }
         PageName = pageName;
-        // The five buttons show the five months before the current one, oldest first; only the
-        // oldest uses the short "MMM yy" form, the others the full month name.
-        SaleMonth1.Text = ClaimMonth1.Text = DateTime.Now.AddMonths(-5).ToString("MMM yy");
+        // The five buttons show the five months before the current one, oldest first, as the
+        // full month name and two-digit year that setSelectedMonthOfClaim parses back.
+        SaleMonth1.Text = ClaimMonth1.Text = DateTime.Now.AddMonths(-5).ToString("MMMM yy");
         SaleMonth2.Text = ClaimMonth2.Text = DateTime.Now.AddMonths(-4).ToString("MMMM yy");
         SaleMonth3.Text = ClaimMonth3.Text = DateTime.Now.AddMonths(-3).ToString("MMMM yy");
         SaleMonth4.Text = ClaimMonth4.Text = DateTime.Now.AddMonths(-2).ToString("MMMM yy");

@@ -16,25 +16,27 @@ namespace ALNERIO.Achievo.ViewModels
     /// </summary>
     public class DealerSelectionViewModel : ReactiveObject
     {
+        // The indexes start at -1 (nothing chosen): MAUI 10 keeps an index bound before the items
+        // arrive and applies it without SelectedIndexChanged, so the next list would never load.
         private ObservableCollection<States> _stateData;
         private States _selectedState;
-        private int _selectedStateIndex;
+        private int _selectedStateIndex = -1;
 
         private ObservableCollection<Dealers> _dealers;
         private Dealers _selecteddealers;
-        private int _selecteddealerindex;
+        private int _selecteddealerindex = -1;
 
         private ObservableCollection<Products> _products;
         private Products _selectedProduct;
-        private int _selectedProductIndex;
+        private int _selectedProductIndex = -1;
 
         private ObservableCollection<Products> _profiles;
         private Products _selectedProfile;
-        private int _selectedProfileIndex;
+        private int _selectedProfileIndex = -1;
 
         private ObservableCollection<Products> _thickness;
         private Products _selectedThicknesss;
-        private int _selectedThicknessIndex;
+        private int _selectedThicknessIndex = -1;
         /*********Data Objects***********************************/
         public ObservableCollection<States> States
         {

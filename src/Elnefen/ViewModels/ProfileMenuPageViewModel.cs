@@ -983,12 +983,10 @@ namespace ALNERIO.Achievo.ViewModels
                         if (await isOfflineDataAvailableAsync("SubmitClaimResponse"))
                         {
                             // Checks the camera permission and asks for it when not granted. A
-                            // refusal shows a toast.
+                            // refusal shows a toast; access opens dealer selection.
                             var status = await Permissions.CheckStatusAsync<Permissions.Camera>();
 
-                            if (status == PermissionStatus.Granted)
-                                return;
-                            else
+                            if (status != PermissionStatus.Granted)
                                 status = await Permissions.RequestAsync<Permissions.Camera>();
 
                             if (status != PermissionStatus.Granted)
@@ -997,6 +995,7 @@ namespace ALNERIO.Achievo.ViewModels
                                 toast.ShowToastMsg("Unable to take picture.");
                                 return;
                             }
+                            await App.Current.MainPage.Navigation.PushAsync(new DealerSelection());
                         }
                         else
                         {
@@ -1119,6 +1118,7 @@ namespace ALNERIO.Achievo.ViewModels
                         // other name opens the notification list, if its cache check passes.
                         if (menuNme.ToLower().Equals("claim history"))
                         {
+                            Global.salesClaimURL.salesClaimUrl = StringUtil.ExtractGuid(menu.Url);
                             await App.Current.MainPage.Navigation.PushAsync(new SalesHistoryPage());
                         }
                         else if (menuNme.ToLower().Equals("self registration"))
