@@ -1117,6 +1117,7 @@ namespace ALNERIO.Achievo.ViewModels
                         // other name opens the notification list, if its cache check passes.
                         if (menuNme.ToLower().Equals("claim history"))
                         {
+                            Global.salesClaimURL.salesClaimUrl = StringUtil.ExtractGuid(menu.Url);
                             await App.Current.MainPage.Navigation.PushAsync(new SalesHistoryPage());
                         }
                         else if (menuNme.ToLower().Equals("self registration"))
