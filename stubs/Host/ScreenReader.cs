@@ -175,11 +175,6 @@ sealed class ScreenReader
                 };
                 Add("web", source, web, depth);
                 return;
-            case Microcharts.Maui.ChartView chart:
-                // Drawn, not touched: one unnumbered line with its bars (label=value).
-                lines.Add($"    {new string(' ', depth * 2)}chart    " + (chart.Chart == null ? "(none)"
-                    : string.Join(" ", chart.Chart.Entries.Select(e => $"{e.Label}={e.ValueLabel ?? e.Value?.ToString()}"))));
-                return;
             case CameraBarcodeReaderView camera:
                 Add("camera", camera.IsDetecting ? "scanning (scan CODE)" : "paused", camera, depth);
                 return;
@@ -191,7 +186,9 @@ sealed class ScreenReader
 
                 return;
             case Microcharts.Maui.ChartView { Chart: { } chart }:
-                Add("chart", $"{chart.GetType().Name} " + string.Join(" | ", chart.Entries.Select(e => $"{e.Label} {e.ValueLabel ?? e.Value?.ToString()}".Trim())), element, depth);
+                // Drawn, not touched: one unnumbered line with its type and entries.
+                lines.Add($"    {new string(' ', depth * 2)}chart    {chart.GetType().Name} "
+                    + string.Join(" | ", chart.Entries.Select(e => $"{e.Label} {e.ValueLabel ?? e.Value?.ToString()}".Trim())));
                 return;
             case ProgressBar progress:
                 Add("progress", $"{progress.Progress:P0}", progress, depth);
