@@ -512,6 +512,7 @@ public class LoginPageViewModel : ReactiveObject
                     if (res.StatusCode.Equals(HttpStatusCode.OK))
                     {
                         AppConstants.OTPType = "Login";
+                        await Microsoft.Maui.Storage.SecureStorage.SetAsync(AppStrings.IsUserActivation, "false");
                         AppConstants.Settings.ReferenceID = Newtonsoft.Json.JsonConvert.DeserializeObject<OTPResponse>(res.Content).ReferenceID;
                         try
                         {

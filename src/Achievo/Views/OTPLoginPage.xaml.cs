@@ -77,8 +77,9 @@ public partial class OTPLoginPage : ReactiveUI.Maui.ReactiveContentPage<OTPLogin
                 this.OneWayBind(ViewModel, x => x.Step6, x => x.step6.Text).DisposeWith(disposable);
 
                 var _receiver = new ListenToSms();
-                // Received codes arrive through MessagingCenter on the "OTP" message.
-                MessagingCenter.Subscribe<object, string>(this, "OTP", (sender, otppassword) =>
+                // Received codes arrive through MessagingCenter on the "OTP" message, activation
+                // codes on the "ACTIVATION" message the SMS receiver sends for them.
+                MessagingCenter.Subscribe<object, string>(this, Username == "activation" ? "ACTIVATION" : "OTP", (sender, otppassword) =>
                 {
 
                     // The message can arrive off the UI thread, and entries and toasts must be

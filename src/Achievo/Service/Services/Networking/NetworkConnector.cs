@@ -84,6 +84,7 @@ namespace ALNERIO.Achievo.Service.Services.Networking
                     {
 
                         SecureStorage.RemoveAll();
+                        AppConstants.bearerToken = string.Empty;
                         Application.Current.MainPage = new NavigationPage(new LoginPage());
                         response.StatusCode = HttpStatusCode.Unauthorized;
                     }
