@@ -91,7 +91,8 @@ public class CouponTests
         Assert.Contains($"group    {DateTime.Now:dd MMM} | Total 1", history);
         Assert.Contains("item     ACH-1002 | 80 | prod-002 | Used", history);
         int usedThisMonth = server.Store.CouponClaims.Count(c => c.Status == "Used" && c.ClaimedUtc.Year == DateTime.Now.Year && c.ClaimedUtc.Month == DateTime.Now.Month);
-        Assert.Contains($" {Api.MonthNames[DateTime.Now.Month - 1]}={usedThisMonth}", history);
+        Assert.Contains($"chart    BarChart ", history);
+        Assert.Contains($"{Api.MonthNames[DateTime.Now.Month - 1]} {usedThisMonth}", history);
         Assert.Contains("ScanCouponPage > CouponHistoryContentPage > ScanCouponPage]", history);
         Assert.Contains("== AddInvoicePage  [", Phone.LastScreen(output));
     }

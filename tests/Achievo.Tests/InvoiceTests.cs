@@ -73,7 +73,7 @@ public class InvoiceTests
         await using var server = await BackendServer.StartAsync();
         var twoYearsAgo = DateTime.Now.Year - 2;
         var output = Phone.Run(Phone.NewDataDirectory(), server.InstanceFetchUrl, Phone.SignIn
-            .Concat(new[] { "tap 28", $"pick 5 {twoYearsAgo}", "tap 12", "tap 11", "tap 28" }).ToArray());
+            .Concat(new[] { "tap 28", $"pick 5 {twoYearsAgo}", "tap 11", "tap 11", "tap 28" }).ToArray());
 
         Assert.Contains("chart    BarChart Jan 0 | Feb 0 | Mar 0 | Apr 0 | May 0 | Jun 0 | Jul 0 | Aug 0 | Sep 0 | Oct 0 | Nov 0 | Dec 0", output);
         var filtered = Phone.LastScreen(output);
@@ -88,7 +88,7 @@ public class InvoiceTests
         await using var server = await BackendServer.StartAsync();
         var dataDir = Phone.NewDataDirectory();
         var output = Phone.Run(dataDir, server.InstanceFetchUrl, Phone.SignIn
-            .Concat(new[] { "tap 28", "tap 18", "tap 2", "2", InvoiceFile(dataDir), "type 14 12", "type 22 North", "tap 22", "tap 25" }).ToArray());
+            .Concat(new[] { "tap 28", "tap 17", "tap 2", "2", InvoiceFile(dataDir), "type 14 12", "type 22 North", "tap 22", "tap 25" }).ToArray());
 
         Assert.Contains("entry    \"INV-1002\"", output);
         Assert.Contains("Toast: Invoice Resubmitted Successfully...", output);
@@ -103,7 +103,7 @@ public class InvoiceTests
     {
         await using var server = await BackendServer.StartAsync();
         var output = Phone.Run(Phone.NewDataDirectory(), server.InstanceFetchUrl, Phone.SignIn
-            .Concat(new[] { "tap 28", "tap 17", "tap 4", "type 2 The copy is readable", "tap 4" }).ToArray());
+            .Concat(new[] { "tap 28", "tap 16", "tap 4", "type 2 The copy is readable", "tap 4" }).ToArray());
 
         Assert.Contains("Toast: Please enter a valid reason!", output);
         Assert.Contains("Toast: Invoice Challenged Successfully!", output);

@@ -91,13 +91,13 @@ public class PromotionTests
         await using var server = await BackendServer.StartAsync();
         var data = Phone.NewDataDirectory();
         var output = Phone.Run(data, server.InstanceFetchUrl,
-            SignInVikram.Concat(new[] { "tap 4", "tap 15", "wait 800", "tap 15", "tap 25" }).ToArray());
+            SignInVikram.Concat(new[] { "tap 4", "tap 15", "wait 800", "tap 12", "tap 19" }).ToArray());
 
         var team = After(output, "wait 800");
         Assert.Contains("== GQManagerView", team);
         Assert.Contains("item     Rohan Iyer | Southgate Distributors | Goal #2 | 75", team);
         Assert.Contains("item     Goal #2 | 50% | Participant Selected Goal | 1", team);
-        Assert.Contains("item     Goal #2 | 1 | 50%", After(output, "tap 15", 2));
+        Assert.Contains("item     Goal #2 | 1 | 50%", After(output, "tap 12"));
         Assert.Contains("Toast: File(s) downloaded!", output);
         var report = File.ReadAllText(Path.Combine(data, "storage", "Download", "GoalQuest-gq-5e6f7a8b.csv"));
         Assert.Contains("rohan,Rohan Iyer,Southgate Distributors,2,75,95,yes", report);
@@ -153,7 +153,7 @@ public class PromotionTests
         await using var server = await BackendServer.StartAsync();
         var output = Phone.Run(Phone.NewDataDirectory(), server.InstanceFetchUrl,
             AsAsha("tap 4", "tap 27", "pick 1 Progress Dashboard", "pick 1 Charts", "back",
-                "tap 28", "tap 4", "back", "tap 7", "back", "back",
+                "tap 28", "tap 3", "back", "tap 7", "back", "back",
                 "tap 29", "back", "tap 30", "back", "tap 31"));
 
         Assert.Contains("item     Points Earned | 2460", After(output, "pick 1 Progress Dashboard"));
