@@ -194,31 +194,12 @@ namespace ALNERIO.Achievo.Service.Services
         /// TheClaimSubmit path (claim id in {0}, sale id in {1}); callers count 202 (or 200 for a
         /// single claim) with a body as success. Offline nothing is sent and 500 is returned.
         /// </summary>
-        public async Task<ServiceResponse> SalesClaimSubmit(string salesID, string claimID, bool isChallenged = false, string challengeReason = "")
+        public Task<ServiceResponse> SalesClaimSubmit(string salesID, string claimID, bool isChallenged = false, string challengeReason = "")
         {
-            try
-            {
-                if (NetworkConnector.CheckInternetConnectivity())
-                {
-                    Uri serviceRequestUri = new Uri(AppConstants.ApiUrl.InstanceInfoData.ApiInstanceUrl + string.Format(AppConstants.ApiUrl.TheClaimSubmit, claimID, salesID));
-                    var requestContent = new FormUrlEncodedContent(new Dictionary<string, string>{
+            return PostSaleForm(AppConstants.ApiUrl.TheClaimSubmit, claimID, salesID, new Dictionary<string, string>{
                         {"isChallenged", isChallenged.ToString() },
                         {"challengeReason", challengeReason }
                         });
-
-                    var responseContent = await NetworkConnector.CreatePostRequest(serviceRequestUri, requestContent, AppConstants.bearerToken);
-                    var msg = await responseContent.Content.ReadAsStringAsync();
-                    return new ServiceResponse(responseContent.StatusCode, msg);
-                }
-                else
-                {
-                    return new ServiceResponse(HttpStatusCode.InternalServerError, "");
-                }
-            }
-            catch (Exception ex)
-            {
-                return new ServiceResponse(HttpStatusCode.InternalServerError, "");
-            }
         }
 
         /// <summary>
@@ -227,19 +208,26 @@ namespace ALNERIO.Achievo.Service.Services
         /// form-url-encoded; callers count 200 or 202 with a body as success. Offline nothing is
         /// sent and 500 is returned.
         /// </summary>
-        public async Task<ServiceResponse> ResolveClaimSubmission(string salesID, string claimID, string resolveReason, string claimedByUser)
+        public Task<ServiceResponse> ResolveClaimSubmission(string salesID, string claimID, string resolveReason, string claimedByUser)
+        {
+            return PostSaleForm(AppConstants.ApiUrl.ResolveSalesClaim, claimID, salesID, new Dictionary<string, string>{
+                        {"resolveReason", resolveReason },
+                        {"claimedByUser", claimedByUser }
+                        });
+        }
+
+        /// <summary>
+        /// Posts a form to Format(template, claimID, salesID) under the instance's base URL.
+        /// Offline nothing is sent and 500 is returned.
+        /// </summary>
+        private async Task<ServiceResponse> PostSaleForm(string template, string claimID, string salesID, Dictionary<string, string> form)
         {
             try
             {
                 if (NetworkConnector.CheckInternetConnectivity())
                 {
-                    Uri serviceRequestUri = new Uri(AppConstants.ApiUrl.InstanceInfoData.ApiInstanceUrl + string.Format(AppConstants.ApiUrl.ResolveSalesClaim, claimID, salesID));
-                    var requestContent = new FormUrlEncodedContent(new Dictionary<string, string>{
-                        {"resolveReason", resolveReason },
-                        {"claimedByUser", claimedByUser }
-                        });
-
-                    var responseContent = await NetworkConnector.CreatePostRequest(serviceRequestUri, requestContent, AppConstants.bearerToken);
+                    Uri serviceRequestUri = new Uri(AppConstants.ApiUrl.InstanceInfoData.ApiInstanceUrl + string.Format(template, claimID, salesID));
+                    var responseContent = await NetworkConnector.CreatePostRequest(serviceRequestUri, new FormUrlEncodedContent(form), AppConstants.bearerToken);
                     var msg = await responseContent.Content.ReadAsStringAsync();
                     return new ServiceResponse(responseContent.StatusCode, msg);
                 }
