@@ -56,8 +56,8 @@ public static class NotificationEndpoints
 
         app.MapGet("/api/notification-preferences", (HttpContext ctx) => store.Authed(ctx, user => Api.Json(Preferences(user))));
 
-        // UpdateNotificationPreference sends the channel ("email", "sms", "mobilePush") and the
-        // user, not the new value: each call turns that channel over (optIn, when sent, sets it).
+        // UpdateNotificationPreference sends the channel ("email", "sms", "mobilePush"), the user
+        // and the channel's new opt-in.
         app.MapPost("/api/notification-preferences", async (HttpContext ctx) =>
         {
             var form = await Api.FormAsync(ctx);
@@ -68,17 +68,17 @@ public static class NotificationEndpoints
                 {
                     return Api.Forbidden("Preferences can only be changed for the signed-in user.");
                 }
-                string optIn = form.Get("optIn", "optInStatus");
+                bool optIn = Api.IsTrue(form.Get("optInStatus"));
                 switch ((form.Get("type") ?? "").ToLowerInvariant())
                 {
                     case "email":
-                        user.EmailOptIn = optIn == null ? !user.EmailOptIn : Api.IsTrue(optIn);
+                        user.EmailOptIn = optIn;
                         break;
                     case "sms":
-                        user.SmsOptIn = optIn == null ? !user.SmsOptIn : Api.IsTrue(optIn);
+                        user.SmsOptIn = optIn;
                         break;
                     case "mobilepush":
-                        user.MobilePushOptIn = optIn == null ? !user.MobilePushOptIn : Api.IsTrue(optIn);
+                        user.MobilePushOptIn = optIn;
                         break;
                     default:
                         return Api.Invalid("The preference type must be email, sms or mobilePush.");

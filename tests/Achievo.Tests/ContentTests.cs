@@ -116,12 +116,29 @@ public class ContentTests
     }
 
     [Fact]
+    public async Task NotificationPreferencesShowTheSavedOptInsAndKeepAChange()
+    {
+        await using var server = await BackendServer.StartAsync();
+        var output = Phone.Run(Phone.NewDataDirectory(), server.InstanceFetchUrl,
+            SignedIn(Profile, Settings, "tap 2", "wait 300", "tap 9", "tap 10", "wait 300", "tap 12", "tap 2", "wait 300"));
+
+        var opened = output[output.IndexOf("> wait 300", StringComparison.Ordinal)..];
+        Assert.Contains(" 10 switch   off", opened[..opened.IndexOf("\n> ", StringComparison.Ordinal)]);
+        var asha = server.Store.FindUser("asha");
+        Assert.Equal((false, true, true), (asha.EmailOptIn, asha.SmsOptIn, asha.MobilePushOptIn));
+        var reopened = Phone.LastScreen(output);
+        Assert.Contains("== NotificationPreferrencePage  [GetStartedContentPage > LoginPageOrgCodeContentPage > LoginPage > HomePage > ProfileMenuPage > SettingsPage > NotificationPreferrencePage]", reopened);
+        Assert.Contains("  9 switch   off", reopened);
+        Assert.Contains(" 10 switch   on", reopened);
+    }
+
+    [Fact]
     public async Task FingerprintToggleRegistersTheDeviceForFingerprintSignIn()
     {
         await using var server = await BackendServer.StartAsync();
         var data = Phone.NewDataDirectory();
-        var settings = Phone.Run(data, server.InstanceFetchUrl, SignedIn(Profile, Settings, "tap 3", "tap 3"));
-        Assert.Contains("  3 switch   on", Phone.LastScreen(settings));
+        var settings = Phone.Run(data, server.InstanceFetchUrl, SignedIn(Profile, Settings, "tap 4", "tap 4"));
+        Assert.Contains("  4 switch   on", Phone.LastScreen(settings));
 
         var output = Phone.Run(data, server.InstanceFetchUrl, "finger ok");
 

@@ -415,7 +415,7 @@ namespace ALNERIO.Achievo.Constants
             public const string NotificationDelete = "api/notifications/{0}";
             /// <summary>Format(BASE + X, key, email, sms, mobilePush).</summary>
             public const string GetNotificationPrefference = "api/notification-preferences?key={0}&email={1}&sms={2}&mobilePush={3}";
-            /// <summary>POST form: type, userId.</summary>
+            /// <summary>POST form: type, userId, optInStatus.</summary>
             public const string UpdateNotificationPrefference = "api/notification-preferences";
 
             // ---- Points, redemption and promotions ----

@@ -19,16 +19,13 @@ public partial class NotificationPreferrencePage : ReactiveContentPage<Notificat
         emailSwitch1.Toggled += EmailSwitch1_Toggled;
         smsSwitch1.Toggled += SmsSwitch1_Toggled;
         mobilePushSwitch1.Toggled += MobilePushSwitch1_Toggled;
+        ShowPreferencesAsync();
         // The handlers are attached before the bindings below, so when a binding pushes a
         // view-model value that differs from a promotional switch, Toggled fires and that value is
         // saved again.
         this.WhenActivated(
         disposable =>
         {
-            this.OneWayBind(ViewModel,
-                x => x.BackButtonCommand,
-                x => x.backBtn.Command).DisposeWith(disposable);
-
             // The transactional switches are disabled in the XAML, so these bindings are the only
             // thing that changes them.
             this.OneWayBind(
@@ -60,6 +57,29 @@ public partial class NotificationPreferrencePage : ReactiveContentPage<Notificat
             this.OneWayBind(ViewModel, x => x.ActivityTxt, x => x.activityTxt.Text).DisposeWith(disposable);
             this.OneWayBind(ViewModel, x => x.ActivityTxt1, x => x.activityTxt1.Text).DisposeWith(disposable);
         });
+    }
+
+    /// <summary>
+    /// Hands the view model to the bindings once it holds the saved choices, so the switches start
+    /// from them. While it has none, the switches keep their XAML values.
+    /// </summary>
+    private async void ShowPreferencesAsync()
+    {
+        try
+        {
+            var preferences = await _viewModel.GetNotificationPreferencesAsync();
+            if (preferences != null)
+            {
+                _viewModel.EmailSwitch = preferences.emailOptIn;
+                _viewModel.SmsSwitch = preferences.smsOptIn;
+                _viewModel.MobilePushSwitch = preferences.mobilePushOptIn;
+                ViewModel = _viewModel;
+            }
+        }
+        catch (Exception ex)
+        {
+            Console.WriteLine($"Error in ShowPreferencesAsync: {ex.Message}");
+        }
     }
 
     /// <summary>

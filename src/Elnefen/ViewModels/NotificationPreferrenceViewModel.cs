@@ -7,6 +7,7 @@ using ALNERIO.Achievo.DependencyServices;
 using ALNERIO.Achievo.Models;
 using Microsoft.Maui.ApplicationModel;
 using Microsoft.Maui.Controls;
+using Newtonsoft.Json;
 using ReactiveUI;
 
 namespace ALNERIO.Achievo.ViewModels;
@@ -103,12 +104,12 @@ public class NotificationPreferrenceViewModel : ReactiveObject
 
 
     /// <summary>
-    /// Returns fixed values without calling the notification service, so it never reflects saved
-    /// choices.
+    /// Reads the saved choices through the notification service; null when the read fails.
     /// </summary>
     public async Task<NotificationPreferrence> GetNotificationPreferencesAsync()
     {
-        return new NotificationPreferrence { emailOptIn = true, smsOptIn = false, mobilePushOptIn = true };
+        var response = await App.notificationService.GetNotificationPreferencesAsync("", EmailSwitch, SmsSwitch, MobilePushSwitch);
+        return response.StatusCode == HttpStatusCode.OK ? JsonConvert.DeserializeObject<NotificationPreferrence>(response.Content) : null;
     }
     /// <summary>
     /// Exceptions are caught and logged, so callers cannot tell a failed update from a successful

@@ -195,6 +195,7 @@ namespace ALNERIO.Achievo.Service.Services
 
             // Assumes Global.userdata has been loaded. If it is null, this line throws.
             dictionary.Add("userId", Models.Global.userdata.id);
+            dictionary.Add("optInStatus", optInStatus.ToString());
 
             var formContent = new FormUrlEncodedContent(dictionary);
             var postResponse = await NetworkConnector._client.PostAsync(requestUrl, formContent);
