@@ -466,23 +466,12 @@ public static class InvoiceEndpoints
         }
         foreach (var field in config.HeaderFields)
         {
-            var attribute = attributes.FirstOrDefault(a => string.Equals(a.Name, field.Source, StringComparison.OrdinalIgnoreCase)
-                || string.Equals(a.Name, field.Destination, StringComparison.OrdinalIgnoreCase));
-            string value = attribute?.ValueAsString?.Trim();
-            if (string.IsNullOrEmpty(value))
+            string problem = CheckField(field, attributes, $"{field.Destination} is required.", out string value);
+            if (problem != null)
             {
-                if (field.Required)
-                {
-                    return $"{field.Destination} is required.";
-                }
-                continue;
+                return problem;
             }
-            string typeProblem = CheckType(field, value);
-            if (typeProblem != null)
-            {
-                return typeProblem;
-            }
-            if ((field.Destination ?? "").Contains("organisation", StringComparison.OrdinalIgnoreCase))
+            if (!string.IsNullOrEmpty(value) && (field.Destination ?? "").Contains("organisation", StringComparison.OrdinalIgnoreCase))
             {
                 var org = EligibleOrganisations(store, config).FirstOrDefault(o =>
                     string.Equals(o.Name, value, StringComparison.OrdinalIgnoreCase) || string.Equals(o.Code, value, StringComparison.OrdinalIgnoreCase));
@@ -535,20 +524,10 @@ public static class InvoiceEndpoints
             var extra = ReadAttributes(item.Node("additionalAttributes"));
             foreach (var field in config.LineItemFields)
             {
-                string v = extra.FirstOrDefault(a => string.Equals(a.Name, field.Source, StringComparison.OrdinalIgnoreCase)
-                    || string.Equals(a.Name, field.Destination, StringComparison.OrdinalIgnoreCase))?.ValueAsString?.Trim();
-                if (string.IsNullOrEmpty(v))
+                string problem = CheckField(field, extra, $"{field.Destination} of {product.Name} is required.", out _);
+                if (problem != null)
                 {
-                    if (field.Required)
-                    {
-                        return $"{field.Destination} of {product.Name} is required.";
-                    }
-                    continue;
-                }
-                string typeProblem = CheckType(field, v);
-                if (typeProblem != null)
-                {
-                    return typeProblem;
+                    return problem;
                 }
             }
             lines.Add(new LineInput(item.Str("lineItemId"), product, item.Str("productName"), quantity, value, item.Str("attributeJson"), extra));
@@ -556,8 +535,16 @@ public static class InvoiceEndpoints
         return null;
     }
 
-    private static string CheckType(FieldRecord field, string value)
+    // The value sent for a configured field (under its source or destination name) and what is
+    // wrong with it: missing while required (the given message), or not of the field's type.
+    private static string CheckField(FieldRecord field, List<AttributeRecord> attributes, string required, out string value)
     {
+        value = attributes.FirstOrDefault(a => string.Equals(a.Name, field.Source, StringComparison.OrdinalIgnoreCase)
+            || string.Equals(a.Name, field.Destination, StringComparison.OrdinalIgnoreCase))?.ValueAsString?.Trim();
+        if (string.IsNullOrEmpty(value))
+        {
+            return field.Required ? required : null;
+        }
         switch ((field.DataType ?? "Text").ToLowerInvariant())
         {
             case "date" when Api.ParseDate(value) == null:
