@@ -33,7 +33,6 @@ public static class WebPages
 
         app.MapGet("/engage/{**path}", (HttpContext ctx, string path) => WebItemPage(store, ctx, "game", path));
         app.MapGet("/reports/{**path}", (HttpContext ctx, string path) => WebItemPage(store, ctx, "report", path));
-        // The hub builds ".../quizandquestionnaire/index" + id (no slash), the menu ".../quizsurvey/" + url.
         app.MapGet("/quizsurvey/{**path}", (HttpContext ctx, string path) => WebItemPage(store, ctx, "quiz", path));
 
         app.MapGet("/editprofile/selfregistration", (HttpContext ctx) =>
@@ -179,10 +178,6 @@ public static class WebPages
         lock (store.Sync)
         {
             string last = (path ?? "").TrimEnd('/').Split('/').LastOrDefault() ?? "";
-            if (last.StartsWith("index", StringComparison.OrdinalIgnoreCase) && last.Length > 5)
-            {
-                last = last.Substring(5);
-            }
             var item = store.Data.WebItems.FirstOrDefault(w => string.Equals(w.Kind, kind, StringComparison.OrdinalIgnoreCase)
                 && (string.Equals(w.Id, last, StringComparison.OrdinalIgnoreCase) || string.Equals(w.Slug, last, StringComparison.OrdinalIgnoreCase)));
             if (item == null)

@@ -15,8 +15,9 @@ sealed record Target(string Kind, Element Element, Element List = null, object I
 
 sealed class ScreenReader
 {
-    // Views made from a CollectionView's item template, one per item, kept while the item lives.
-    static readonly ConditionalWeakTable<Element, ConditionalWeakTable<object, Element>> ItemViews = new();
+    // Views made from a CollectionView's item template, one per item, kept while the item lives in
+    // the same ItemsSource: a new source is drawn afresh, as the platform does.
+    static readonly ConditionalWeakTable<Element, Tuple<object, ConditionalWeakTable<object, Element>>> ItemViews = new();
 
     readonly List<string> lines = new();
     readonly List<Target> targets = new();
@@ -105,6 +106,12 @@ sealed class ScreenReader
             if (inside == null || !IsItemTap(inside, view))
             {
                 Add("tap", TextOf(view), view, depth);
+            }
+
+            if (element is ItemsView tappedList)
+            {
+                CollectionItems(tappedList, depth);
+                return;
             }
 
             Children(element, depth, inside ?? element);
@@ -303,7 +310,13 @@ sealed class ScreenReader
     /// <summary>The view of a CollectionView item (or group header), made from its template as the platform would.</summary>
     static Element ItemView(ItemsView list, object item, DataTemplate template = null)
     {
-        var views = ItemViews.GetOrCreateValue(list);
+        if (!ItemViews.TryGetValue(list, out var cache) || !ReferenceEquals(cache.Item1, list.ItemsSource))
+        {
+            cache = Tuple.Create<object, ConditionalWeakTable<object, Element>>(list.ItemsSource, new());
+            ItemViews.AddOrUpdate(list, cache);
+        }
+
+        var views = cache.Item2;
         if (item != null && !item.GetType().IsValueType && views.TryGetValue(item, out var known))
         {
             return known;

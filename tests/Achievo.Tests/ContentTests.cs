@@ -11,7 +11,7 @@ namespace Achievo.Tests;
 public class ContentTests
 {
     // The profile menu of asha: the two box menus, then the server's entries in the list.
-    const string Profile = "tap 4", NotificationsBox = "tap 12", AboutUs = "tap 20", Faq = "tap 23",
+    const string Profile = "tap 4", Notifications = "tap 14", AboutUs = "tap 20", Faq = "tap 23",
         TechnicalSupport = "tap 24", ProgrammeWebsite = "tap 25", Settings = "tap 32", Logout = "tap 33";
 
     static string[] SignedIn(params string[] commands) => Phone.SignIn.Concat(commands).ToArray();
@@ -55,7 +55,7 @@ public class ContentTests
     {
         await using var server = await BackendServer.StartAsync();
         var output = Phone.Run(Phone.NewDataDirectory(), server.InstanceFetchUrl,
-            SignedIn(Profile, NotificationsBox, "tap 3", "tap 5", "tap 8", "tap 2", "tap 8", "tap 3",
+            SignedIn(Profile, Notifications, "tap 3", "tap 5", "tap 8", "tap 2", "tap 8", "tap 3",
                 "back", "back", Profile));
 
         Assert.Contains("  3 label    2", output[output.IndexOf("== ProfileMenuPage", StringComparison.Ordinal)..]);

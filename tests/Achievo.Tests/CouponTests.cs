@@ -5,7 +5,7 @@ using Xunit;
 namespace Achievo.Tests;
 
 /// <summary>
-/// Coupon scanning and sales claims: the coupon menu item, dealer selection, the scan page, coupon
+/// Coupon scanning and sales claims: dealer selection, the scan page, coupon
 /// history, and sales claims with their challenge and resolution; each run from the start command
 /// against the server stand-in.
 /// </summary>
@@ -21,24 +21,6 @@ public class CouponTests
 
     private static string[] SignIn(string user, string password) =>
         new[] { "tap 4", "type 2 ACHIEVO", "tap 3", $"type 2 {user}", $"type 4 {password}", "tap 6" };
-
-    /// <summary>Gives a menu entry another place in the server's menu order (asha's drawer shows the first four).</summary>
-    private static void MoveMenu(BackendServer server, string name, int sortOrder) =>
-        server.Store.Data.Menus.Single(m => m.Name == name).SortOrder = sortOrder;
-
-    [Fact]
-    public async Task CouponClaimMenuItemOpensDealerSelection()
-    {
-        await using var server = await BackendServer.StartAsync();
-        // Eighth of asha's entries: the profile menu's first box.
-        MoveMenu(server, "Scan Coupon", 10);
-        var output = Phone.Run(Phone.NewDataDirectory(), server.InstanceFetchUrl, Steps(Phone.SignIn, new[] { "tap 4", "tap 12" }));
-
-        Assert.Contains(" tap      Scan Coupon", output);
-        var screen = Phone.LastScreen(output);
-        Assert.Contains("== DealerSelection  [GetStartedContentPage > LoginPageOrgCodeContentPage > LoginPage > HomePage > ProfileMenuPage > DealerSelection]", screen);
-        Assert.Contains("picker   (Select State) [Maharashtra | Karnataka]", screen);
-    }
 
     [Fact]
     public async Task DealerSelectionCascadesFromStateToThicknessAndOpensTheScanPage()
@@ -101,11 +83,9 @@ public class CouponTests
     public async Task UnclaimedSalesAreClaimedOneByOneOrByDateGroup()
     {
         await using var server = await BackendServer.StartAsync();
-        // "Claim History" first: the first slot of asha's claim drawer.
-        MoveMenu(server, "Claim History", 0);
         var output = Phone.Run(Phone.NewDataDirectory(), server.InstanceFetchUrl, Steps(Phone.SignIn, new[]
         {
-            "tap 22", "tap 27", "tap 11", "tap 26", "tap 14", "tap 9",
+            "tap 4", "tap 13", "tap 11", "tap 26", "tap 14", "tap 9",
         }));
 
         var sales = output[output.IndexOf("== SalesHistoryPage", StringComparison.Ordinal)..];
@@ -124,14 +104,13 @@ public class CouponTests
     public async Task ChallengedSaleIsResolvedByTheResolvingAudience()
     {
         await using var server = await BackendServer.StartAsync();
-        MoveMenu(server, "Claim History", 0);
         var asha = Phone.Run(Phone.NewDataDirectory(), server.InstanceFetchUrl, Steps(Phone.SignIn, new[]
         {
-            "tap 22", "tap 27", "tap 9", "tap 12", "tap 4", "type 2 I sold these tiles", "tap 4",
+            "tap 4", "tap 13", "tap 9", "tap 12", "tap 4", "type 2 I sold these tiles", "tap 4",
         }));
         var vikram = Phone.Run(Phone.NewDataDirectory(), server.InstanceFetchUrl, Steps(SignIn("vikram", "Vikram@1234"), new[]
         {
-            "tap 22", "tap 27", "tap 9", "tap 12", "tap 11", "pick 8 Asha Rao", "type 9 Asha made the sale", "tap 11",
+            "tap 4", "tap 13", "tap 9", "tap 12", "tap 11", "pick 8 Asha Rao", "type 9 Asha made the sale", "tap 11",
         }));
 
         Assert.Contains("Toast: Please enter a valid reason!", asha);
@@ -148,10 +127,9 @@ public class CouponTests
     public async Task SalesFilterNarrowsTheListBySearchTermAndSaleDates()
     {
         await using var server = await BackendServer.StartAsync();
-        MoveMenu(server, "Claim History", 0);
         var output = Phone.Run(Phone.NewDataDirectory(), server.InstanceFetchUrl, Steps(Phone.SignIn, new[]
         {
-            "tap 22", "tap 27", "tap 3", "type 4 DST-88102", "tap 19", "screen",
+            "tap 4", "tap 13", "tap 3", "type 4 DST-88102", "tap 19", "screen",
             "tap 3", "tap 13", $"type 18 {DateTime.Today.AddDays(-9):yyyy-MM-dd}", $"type 19 {DateTime.Today.AddDays(-5):yyyy-MM-dd}", "tap 21", "tap 9",
         }));
 

@@ -27,9 +27,9 @@ public class HomeTests
     public async Task DashboardShowsBalanceHubNewsAndItsTabs()
     {
         await using var server = await BackendServer.StartAsync();
-        var output = OnHome(server, "tap 23", "tap 14", "tap 8", "tap 15", "tap 5");
+        var output = OnHome(server, "tap 33", "tap 21", "tap 5", "tap 23", "tap 14", "tap 8", "tap 15", "tap 5");
 
-        var home = Between(output, "tap 6", "tap 23");
+        var home = Between(output, "tap 6", "tap 33");
         Assert.Contains("Hey Asha,", home);
         Assert.Contains("label    " + server.Store.Balance(Asha(server).Id), home);
         Assert.Contains("item     Monsoon GoalQuest", home);
@@ -37,7 +37,11 @@ public class HomeTests
         Assert.Contains("tap      Invoice Claim", home);
         Assert.Contains("item     Steel Water Bottle | 300", output);
         Assert.Contains("item     Choosing the right grout | Epoxy or cement?", output);
-        Assert.Contains("item     Spin the Wheel", output);
+        Assert.DoesNotContain("tap      Next", Between(output, "tap 33", "tap 21"));
+        var contests = Between(output, "tap 21", "tap 5");
+        Assert.Contains("item     Spin the Wheel", contests);
+        Assert.DoesNotContain("item     []", contests);
+        Assert.Contains("item     Spin the Wheel", Between(output, "tap 15", "tap 5"));
         Assert.Contains("15   item     View All", Phone.LastScreen(output));
     }
 
@@ -95,15 +99,16 @@ public class HomeTests
         Assert.Contains("label    Gold", menu);
         Assert.Contains("label    " + server.Store.Balance(asha.Id), menu);
         Assert.Contains("  3 label    " + unread + "\n", menu);
-        Assert.Contains("group    Rewards Catalogue", menu);
+        Assert.Contains("tap      Sales Claim", menu);
         Assert.Contains("== AboutUSContentPage", Phone.LastScreen(output));
         Assert.Contains("About Achievo Rewards", Phone.LastScreen(output));
     }
 
     /// <summary>The dispatcher routes by the entry's name first, then by its menu type.</summary>
     [Theory]
-    [InlineData(14, "MyThresholdPage")]
-    [InlineData(16, "RedeemWebviewPage")]
+    [InlineData(12, "SalesHistoryPage")]
+    [InlineData(15, "GoalquestPage")]
+    [InlineData(16, "MyThresholdPage")]
     [InlineData(23, "FAQPage")]
     [InlineData(27, "PromotionsPage")]
     [InlineData(32, "SettingsPage")]
@@ -156,7 +161,7 @@ public class HomeTests
         Assert.Contains("tap      Récompense", french);
         Assert.Contains("tap      Réclamation de facture", french);
         Assert.Contains("label    आपके शेष अंक", Phone.LastScreen(output));
-        Assert.Contains("tap      सूचनाएँ", Phone.LastScreen(output));
+        Assert.Contains("tap      बिक्री दावा", Phone.LastScreen(output));
     }
 
     [Fact]

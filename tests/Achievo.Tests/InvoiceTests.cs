@@ -122,7 +122,7 @@ public class InvoiceTests
         // The second line of INV-1002 (the first is rejected), then the one line of INV-1003.
         var output = Phone.Run(dataDir, server.InstanceFetchUrl,
             "tap 4", "type 2 ACHIEVO", "tap 3", "type 2 vikram", "type 4 Vikram@1234", "tap 6",
-            "tap 29", "tap 18", "tap 5", "tap 13", "tap 10", "tap 14", "type 12 Wrong product", "tap 14");
+            "tap 4", "tap 14", "tap 18", "tap 5", "tap 13", "tap 10", "tap 14", "type 12 Wrong product", "tap 14");
 
         Assert.Contains("Success: File(s) downloaded!", output);
         Assert.Equal(bytes, File.ReadAllBytes(Path.Combine(dataDir, "storage", "Download", "inv-1002.pdf")));

@@ -38,7 +38,7 @@ public class PromotionTests
     {
         await using var server = await BackendServer.StartAsync();
         var output = Phone.Run(Phone.NewDataDirectory(), server.InstanceFetchUrl,
-            AsAsha("tap 12", "wait 500", "tap 12", "back", "back", "tap 4", "tap 15", "wait 500"));
+            AsAsha("tap 12", "wait 500", "tap 12", "back", "back", "tap 4", "tap 17", "wait 500"));
 
         var hub = After(output, "wait 500");
         Assert.Contains("== PerformanceHubPage  [GetStartedContentPage > LoginPageOrgCodeContentPage > LoginPage > HomePage > PerformanceHubPage]", hub);
@@ -91,7 +91,7 @@ public class PromotionTests
         await using var server = await BackendServer.StartAsync();
         var data = Phone.NewDataDirectory();
         var output = Phone.Run(data, server.InstanceFetchUrl,
-            SignInVikram.Concat(new[] { "tap 4", "tap 15", "wait 800", "tap 12", "tap 19" }).ToArray());
+            SignInVikram.Concat(new[] { "tap 4", "tap 17", "wait 800", "tap 12", "tap 19" }).ToArray());
 
         var team = After(output, "wait 800");
         Assert.Contains("== GQManagerView", team);
@@ -101,6 +101,30 @@ public class PromotionTests
         Assert.Contains("Toast: File(s) downloaded!", output);
         var report = File.ReadAllText(Path.Combine(data, "storage", "Download", "GoalQuest-gq-5e6f7a8b.csv"));
         Assert.Contains("rohan,Rohan Iyer,Southgate Distributors,2,75,95,yes", report);
+    }
+
+    [Fact]
+    public async Task RunningGoalQuestShowsTheChosenGoalAndTheManagerSeesAchievedAgainstTargets()
+    {
+        await using var server = await BackendServer.StartAsync();
+        var quest = server.Store.Data.GoalQuests.Single();
+        quest.GoalSelectionEndDate = DateTime.Today.AddDays(-2);
+        quest.Selections[server.Store.FindUser("asha").Id] = "gql-2-silver";
+        var asha = Phone.Run(Phone.NewDataDirectory(), server.InstanceFetchUrl, AsAsha("tap 4", "tap 15", "wait 800"));
+        var vikram = Phone.Run(Phone.NewDataDirectory(), server.InstanceFetchUrl,
+            SignInVikram.Concat(new[] { "tap 4", "tap 17", "wait 800", "tap 28" }).ToArray());
+
+        var goal = Phone.LastScreen(asha);
+        Assert.Contains("== GoalquestPage  [GetStartedContentPage > LoginPageOrgCodeContentPage > LoginPage > HomePage > ProfileMenuPage > GoalquestPage]", goal);
+        Assert.Contains("tap      Goal #2\n", goal);
+        Assert.Matches(@"label    Your Target\n +\d+ label    90\b", goal);
+        var team = After(vikram, "wait 800");
+        Assert.Matches(@"label    137\n +\d+ label    /165\n +\d+ label    83%", team);
+        Assert.Contains("item     Goal #1 | 0% | Total Achieved | 0 | /0", team);
+        Assert.Contains("item     Goal #2 | 83% | Total Achieved | 137 | /165", team);
+        Assert.Contains("item     Asha Rao | Northwind Tiles | 42/90", team);
+        Assert.Contains("item     Rohan Iyer | Southgate Distributors | 95/75", team);
+        Assert.Contains("item     Goal #2 | 1/ 2", Phone.LastScreen(vikram));
     }
 
     [Fact]
@@ -121,9 +145,14 @@ public class PromotionTests
     {
         await using var server = await BackendServer.StartAsync();
         var output = Phone.Run(Phone.NewDataDirectory(), server.InstanceFetchUrl,
-            AsAsha("tap 4", "tap 14", "wait 500", "tap 8", "back", "pick 7 Epoxy Grout 1kg"));
+            AsAsha("tap 4", "tap 16", "wait 500", "tap 14", "tap 8", "back", "pick 7 Epoxy Grout 1kg"));
 
-        Assert.Contains("tap      Points Earned | 100 | Days Left | 44", After(output, "wait 500"));
+        var track = After(output, "wait 500");
+        Assert.Contains("tap      Points Earned | 100 | Days Left | 44", track);
+        Assert.Contains("item     Tile Adhesive 20kg | Min Units: | 10 | Max Units: | 49 | Points: 100 | 1 | 37 units away\n", track);
+        var tapped = After(output, "tap 14");
+        Assert.Contains("item     1 | 37 units away\n", tapped);
+        Assert.Contains("item     Tile Adhesive 20kg | Min Units: | 50 | Max Units: | 99 | Points: 300 | 2 | 87 units away\n", tapped);
         var table = After(output, "tap 8");
         Assert.Contains("== ThresholdTablePopup", table);
         Assert.Contains("item     Tile Adhesive 20kg | 50 | 99 | 300", table);
@@ -137,14 +166,14 @@ public class PromotionTests
         await using var server = await BackendServer.StartAsync();
         var report = server.BaseUrl + "//reports/dashboards/sales-dashboard";
         var output = Phone.Run(Phone.NewDataDirectory(), server.InstanceFetchUrl,
-            AsAsha("tap 4", "tap 19", "go 2 " + report, "back", "tap 17", "back", "tap 18", "back", "back", "tap 15", "tap 12"));
+            AsAsha("tap 4", "tap 19", "go 2 " + report, "back", "tap 18", "back", "back", "tap 15", "tap 11", "back", "tap 12"));
 
         Assert.Contains("== GamePage \"Reports\"", output);
         Assert.Contains("web      " + report, output);
         Assert.Matches(@"\[web\] run .*document\.cookie = 'access_token = [\w-]{20,}'", output);
         Assert.Contains("web      " + server.BaseUrl + "//engage/gamearcade/index/g-spin-3e4f", output);
         Assert.Contains("web      " + server.BaseUrl + "/quizsurvey/quizandquestionnaire/index/q-tiles-7a8b", output);
-        Assert.Contains("web      " + server.BaseUrl + "/quizsurvey/quizandquestionnaire/indexq-tiles-7a8b", Phone.LastScreen(output));
+        Assert.Contains("web      " + server.BaseUrl + "/quizsurvey/quizandquestionnaire/index/q-tiles-7a8b", Phone.LastScreen(output));
     }
 
     [Fact]

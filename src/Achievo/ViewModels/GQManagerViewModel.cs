@@ -954,7 +954,7 @@ namespace ALNERIO.Achievo.ViewModels
                                             // This accumulates on top of any value left from an
                                             // earlier load on this instance.
                                             this.AchievedTargetTotal = this.AchievedTargetTotal + item.targetAchievedTill.Value;
-                                            this.TargetTotal = (int)item.selectedTarget.Value * this.NoOfUsersSelectedGoal;
+                                            this.TargetTotal = this.TargetTotal + (int)item.selectedTarget.Value;
 
                                             if (item.mqTargetAchievedTill == null)
                                             {
@@ -965,7 +965,7 @@ namespace ALNERIO.Achievo.ViewModels
                                                 item.mqTarget = 0;
                                             }
                                             this.AchievedMQTargetTotal = this.AchievedMQTargetTotal + item.mqTargetAchievedTill.Value;
-                                            this.MQTargetTotal = item.mqTarget.Value * this.NoOfUsersSelectedGoal;
+                                            this.MQTargetTotal = this.MQTargetTotal + item.mqTarget.Value;
                                         }
                                         double totalachieved = this.AchievedTargetTotal;
                                         double totaltarget = this.TargetTotal;
@@ -1065,9 +1065,8 @@ namespace ALNERIO.Achievo.ViewModels
                                         var totalachievedCount = achievedTarget;
                                         // This sums achieved over summed target. Example: targets
                                         // 10 and 20 with achievements 5 and 10 give 15 of 30,
-                                        // which is 50. No matching participants gives 0/0, which
-                                        // is NaN.
-                                        achieve = ((totalachievedCount / totalAchieve) * 100);
+                                        // which is 50. No matching participants gives 0.
+                                        achieve = totalAchieve > 0 ? ((totalachievedCount / totalAchieve) * 100) : 0;
                                         goalsAchievedUsersCount.BgColor = SkiaSharp.SKColors.Transparent;
 
                                         // The slice is not capped here, so an achievement over 100

@@ -950,7 +950,7 @@ namespace ALNERIO.Achievo.ViewModels
                         WonText = AppConstants.ApiUrl.SelectedCultureTrans.WowText;
                         RewardsPointsEarnedText = AppConstants.ApiUrl.SelectedCultureTrans.RewardsPointsTrans;
                         NoRewardsText = AppConstants.ApiUrl.SelectedCultureTrans.MissedGoalText;
-                        GoalSelectedLabel = AppConstants.ApiUrl.SelectedCultureTrans.GoalText+"#1"; // Dummy goal 1 is shown on page load
+                        GoalSelectedLabel = AppConstants.ApiUrl.SelectedCultureTrans.GoalText+"#1";
                     }
                 }
                 else

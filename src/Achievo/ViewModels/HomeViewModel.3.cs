@@ -168,7 +168,7 @@ public partial class HomeViewModel : ReactiveObject
                         // This uses the same path swap as the game URL but points to the quiz
                         // path. Unlike the other branches, navigation is started without being
                         // awaited, so errors from PushAsync do not reach the catch here.
-                        Global.QuizUrlUpdate = AppConstants.ApiUrl.InstanceInfoData.PrivacyPolicyUrl.Replace("legal/privacypolicy", "quizsurvey/quizandquestionnaire/index") + data.selectedItem.id;
+                        Global.QuizUrlUpdate = AppConstants.ApiUrl.InstanceInfoData.PrivacyPolicyUrl.Replace("legal/privacypolicy", "quizsurvey/quizandquestionnaire/index/") + data.selectedItem.id;
 
                         _ = App.Current.MainPage.Navigation.PushAsync(new QuizPage());
                     }
@@ -205,6 +205,7 @@ public partial class HomeViewModel : ReactiveObject
         ShowTrainingHubPage = false;
         ShowFullView = true;
         ContestFullView = true;
+        GetHubPageAllComponents(true, false);
 
         ContestIcon = Contest;
         RewardsIcon = Rewards;

@@ -71,7 +71,7 @@ namespace ALNERIO.Achievo.Views
                     // RewardsPointsText drives two labels that must always show the same value.
                     this.Bind(ViewModel, vm => vm.RewardsPointsText, v => v.Rewardspoints1.Text).DisposeWith(disposable);
 
-                    this.Bind(ViewModel, vm => vm.GoalSelectedLabel, v => v.GoalSelectedLabel.Text).DisposeWith(disposable);
+                    this.Bind(ViewModel, vm => vm.SelectedRewardGoalText, v => v.GoalSelectedLabel.Text).DisposeWith(disposable);
 
                     this.Bind(ViewModel, vm => vm.MinimumQualifierText, v => v.MinQualifierText.Text).DisposeWith(disposable);
 

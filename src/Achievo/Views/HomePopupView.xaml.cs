@@ -39,6 +39,7 @@ public partial class HomePopupView : ReactiveContentView<HomePopupViewModel>
                 .DisposeWith(disposable);
             this.OneWayBind(ViewModel, x => x.CloseCommand, x => x.WelcomeCloseTapped.Command)
                 .DisposeWith(disposable);
+            ViewModel.CloseCommand.Subscribe(_ => IsVisible = false).DisposeWith(disposable);
             this.OneWayBind(ViewModel, x => x.BalancePoints, x => x.balancePoints.Text)
                 .DisposeWith(disposable);
             this.OneWayBind(ViewModel, x => x.RedeemedPoints, x => x.redeemedPoints.Text)

@@ -1167,6 +1167,8 @@ namespace ALNERIO.Achievo.ViewModels
                             var toast = DependencyService.Get<IToast>();
                             toast.ShowToastMsg(AppConstants.ApiUrl.SelectedCultureTrans.CachecTrans);
                         }
+                        else
+                            await App.Current.MainPage.Navigation.PushAsync(new GoalquestPage(ClaimConfig, "", null));
                     });
                 }
                 else if (menu.MenuType.ToLower().Equals("questionpage"))
