@@ -15,13 +15,14 @@ public static class AuthEndpoints
     public static void Map(WebApplication app, Store store)
     {
         // GetInstanceInfo: InstanceFetchURL + "api/instances/{code}". The app sends it on a shared
-        // client that may still carry another instance's key, so the key is not checked here.
+        // client that may still carry another instance's key, so the key is not checked here. An
+        // organisation's own code opens the programme too (the app queues offline claims for acvo2).
         app.MapGet("/api/instances/{code}", (string code) =>
         {
             lock (store.Sync)
             {
                 var instance = store.Data.Instance;
-                if (!string.Equals(code?.Trim(), instance.Code, StringComparison.OrdinalIgnoreCase))
+                if (!string.Equals(code?.Trim(), instance.Code, StringComparison.OrdinalIgnoreCase) && store.Organisation(code?.Trim()) == null)
                 {
                     return Api.NotFound($"No programme has the organisation code '{code}'.");
                 }

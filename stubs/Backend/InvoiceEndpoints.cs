@@ -406,10 +406,11 @@ public static class InvoiceEndpoints
         var matched = new HashSet<InvoiceLineRecord>();
         foreach (var input in lines)
         {
-            // The app sends the id of the line being resubmitted on every line of the claim: a line
-            // is the one its id names unless that one is taken, then the untaken one of its product.
-            var line = invoice.Lines.FirstOrDefault(l => l.LineItemId == input.LineItemId && !matched.Contains(l))
-                ?? invoice.Lines.FirstOrDefault(l => l.ProductId == input.Product.Id && !matched.Contains(l));
+            // The app sends the id of the line being resubmitted on every line of the claim: an
+            // untaken line is matched by that id and the product, then by the product, then by the id.
+            var line = invoice.Lines.FirstOrDefault(l => l.LineItemId == input.LineItemId && l.ProductId == input.Product.Id && !matched.Contains(l))
+                ?? invoice.Lines.FirstOrDefault(l => l.ProductId == input.Product.Id && !matched.Contains(l))
+                ?? invoice.Lines.FirstOrDefault(l => l.LineItemId == input.LineItemId && !matched.Contains(l));
             if (line != null)
             {
                 matched.Add(line);

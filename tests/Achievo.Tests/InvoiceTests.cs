@@ -37,6 +37,8 @@ public class InvoiceTests
             .Concat(AddSecondProduct)
             .Concat(new[] { "type 14 5", "type 15 1500", "type 18 North", "tap 18", "tap 8", $"type 8 {dateOfSale:yyyy-MM-dd}", "tap 25" }).ToArray());
 
+        var products = output[output.IndexOf("> tap 11", StringComparison.Ordinal)..];
+        Assert.Contains("item     Vitrified Tile 800x800", products[..products.IndexOf("> tap 2", StringComparison.Ordinal)]);
         Assert.Contains("Toast: Invoice submitted successfully: INV-7001", output);
         var history = Phone.LastScreen(output);
         Assert.Contains("== InvoiceHistoryContentPage", history);
@@ -62,7 +64,7 @@ public class InvoiceTests
         Assert.Contains("Toast: Please add at least one product", output);
         Assert.Contains("Toast: Selling Organisation is mandatory", output);
         // INV-1001 is already claimed: the server refuses it and the form stays.
-        Assert.Contains("Toast: Please check the product lines of your invoice", output);
+        Assert.Contains("Toast: Invoice INV-1001 has already been claimed.", output);
         Assert.Contains("== AddInvoicePage", Phone.LastScreen(output));
         Assert.Single(server.Store.Data.Invoices, i => i.InvoiceNumber == "INV-1001");
     }
@@ -86,16 +88,19 @@ public class InvoiceTests
     public async Task ResubmittingARejectedLineUpdatesThatLineOnly()
     {
         await using var server = await BackendServer.StartAsync();
+        // The submitted line first, so the app sends it first, with the rejected line's id.
+        Invoice(server, "INV-1002").Lines.Reverse();
         var dataDir = Phone.NewDataDirectory();
         var output = Phone.Run(dataDir, server.InstanceFetchUrl, Phone.SignIn
-            .Concat(new[] { "tap 28", "tap 17", "tap 2", "2", InvoiceFile(dataDir), "type 14 12", "type 22 North", "tap 22", "tap 25" }).ToArray());
+            .Concat(new[] { "tap 28", "tap 18", "tap 2", "2", InvoiceFile(dataDir), "type 18 12", "type 22 North", "tap 22", "tap 25" }).ToArray());
 
         Assert.Contains("entry    \"INV-1002\"", output);
         Assert.Contains("Toast: Invoice Resubmitted Successfully...", output);
         Assert.Contains("SKU-TIL-800 | Qty: | 12 | Resubmitted", Phone.LastScreen(output));
         var lines = Invoice(server, "INV-1002").Lines;
-        Assert.Equal(("Resubmitted", 12), (lines[0].Status, lines[0].Quantity));
-        Assert.Equal(("Submitted", 6), (lines[1].Status, lines[1].Quantity));
+        Assert.Equal(2, lines.Count);
+        Assert.Equal(("Resubmitted", 12), (lines[1].Status, lines[1].Quantity));
+        Assert.Equal(("Submitted", 6), (lines[0].Status, lines[0].Quantity));
     }
 
     [Fact]
@@ -140,10 +145,9 @@ public class InvoiceTests
     public async Task ClaimSubmittedOfflineIsSentThenItsFileWhenTheConnectionReturns()
     {
         await using var server = await BackendServer.StartAsync();
-        server.Store.Data.Instance.Code = "acvo2";
         var dataDir = Phone.NewDataDirectory();
         var output = Phone.Run(dataDir, server.InstanceFetchUrl,
-            new[] { "tap 4", "type 2 acvo2", "tap 3", "type 2 asha", "type 4 Asha@1234", "tap 6", "tap 27", "tap 9", "tap 2", "tap 2", "offline" }
+            new[] { "tap 4", "type 2 acvo2", "tap 3", "type 2 kiran", "type 4 Kiran@1234", "tap 6", "tap 27", "tap 9", "tap 2", "tap 2", "offline" }
             .Concat(new[] { "tap 2", "2", InvoiceFile(dataDir), "type 6 INV-7002", "type 14 3", "type 15 900", "type 18 North", "tap 18", "tap 25" })
             .Concat(new[] { "online", "wait 500" }).ToArray());
 

@@ -44,10 +44,12 @@ public class SignInTests
     public async Task OtpSignInRefusesAWrongCodeResendsAndOpensHomeFromTheSms()
     {
         await using var server = await BackendServer.StartAsync();
-        var output = await RunWithCode(server, Phone.NewDataDirectory(), "246810", ToSignIn.Concat(new[]
+        var dataDir = Phone.NewDataDirectory();
+        var output = await RunWithCode(server, dataDir, "246810", ToSignIn.Concat(new[]
         {
             "type 2 asha", "tap 7", "wait 1500", "sms <#> 000000 is your code", "tap 12", "sms <#> 246810 is your code",
         }).ToArray());
+        var restarted = Phone.Run(dataDir, server.InstanceFetchUrl, "wait 500");
 
         Assert.Contains("== OTPLoginPage  [GetStartedContentPage > LoginPageOrgCodeContentPage > LoginPage > OTPLoginPage]", output);
         Assert.Contains("Toast: The one-time code is not valid.", output);
@@ -56,6 +58,7 @@ public class SignInTests
         var home = Phone.LastScreen(output);
         Assert.Contains("== HomePage  [HomePage]", home);
         Assert.Contains("Hey Asha,", home);
+        Assert.Contains("== HomePage  [PleaseWait > HomePage]", Phone.LastScreen(restarted));
     }
 
     /// <summary>

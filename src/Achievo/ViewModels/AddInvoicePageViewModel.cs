@@ -1398,7 +1398,7 @@ namespace ALNERIO.Achievo.ViewModels
                                     if (System.Net.HttpStatusCode.BadRequest == response.StatusCode)
                                     {
                                         SubmitBtnEnable = true;
-                                        DependencyService.Get<IToast>().ShowToastMsg(AppConstants.ApiUrl.SelectedCultureTrans.InvoiceSaleLineItemCheck);
+                                        DependencyService.Get<IToast>().ShowToastMsg(JsonConvert.DeserializeObject<ValidateErrorResponse>(response.Content)?.ModelState?.UniqueInvoiceNumber?[0] ?? AppConstants.ApiUrl.SelectedCultureTrans.InvoiceSaleLineItemCheck);
                                     }
                                     else
                                     {

@@ -610,6 +610,7 @@ public class OTPLoginPageViewModel : ReactiveObject
 
                                 AppConstants.bearerToken = token.AccessToken;
                                 await SecureStorage.SetAsync(AppStrings.IsLoggedIn, "true");
+                                Preferences.Set(AppStrings.IsLoggedIn, "true");
 
                                 var isFirstLoggedIn =
                                     await SecureStorage.GetAsync(AppStrings.IsFirstLoggedIn);
