@@ -114,6 +114,7 @@ public sealed class PhoneHost
         DependencyService.RegisterSingleton<IFontNamedSizeService>(new NamedSizes());
         UserDialogs.Print = Message;
         UserDialogs.ConfirmAnswer = config => Confirm(Join("confirm", config.Title, config.Message), config.OkText, config.CancelText);
+        UserDialogs.AlertAnswer = config => Confirm(Join("alert", null, config.Message), null, config.OkText);
 
         // As Android: the process starts the application, then the launcher activity.
         var application = new MainApplication(IntPtr.Zero, JniHandleOwnership.DoNotTransfer);

@@ -1,6 +1,7 @@
 // Stands in for the NuGet package Acr.UserDialogs (not served here): a small stand-in written from the
-// app's calls (notes/externals.md §5). Alerts and toasts are printed (UserDialogs.Print, by default
-// Console.WriteLine); the loading indicator is a flag; a Confirm is answered by UserDialogs.ConfirmAnswer.
+// app's calls. Alerts and toasts are printed (UserDialogs.Print, by default
+// Console.WriteLine); the loading indicator is a flag; a Confirm is answered by UserDialogs.ConfirmAnswer,
+// and an alert's action runs once UserDialogs.AlertAnswer says it was dismissed.
 using System.Reactive.Disposables;
 
 namespace Acr.UserDialogs
@@ -55,6 +56,9 @@ namespace Acr.UserDialogs
         /// </summary>
         public static Func<ConfirmConfig, Task<bool>> ConfirmAnswer { get; set; } = config => Task.FromResult(true);
 
+        /// <summary>Completes when an alert is dismissed with its button. By default at once; a host may wait for its user.</summary>
+        public static Func<AlertConfig, Task> AlertAnswer { get; set; } = config => Task.CompletedTask;
+
         /// <summary>True between ShowLoading and HideLoading.</summary>
         public static bool IsLoading { get; private set; }
 
@@ -85,11 +89,11 @@ namespace Acr.UserDialogs
                 return Disposable.Empty;
             }
 
-            /// <summary>A one-button alert: it counts as dismissed with its button at once, so OnAction runs.</summary>
+            /// <summary>A one-button alert: OnAction runs when it is dismissed with its button.</summary>
             public IDisposable Alert(AlertConfig config)
             {
                 Print($"[alert] {config.Message} [{config.OkText}]");
-                config.OnAction?.Invoke();
+                Dismiss(config);
                 return Disposable.Empty;
             }
 
@@ -104,6 +108,12 @@ namespace Acr.UserDialogs
             {
                 Print($"[toast] {title}");
                 return Disposable.Empty;
+            }
+
+            static async void Dismiss(AlertConfig config)
+            {
+                await AlertAnswer(config);
+                config.OnAction?.Invoke();
             }
 
             static async void Answer(ConfirmConfig config)

@@ -1,5 +1,5 @@
 // Stands in for the NuGet package Akavache (not served here): a small stand-in written from the app's
-// calls (notes/externals.md §4). A real key/value store on disk: each key is one JSON file
+// calls. A real key/value store on disk: each key is one JSON file
 // (Newtonsoft) under BlobCache.Folder.
 //
 // The calls return AsyncSubject<T>, which has an instance GetAwaiter(), and are instance methods of

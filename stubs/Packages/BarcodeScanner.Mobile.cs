@@ -1,5 +1,5 @@
 // Stands in for the NuGet package BarcodeScanner.Mobile.Maui (not served here): a small stand-in
-// written from the app's calls (notes/externals.md §12). The app uses no camera view of this package.
+// written from the app's calls. The app uses no camera view of this package.
 using Microsoft.Maui.Hosting;
 
 namespace BarcodeScanner.Mobile

@@ -1,5 +1,5 @@
 // Stands in for the NuGet package CommunityToolkit.Maui (not served here): a small stand-in written
-// from the app's calls (notes/externals.md §6): UseMauiCommunityToolkit and the Expander view.
+// from the app's calls: UseMauiCommunityToolkit and the Expander view.
 using Microsoft.Maui.Controls;
 using Microsoft.Maui.Hosting;
 

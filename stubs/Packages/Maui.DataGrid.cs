@@ -1,5 +1,5 @@
 // Stands in for the NuGet package Maui.DataGrid (not served here): a small stand-in written from the
-// app's calls (notes/externals.md §14). The rows are a CollectionView (made when ItemsSource is
+// app's calls. The rows are a CollectionView (made when ItemsSource is
 // first set) with one label a row; picking a row sets SelectedItem and raises ItemSelected.
 using System.Collections;
 using System.Collections.ObjectModel;

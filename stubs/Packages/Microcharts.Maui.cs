@@ -1,5 +1,5 @@
 // Stands in for the NuGet package Microcharts.Maui (not served here): a small stand-in written from
-// the app's calls (notes/externals.md §3). ChartView holds its chart; nothing is drawn here.
+// the app's calls. ChartView holds its chart; nothing is drawn here.
 using Microsoft.Maui.Controls;
 using Microsoft.Maui.Hosting;
 

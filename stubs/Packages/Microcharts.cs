@@ -1,5 +1,5 @@
 // Stands in for the NuGet package Microcharts (not served here): a small stand-in written from the
-// app's calls (notes/externals.md §3). The charts hold their entries and settings; nothing is drawn
+// app's calls. The charts hold their entries and settings; nothing is drawn
 // here.
 using SkiaSharp;
 

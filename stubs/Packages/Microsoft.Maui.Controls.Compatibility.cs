@@ -1,5 +1,5 @@
 // Stands in for the NuGet package Microsoft.Maui.Controls.Compatibility (not served here): a small
-// stand-in written from the app's calls (notes/externals.md §16, §20). UseMauiCompatibility turns on
+// stand-in written from the app's calls. UseMauiCompatibility turns on
 // MAUI's compatibility check, so that the Compatibility layouts in Microsoft.Maui.Controls (the app's
 // compat:RelativeLayout) can be created. That switch, CompatibilityCheck.UseCompatibility(), is
 // internal to Microsoft.Maui.Controls, so it is called by reflection.

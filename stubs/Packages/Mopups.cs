@@ -1,5 +1,5 @@
 // Stands in for the NuGet package Mopups (not served here): a small stand-in written from the app's
-// calls (notes/externals.md §2). Nothing is drawn: MopupService keeps the popup stack, and pushing
+// calls. Nothing is drawn: MopupService keeps the popup stack, and pushing
 // and popping run the popup's OnAppearing/OnDisappearing and raise its Appearing/Disappearing.
 using Microsoft.Maui.Controls;
 using Microsoft.Maui.Dispatching;

@@ -1,5 +1,5 @@
 // Stands in for the NuGet package OneSignalSDK.DotNet (not served here): a small stand-in written from
-// the app's calls (notes/externals.md §11). Nothing is sent: what the app sets is stored.
+// the app's calls. Nothing is sent: what the app sets is stored.
 using OneSignalSDK.DotNet.Core.Debug;
 using OneSignalSDK.DotNet.Core.Notifications;
 

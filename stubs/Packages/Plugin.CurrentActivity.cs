@@ -1,5 +1,5 @@
 // Stands in for the NuGet package Plugin.CurrentActivity (not served here): a small stand-in written
-// from the app's calls (notes/externals.md §9; MainActivity only). The activity is kept as given.
+// from the app's calls (MainActivity only). The activity is kept as given.
 // It is typed dynamic, because the Android types are in the separate Android stand-in, so that
 // MainActivity's CrossCurrentActivity.Current.Activity.RegisterReceiver(...) binds at run time.
 namespace Plugin.CurrentActivity

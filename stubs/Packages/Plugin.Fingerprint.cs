@@ -1,5 +1,5 @@
 // Stands in for the NuGet package Plugin.Fingerprint (not served here): a small stand-in written from
-// the app's calls (notes/externals.md §8). There is no sensor: CrossFingerprint.Availability says what
+// the app's calls. There is no sensor: CrossFingerprint.Availability says what
 // the device offers (Available by default), and AuthenticateAsync waits until a host answers it with
 // CrossFingerprint.Answer (the host's `finger ok|fail`).
 using Plugin.Fingerprint.Abstractions;

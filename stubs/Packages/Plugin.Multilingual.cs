@@ -1,5 +1,5 @@
 // Stands in for the NuGet package Plugin.Multilingual (not served here): a small stand-in written from
-// the app's calls (notes/externals.md §10). Setting CurrentCultureInfo sets the process's cultures.
+// the app's calls. Setting CurrentCultureInfo sets the process's cultures.
 using System.Globalization;
 
 namespace Plugin.Multilingual

@@ -1,5 +1,5 @@
 // Stands in for the NuGet package ReactiveUI.Maui (not served here): a small stand-in written from
-// the app's calls (ReactiveContentPage<T>, ReactiveContentView<T>; notes/externals.md §1).
+// the app's calls (ReactiveContentPage<T>, ReactiveContentView<T>).
 using System.Reactive;
 using System.Reactive.Subjects;
 using Microsoft.Maui.Controls;

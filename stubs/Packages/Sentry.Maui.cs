@@ -1,5 +1,5 @@
 // Stands in for the NuGet package Sentry.Maui (not served here): a small stand-in written from the
-// app's calls (notes/externals.md §15). UseSentry hands the options on to Sentry core (SentrySdk.Init).
+// app's calls. UseSentry hands the options on to Sentry core (SentrySdk.Init).
 using Microsoft.Maui.Hosting;
 
 namespace Sentry.Maui

@@ -1,5 +1,5 @@
 // Stands in for the NuGet package SkiaSharp.Views.Maui.Controls (not served here): a small stand-in
-// written from the app's calls (notes/externals.md §19): UseSkiaSharp only; nothing draws here.
+// written from the app's calls: UseSkiaSharp only; nothing draws here.
 using Microsoft.Maui.Hosting;
 
 namespace SkiaSharp.Views.Maui.Controls.Hosting

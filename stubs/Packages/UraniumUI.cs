@@ -1,5 +1,5 @@
 // Stands in for the NuGet packages UraniumUI and UraniumUI.Material (not served here): a small
-// stand-in written from the app's calls (notes/externals.md §7): the builder calls, and the
+// stand-in written from the app's calls: the builder calls, and the
 // TextField and DataGrid used in XAML under the material XML namespace.
 using System.Collections.ObjectModel;
 using Microsoft.Maui.Controls;

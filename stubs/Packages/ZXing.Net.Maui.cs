@@ -1,5 +1,5 @@
 // Stands in for the NuGet packages ZXing.Net.Maui and ZXing.Net.Maui.Controls (not served here): a
-// small stand-in written from the app's calls (notes/externals.md §13). There is no camera: a host
+// small stand-in written from the app's calls. There is no camera: a host
 // delivers a scanned code with CameraBarcodeReaderView.SimulateScan (the host's `scan CODE`).
 using Microsoft.Maui.Controls;
 using Microsoft.Maui.Hosting;

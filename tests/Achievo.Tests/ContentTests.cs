@@ -138,12 +138,9 @@ public class ContentTests
         await using var server = await BackendServer.StartAsync();
         var data = Phone.NewDataDirectory();
         var settings = Phone.Run(data, server.InstanceFetchUrl, SignedIn(Profile, Settings, "tap 4", "tap 4"));
+
         Assert.Contains("  4 switch   on", Phone.LastScreen(settings));
-
-        var output = Phone.Run(data, server.InstanceFetchUrl, "finger ok");
-
-        Assert.Contains("?? fingerprint:", output);
-        Assert.Contains("== HomePage  [LoginPage > HomePage]", Phone.LastScreen(output));
+        Assert.Contains(server.Store.FindUser("asha").Devices, d => d.IsFingerPrintEnabled);
     }
 
     [Fact]

@@ -5,8 +5,8 @@ namespace Achievo.Tests;
 
 /// <summary>
 /// The home jobs, each run from the start command against the server stand-in: the dashboard, the
-/// profile menu and its dispatcher, the first-login tour, the language switch, the points summary,
-/// the points statement and redeem.
+/// profile menu and its dispatcher, closing the first-login tour (SignInTests runs it to its end), the
+/// language switch, the points summary, the points statement and redeem.
 /// </summary>
 public class HomeTests
 {
@@ -78,9 +78,12 @@ public class HomeTests
     {
         await using var server = await BackendServer.StartAsync();
         server.Store.Data.Settings.AndroidStoreVersion = storeVersion;
-        var output = OnHome(server, "wait 500");
+        var output = OnHome(server, "screen", "wait 500");
 
-        Assert.Equal(alerted, output.Contains("[alert] Updated Version of app is available in the Play Store [Update App]"));
+        // The store opens only once the alert is answered (any line answers it).
+        var beforeAnswer = output[..output.IndexOf("> screen\n", StringComparison.Ordinal)];
+        Assert.Equal(alerted, beforeAnswer.Contains("[alert] Updated Version of app is available in the Play Store [Update App]"));
+        Assert.DoesNotContain("[launcher]", beforeAnswer);
         Assert.Equal(alerted, output.Contains("[launcher] open https://play.google.com/store/apps/details"));
         Assert.Equal(!alerted, Phone.LastScreen(output).Contains("Hey Asha,"));
     }
@@ -133,20 +136,6 @@ public class HomeTests
         var output = OnHome(server, "tap 22", "tap " + entry, "wait 1500");
 
         Assert.Contains("== " + page, Phone.LastScreen(output));
-    }
-
-    [Fact]
-    public async Task FirstLoginTourShowsThePointsAndEndsInTheFingerprintOffer()
-    {
-        await using var server = await BackendServer.StartAsync();
-        var asha = Asha(server);
-        var output = OnHome(server, "tap 34", "tap 38", "tap 33", "tap 35", "wait 1500");
-
-        var points = Between(output, "tap 34", "tap 38");
-        Assert.Contains("label    " + server.Store.Balance(asha.Id), points);
-        Assert.Contains("label    " + server.Store.TransactionsOf(asha.Id).Where(t => t.Type == "earned").Sum(t => t.Points), points);
-        Assert.Contains("== FingerPrintPermissionPopupPage", Phone.LastScreen(output));
-        Assert.Contains("tap      Use Fingerprint", Phone.LastScreen(output));
     }
 
     [Fact]

@@ -45,8 +45,8 @@ public class PromotionTests
         Assert.Contains("label    200\n", hub);
         Assert.Contains($"  ({DateTime.Today.AddDays(30):dd MMM yyyy})", hub);
         Assert.Contains("label    30\n", hub);
-        Assert.Contains("item     1 | Target | 50 | Achieved | 30", hub);
-        Assert.Contains("item     3 | Target | 200 | Achieved | 30", hub);
+        Assert.Contains("item     Level 1 Target: 50 | 60% | Achieved | 30 | Remaining | 20 | Reward Points | 500", hub);
+        Assert.Contains("item     Level 3 Target: 200 | 15% | Achieved | 30 | Remaining | 170 | Reward Points | 3000", hub);
         Assert.Contains("== AddInvoicePage", After(output, "tap 12", 2));
         var monthly = Phone.LastScreen(output);
         Assert.Contains("label    SellXGetYLeague-Monthly Sales", monthly);

@@ -719,9 +719,9 @@ namespace ALNERIO.Achievo.ViewModels
                     var updatedLang = await SecureStorage.GetAsync("updatedLang");
 
 
-                    // A fresh home page is pushed only when the choice differs from the language
-                    // saved in secure storage, so the new translations get loaded; the choice is
-                    // saved afterwards.
+                    // A fresh home page is pushed only when the chosen culture differs from the
+                    // culture saved in secure storage, so the new translations get loaded; the
+                    // chosen culture is then saved.
                     if (!string.IsNullOrEmpty(selectedItem) && updatedLang != Global.userdata.culture)
                     {
                         await App.Current.MainPage.Navigation.PushAsync(new HomePage(AppConstants.Settings.ShouldShowIntroBlocks, false, false, false));

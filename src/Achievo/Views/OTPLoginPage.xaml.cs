@@ -115,7 +115,7 @@ public partial class OTPLoginPage : ReactiveUI.Maui.ReactiveContentPage<OTPLogin
 
                     });
 
-                });
+                },null);
 
 
                 this.OneWayBind(ViewModel, x => x.TheReSendOTPCommand, x => x.BtnReSendOTP.Command).DisposeWith(disposable);

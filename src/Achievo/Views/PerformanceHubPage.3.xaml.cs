@@ -8,6 +8,7 @@ namespace ALNERIO.Achievo.Views;
 [XamlCompilation(XamlCompilationOptions.Compile)]
 public partial class PerformanceHubPage : ReactiveContentPage<PerformanceHubPageViewModel>
 {
+#if ELNEFEN_ORIGINAL
 	public PerformanceHubPage()
 	{
 		InitializeComponent();
@@ -27,6 +28,7 @@ public partial class PerformanceHubPage : ReactiveContentPage<PerformanceHubPage
             bool reset = goal.IsExpand = !isExpand;
         }
     }
+#endif
 
     /// <summary>
     /// Builds the title and target as one label: the title in semibold and the target in bold, both

@@ -27,6 +27,7 @@ public partial class PerformanceHubPage : ReactiveContentPage<PerformanceHubPage
         {
 			
 			InitializeComponent();
+			TargetList.ItemTemplate = TargetListSingle.ItemTemplate = CreateGoalTemplate();
 
 			ViewModel = new PerformanceHubPageViewModel(HubComponentId, guid, pageTitle);
 			// A failure while setting the banner or description visibility is swallowed, and the

@@ -8,6 +8,9 @@ public partial class ProductAttributePopup : PopupPage
 {
 	private sealed partial class ProductStatusTemplate
 	{
+		/// <summary>The template, the column and the layouts around it, innermost first, ending with the page.</summary>
+		internal object[] parentValues;
+
 		internal object LoadDataTemplate()
 		{
 			var label = new Label();
