@@ -27,7 +27,7 @@ public class HomeTests
     public async Task DashboardShowsBalanceHubNewsAndItsTabs()
     {
         await using var server = await BackendServer.StartAsync();
-        var output = OnHome(server, "tap 33", "tap 21", "tap 5", "tap 23", "tap 14", "tap 8", "tap 15", "tap 5");
+        var output = OnHome(server, "tap 33", "tap 4", "back", "tap 21", "tap 5", "tap 23", "tap 14", "tap 8", "tap 15", "tap 5");
 
         var home = Between(output, "tap 6", "tap 33");
         Assert.Contains("Hey Asha,", home);
@@ -37,7 +37,7 @@ public class HomeTests
         Assert.Contains("tap      Invoice Claim", home);
         Assert.Contains("item     Steel Water Bottle | 300", output);
         Assert.Contains("item     Choosing the right grout | Epoxy or cement?", output);
-        Assert.DoesNotContain("tap      Next", Between(output, "tap 33", "tap 21"));
+        Assert.DoesNotContain("tap      Next", Between(output, "back", "tap 21"));
         var contests = Between(output, "tap 21", "tap 5");
         Assert.Contains("item     Spin the Wheel", contests);
         Assert.DoesNotContain("item     []", contests);

@@ -26,19 +26,18 @@ public class InvoiceTests
         server.Store.Data.Invoices.Single(i => i.InvoiceNumber == number);
 
     [Fact]
-    public async Task SubmittedInvoiceWithAPickedProductShowsUpInHistory()
+    public async Task SubmittedInvoiceWithATappedProductShowsUpInHistory()
     {
         await using var server = await BackendServer.StartAsync();
         var dataDir = Phone.NewDataDirectory();
         var dateOfSale = DateTime.Today.AddDays(-3);
         var output = Phone.Run(dataDir, server.InstanceFetchUrl, Phone.SignIn
             .Concat(OpenClaimWithFile(InvoiceFile(dataDir)))
-            .Concat(new[] { "type 6 INV-7001" })
-            .Concat(AddSecondProduct)
+            .Concat(new[] { "type 6 INV-7001", "tap 11", "tap 4" })
             .Concat(new[] { "type 14 5", "type 15 1500", "type 18 North", "tap 18", "tap 8", $"type 8 {dateOfSale:yyyy-MM-dd}", "tap 25" }).ToArray());
 
         var products = output[output.IndexOf("> tap 11", StringComparison.Ordinal)..];
-        Assert.Contains("item     Vitrified Tile 800x800", products[..products.IndexOf("> tap 2", StringComparison.Ordinal)]);
+        Assert.Contains("4   item     Vitrified Tile 800x800", products[..products.IndexOf("> tap 4", StringComparison.Ordinal)]);
         Assert.Contains("Toast: Invoice submitted successfully: INV-7001", output);
         var history = Phone.LastScreen(output);
         Assert.Contains("== InvoiceHistoryContentPage", history);

@@ -34,11 +34,11 @@ public class PromotionTests
     }
 
     [Fact]
-    public async Task PerformanceHubShowsAchievedAgainstEachTargetAddsAnInvoiceAndTheMenuShowsTheMonthlyChart()
+    public async Task PerformanceHubShowsAchievedAgainstEachTargetAddsAnInvoiceOpensTheScanAndTheMenuShowsTheMonthlyChart()
     {
         await using var server = await BackendServer.StartAsync();
         var output = Phone.Run(Phone.NewDataDirectory(), server.InstanceFetchUrl,
-            AsAsha("tap 12", "wait 500", "tap 12", "back", "back", "tap 4", "tap 17", "wait 500"));
+            AsAsha("tap 12", "wait 500", "tap 12", "back", "tap 11", "back", "back", "tap 4", "tap 17", "wait 500"));
 
         var hub = After(output, "wait 500");
         Assert.Contains("== PerformanceHubPage  [GetStartedContentPage > LoginPageOrgCodeContentPage > LoginPage > HomePage > PerformanceHubPage]", hub);
@@ -48,6 +48,7 @@ public class PromotionTests
         Assert.Contains("item     Level 1 Target: 50 | 60% | Achieved | 30 | Remaining | 20 | Reward Points | 500", hub);
         Assert.Contains("item     Level 3 Target: 200 | 15% | Achieved | 30 | Remaining | 170 | Reward Points | 3000", hub);
         Assert.Contains("== AddInvoicePage", After(output, "tap 12", 2));
+        Assert.Contains("== DealerSelection", After(output, "tap 11"));
         var monthly = Phone.LastScreen(output);
         Assert.Contains("label    SellXGetYLeague-Monthly Sales", monthly);
         Assert.Matches(@"chart    LineChart .*\b42\b", monthly);

@@ -71,13 +71,14 @@ public class SignInTests
         await using var server = await BackendServer.StartAsync();
         var phone = Phone.NewDataDirectory();
         var optIn = Phone.Run(phone, server.InstanceFetchUrl,
-            Phone.SignIn.Concat(new[] { "tap 34", "tap 38", "tap 33", "tap 35", "tap 3" }).ToArray());
+            Phone.SignIn.Concat(new[] { "tap 34", "tap 38", "tap 33", "tap 35", "tap 3", "tap 4", "back" }).ToArray());
         var asha = server.Store.FindUser("asha");
         var tourPoints = optIn[optIn.IndexOf("> tap 34", StringComparison.Ordinal)..optIn.IndexOf("> tap 38", StringComparison.Ordinal)];
         Assert.Contains("label    " + server.Store.Balance(asha.Id), tourPoints);
         Assert.Contains("label    " + server.Store.TransactionsOf(asha.Id).Where(t => t.Type == "earned").Sum(t => t.Points), tourPoints);
         Assert.Contains("== FingerPrintPermissionPopupPage", optIn);
         Assert.Contains(asha.Devices, d => d.IsFingerPrintEnabled);
+        Assert.DoesNotContain("tap      Close", Phone.LastScreen(optIn));
 
         server.Store.Clock = () => DateTime.UtcNow.AddDays(15);
         var output = Phone.Run(phone, server.InstanceFetchUrl, "finger ok");

@@ -51,14 +51,22 @@ public partial class AddNewProductPage : ReactiveUI.Maui.ReactiveContentPage<Add
         if (AppConstants.InvoiceTransitData.InvoiceClaimTransitData is Models.Claim.Product picked)
         {
             AppConstants.InvoiceTransitData.InvoiceClaimTransitData = null;
-            AppConstants.ClaimItems.lineItems.Add(new Models.InvoiceSubsmissionRequestModel.InvoiceSubmissionRequest.SalesLineItem
-            {
-                product = picked.id,
-                productName = picked.externalIdentifier,
-                additionalAttributes = new List<Models.InvoiceSubsmissionRequestModel.InvoiceSubmissionRequest.addAttr>()
-            });
-            await Navigation.PopAsync();
+            await AddLineAndReturn(picked.id, picked.externalIdentifier);
         }
+    }
+
+    /// <summary>
+    /// The chosen product becomes a line item of the claim, and the claim form comes back.
+    /// </summary>
+    private async Task AddLineAndReturn(string productId, string productName)
+    {
+        AppConstants.ClaimItems.lineItems.Add(new Models.InvoiceSubsmissionRequestModel.InvoiceSubmissionRequest.SalesLineItem
+        {
+            product = productId,
+            productName = productName,
+            additionalAttributes = new List<Models.InvoiceSubsmissionRequestModel.InvoiceSubmissionRequest.addAttr>()
+        });
+        await Navigation.PopAsync();
     }
 
     async private void backBtn_Clicked(object sender, EventArgs e)
@@ -82,21 +90,20 @@ public partial class AddNewProductPage : ReactiveUI.Maui.ReactiveContentPage<Add
     }
 
     /// <summary>
-    /// Handles the Event of item tapped for the product autolist
+    /// Handles the Event of item tapped for the product autolist: the tapped product (an item of
+    /// FilteredProducts) becomes a line of the claim.
     /// </summary>
-    private void productAutoList_ItemTapped(object sender, ItemTappedEventArgs e)
+    private async void productAutoList_ItemTapped(object sender, ItemTappedEventArgs e)
     {
         try
         {
-            // The tapped item is an identifier string, so setting the entry text raises
-            // product_TextChanged and may reopen the list with the same match.
-            product.Text = e.Item.ToString();
+            var tapped = (Products)e.Item;
+            product.Text = tapped.productDescription;
             filterlistview.IsVisible = false;
-            // First() throws when no product's externalIdentifier matches the tapped text; the
-            // catch below then leaves the previous id in AppConstants.existingProductId.
-            selectedDealer = getProducts.Where(x => x.externalIdentifier.Equals(e.Item.ToString())).Select(x => x.id).First();
+            selectedDealer = tapped.productID;
 
             AppConstants.existingProductId = selectedDealer;
+            await AddLineAndReturn(tapped.productID, tapped.productDescription);
         }
         catch (Exception ex)
         {
@@ -126,8 +133,8 @@ public partial class AddNewProductPage : ReactiveUI.Maui.ReactiveContentPage<Add
                 else
                 {
                     filterlistview.IsVisible = true;
-                    // Replacing ItemsSource with the plain string list means tapped items are
-                    // identifiers, which the tap handler looks up again in getProducts.
+                    // Replacing ItemsSource with the plain string list means tapped items would
+                    // be identifiers rather than products.
                     filterlistview.ItemsSource = searchProducts;
                 }
             }

@@ -39,7 +39,7 @@ public partial class HomePopupView : ReactiveContentView<HomePopupViewModel>
                 .DisposeWith(disposable);
             this.OneWayBind(ViewModel, x => x.CloseCommand, x => x.WelcomeCloseTapped.Command)
                 .DisposeWith(disposable);
-            ViewModel.CloseCommand.Subscribe(_ => IsVisible = false).DisposeWith(disposable);
+            ViewModel.CloseCommand.Subscribe(_ => HomePageViewModel.IsPopupVisible = false).DisposeWith(disposable);
             this.OneWayBind(ViewModel, x => x.BalancePoints, x => x.balancePoints.Text)
                 .DisposeWith(disposable);
             this.OneWayBind(ViewModel, x => x.RedeemedPoints, x => x.redeemedPoints.Text)
@@ -54,6 +54,19 @@ public partial class HomePopupView : ReactiveContentView<HomePopupViewModel>
             }
         });
     }
+    /// <summary>
+    /// The view model of the home page this overlay lies on; its IsPopupVisible shows the overlay.
+    /// </summary>
+    private HomeViewModel HomePageViewModel
+    {
+        get
+        {
+            Element page = this;
+            while (page is not HomePage) page = page.Parent;
+            return ((HomePage)page).ViewModel!;
+        }
+    }
+
     /// <summary>
     /// Welcome goes forward to the points summary. All four flags are set so that exactly one panel
     /// stays visible, whatever state the overlay was in before.
@@ -91,10 +104,10 @@ public partial class HomePopupView : ReactiveContentView<HomePopupViewModel>
         {
             this.IsVisible = false;
             // A separate HomeViewModel is created here only to raise the fingerprint sign-in
-            // prompt. This one is not the view model bound to this overlay.
+            // prompt; the home page's own view model is told that the tour is closed.
             var homeViewModel = new HomeViewModel(false, false, false);
             homeViewModel.ShowFingerPrintPopup();
-            homeViewModel.IsPopupVisible = false;
+            HomePageViewModel.IsPopupVisible = false;
         }
         catch (Exception)
         {

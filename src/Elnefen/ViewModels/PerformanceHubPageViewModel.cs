@@ -862,7 +862,8 @@ namespace ALNERIO.Achievo.ViewModels
         }
         /// <summary>
         /// The camera permission is checked, and requested if needed, only when online or when a
-        /// cached claim response exists. A denied request shows a toast and stops.
+        /// cached claim response exists. A denied request shows a toast and stops; a granted one
+        /// opens the dealer selection that starts the coupon scan.
         /// </summary>
         public IObservable<Unit> ExecuteScanCouponCommand()
         {
@@ -882,6 +883,7 @@ namespace ALNERIO.Achievo.ViewModels
                             return;
                         }
                     }
+                    await Application.Current.MainPage.Navigation.PushAsync(new DealerSelection());
                 }
                 else
                 {
