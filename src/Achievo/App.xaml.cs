@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
 using System.Reactive.Linq;
+using System.Threading;
 using System.Threading.Tasks;
 using Akavache;
 using ALNERIO.Achievo.Constants;
@@ -49,6 +50,8 @@ public partial class App : Application
     public static ISecurityQuestion secQstnService;
 
     public static IGoalquestService gqService;
+
+    private static int offlineSyncRunning;
 
     public static event EventHandler AppWentToSleep;
 
@@ -197,10 +200,21 @@ public partial class App : Application
             {
                 if (AppConstants.NetworkStatus == NetworkAccess.Internet)
                 {
-                    // Invoices are synced before coupons, and each waits for the one before it to
-                    // finish, so the two syncs never run at the same time.
-                    await UploadOfflineInvoiceData();
-                    await UploadOfflineCouponData();
+                    // Only one sync pass runs at a time. An event that arrives while one is
+                    // running is skipped.
+                    if (Interlocked.CompareExchange(ref offlineSyncRunning, 1, 0) != 0)
+                        return;
+                    try
+                    {
+                        // Invoices are synced before coupons, and each waits for the one before it to
+                        // finish, so the two syncs never run at the same time.
+                        await UploadOfflineInvoiceData();
+                        await UploadOfflineCouponData();
+                    }
+                    finally
+                    {
+                        Interlocked.Exchange(ref offlineSyncRunning, 0);
+                    }
                 }
                 else
                 {
@@ -235,6 +249,7 @@ public partial class App : Application
                 AppConstants.couponSyncIsInProgress = true;
                 var count = 0;
                 var successCount = 0;
+                var acceptedClaims = new List<CouponSubmissionRequest>();
                 DependencyService.Get<IToast>().ShowToastMsg("Offline Coupon Data Sync Started..!");
                 foreach (var invoice in invoiceSubmissionRequest.ToList())
                 {
@@ -252,6 +267,7 @@ public partial class App : Application
                             if (res.claimResult != null && res.claimResult?.Count > 0)
                             {
                                 successCount++;
+                                acceptedClaims.Add(invoice);
                             }
                         }
                     }
@@ -264,14 +280,19 @@ public partial class App : Application
                 }
                 AppConstants.couponSyncIsInProgress = false;
                 // The cache entry is dropped only when every saved claim came back with at least
-                // one claim result. One failure keeps all claims, including those already sent,
-                // and they are re-sent on the next online event.
+                // one claim result. Otherwise only the accepted claims are taken out, and the rest
+                // are re-sent on the next online event.
                 if (invoiceSubmissionRequest.Count == successCount)
                 {
                     // Invalidating removes the whole "CouponClaim" entry, not just the claims that
                     // went through.
                     await BlobCache.UserAccount.Invalidate("CouponClaim");
 
+                }
+                else if (acceptedClaims.Count > 0)
+                {
+                    invoiceSubmissionRequest.RemoveAll(c => acceptedClaims.Contains(c));
+                    await BlobCache.UserAccount.InsertObject("CouponClaim", JsonConvert.SerializeObject(invoiceSubmissionRequest));
                 }
             }
 
@@ -426,11 +447,6 @@ public partial class App : Application
                                 if (fileres.StatusCode == System.Net.HttpStatusCode.OK && fileres.Content != null)
                                 {
                                     DependencyService.Get<IToast>().ShowToastMsg("File Upload Success");
-                                    // The whole file entry for this submission is removed after
-                                    // the first file that succeeds. If a later file fails, the
-                                    // next run finds no key, so GetObject throws and the loop
-                                    // ends.
-                                    await BlobCache.UserAccount.Invalidate(invoice.submissionId);
                                     fileCount += 1;
                                 }
                                 else
@@ -443,6 +459,9 @@ public partial class App : Application
                             // zero files, 0 equals 0, so it is removed at once.
                             if (fileCount == invoiceFiles.Count)
                             {
+                                // The whole file entry for this submission is removed only once
+                                // every file was accepted.
+                                await BlobCache.UserAccount.Invalidate(invoice.submissionId);
                                 invoiceSubmissionRequest.RemoveAll(l => l.submissionId == invoice.submissionId);
                             }
                             await BlobCache.UserAccount.InsertObject("UploadInvoice", invoiceSubmissionRequest);
