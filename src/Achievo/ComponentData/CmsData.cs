@@ -75,7 +75,7 @@ namespace ALNERIO.Achievo.ComponentData
                                 }
                                 catch (Exception ex)
                                 {
-
+                                    resultContent = resultContent + "src=" + split[i];
                                 }
                             }
                         }
@@ -107,19 +107,20 @@ namespace ALNERIO.Achievo.ComponentData
                 string subjectString = pageHtmlContent;
                 Match m = Regex.Match(subjectString, pattern);
                 int occurrences = CheckOccurrences(pageHtmlContent, pattern);
+                int searchFrom = 0;
                 
                 for (int i = 1; i <= occurrences; i++)
                 {
                     string tstStart = "<img";
-                    // Every pass searches from the start of the string, which is unchanged between
-                    // passes.
-                    int starting_pos = pageHtmlContent.IndexOf(tstStart);
+                    // Each pass searches on from just after the img tag found by the previous pass.
+                    int starting_pos = pageHtmlContent.IndexOf(tstStart, searchFrom);
+                    searchFrom = starting_pos + tstStart.Length;
                     string tst = " /></p>";
-                    int ending_pos = pageHtmlContent.IndexOf(tst);
-                    string substring = pageHtmlContent.Substring(starting_pos, (ending_pos + tst.Length) - starting_pos);
+                    int ending_pos = pageHtmlContent.IndexOf(tst, starting_pos);
+                    string substring = ending_pos < 0 ? string.Empty : pageHtmlContent.Substring(starting_pos, (ending_pos + tst.Length) - starting_pos);
 
                     // The + 1 skips the opening quote, so the value is read up to the next quote.
-                    int start = pageHtmlContent.IndexOf("data-original-src=") + "data-original-src=".Length + 1;
+                    int start = pageHtmlContent.IndexOf("data-original-src=", starting_pos) + "data-original-src=".Length + 1;
                     int end = pageHtmlContent.IndexOf("\"", start);
                     string httpsrc = pageHtmlContent.Substring(start, end - start);
 
@@ -193,21 +194,23 @@ namespace ALNERIO.Achievo.ComponentData
                     Match m = Regex.Match(subjectString, pattern);
                     int occurrences = CheckOccurrences(pageHtmlContent, pattern);
                     var guidList = new List<string>();
+                    int searchFrom = 0;
                     for (int i = 1; i <= occurrences; i++)
                     {
                         string tstStart = "<img";
-                        int starting_pos = pageHtmlContent.IndexOf(tstStart);
+                        int starting_pos = pageHtmlContent.IndexOf(tstStart, searchFrom);
+                        searchFrom = starting_pos + tstStart.Length;
                         string tst = "http-src-type=\"view\" />";
-                        int ending_pos = pageHtmlContent.IndexOf(tst);
-                        // When the end marker comes before the start, the length is calculated the
-                        // other way so Substring receives a positive count.
-                        if (ending_pos > starting_pos)
+                        int ending_pos = pageHtmlContent.IndexOf(tst, starting_pos);
+                        int next_pos = pageHtmlContent.IndexOf(tstStart, searchFrom);
+                        // A tag without its own end marker before the next img is left as it is.
+                        if (ending_pos > starting_pos && (next_pos < 0 || ending_pos < next_pos))
                         {
                             substring = pageHtmlContent.Substring(starting_pos, (ending_pos + tst.Length) - starting_pos);
                         }
                         else
                         {
-                            substring = pageHtmlContent.Substring(starting_pos, (starting_pos - ending_pos) + tst.Length);
+                            continue;
                         }
                         
                         string widthtag = "document.getElementsByTagName('img')[" + i + "].width";
@@ -216,13 +219,13 @@ namespace ALNERIO.Achievo.ComponentData
                         {
                             // The + 1 skips the opening quote of http-src, width and height; each
                             // value is read up to the next quote.
-                            int start = pageHtmlContent.IndexOf("http-src=") + "http-src=".Length + 1;
+                            int start = pageHtmlContent.IndexOf("http-src=", starting_pos) + "http-src=".Length + 1;
                             int end = pageHtmlContent.IndexOf("\"", start);
                             string httpsrc = pageHtmlContent.Substring(start, end - start);
-                            int start4 = pageHtmlContent.IndexOf("height=") + "height=".Length + 1;
+                            int start4 = pageHtmlContent.IndexOf("height=", starting_pos) + "height=".Length + 1;
                             int end4 = pageHtmlContent.IndexOf("\"", start4);
 
-                            int start1 = pageHtmlContent.IndexOf("width=") + "width=".Length + 1;
+                            int start1 = pageHtmlContent.IndexOf("width=", starting_pos) + "width=".Length + 1;
                             int end1 = pageHtmlContent.IndexOf("\"", start1);
                             string width = pageHtmlContent.Substring(start1, end1 - start1);
 
@@ -242,9 +245,9 @@ namespace ALNERIO.Achievo.ComponentData
                                     // passes look for the next tag instead of finding inline data
                                     // that has already been replaced.
                                     guidList.Add(Guid.NewGuid().ToString());
-                                    string toreplace = "Imagetoreplace" + guidList[i - 1].ToString();
-                                    // The tag is swapped for the placeholder, which moves the next
-                                    // original img to the first match for the following pass.
+                                    string toreplace = "Imagetoreplace" + guidList[guidList.Count - 1].ToString();
+                                    // The tag is swapped for the placeholder; the following pass
+                                    // searches on past it.
                                     pageHtmlContent = pageHtmlContent.Replace(substring, toreplace);
                                 }
                             }
