@@ -3,11 +3,11 @@ using System.ComponentModel;
 
 namespace ALNERIO.Achievo.Models {
     /// <summary>
-    /// PropertyChanged is declared but the class does not implement INotifyPropertyChanged, so
-    /// bindings will not subscribe to it. Only ImageSource raises it; the other properties do not
+    /// PropertyChanged is exposed through INotifyPropertyChanged, so bindings subscribe to it.
+    /// Only ImageSource raises it; the other properties do not
     /// notify.
     /// </summary>
-    public class ContestCarousel {
+    public class ContestCarousel : INotifyPropertyChanged {
 
         public string Id { get; set; }
         public string Title1 { get; set; }
