@@ -67,6 +67,7 @@ public class ContentTests
         var afterDelete = output[output.LastIndexOf("== NotificationListPage", StringComparison.Ordinal)..];
         Assert.DoesNotContain("Welcome to Achievo Rewards", afterDelete);
         Assert.Contains("Invoice claim rejected", afterDelete);
+        Assert.Contains($"{DateTime.Today.AddDays(-9):dd/MM/yyyy} 14:05:00", afterDelete);
         Assert.Contains("  3 label    1", Phone.LastScreen(output));
     }
 

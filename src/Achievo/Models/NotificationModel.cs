@@ -46,8 +46,8 @@ namespace ALNERIO.Achievo.Models
             {
                 get
                 {
-                    // Uses a 12-hour clock with no AM/PM marker, so 14:05 shows as 02:05.
-                    return this.createdDate.ToString("dd/MM/yyyy hh:mm:ss");
+                    // Uses a 24-hour clock, so 14:05 shows as 14:05.
+                    return this.createdDate.ToString("dd/MM/yyyy HH:mm:ss");
                 }
             }
 
