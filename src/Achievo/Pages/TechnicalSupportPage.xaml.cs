@@ -40,7 +40,8 @@ public partial class TechnicalSupportPage : ReactiveContentPage<TechnicalSupport
 	{
 		// This number must match the text of lblContactNumberText in the XAML, or the dialled
 		// number differs from the one shown.
-		PhoneDialer.Open("1800 555 0100");
+		if (PhoneDialer.Default.IsSupported)
+			PhoneDialer.Open("1800 555 0100");
 	}
 	private async void TapGestureRecognizer_Tapped_4(object sender, EventArgs e)
 	{
