@@ -23,13 +23,16 @@ namespace ALNERIO.Achievo.Service.Services
                 {
                     HttpResponseMessage httpResponseMessage = await NetworkConnector.CreateGetRequest(string.Format(AppConstants.ApiUrl.InstanceInfoData.ApiInstanceUrl + AppConstants.ApiUrl.InvoiceClaimApproval, ClaimConfigID), AppConstants.bearerToken);
                     // Only a null body is treated as a failure here; a non-success status with a
-                    // body is still cached and returned with its real status code.
+                    // body is returned with its real status code but is not cached.
                     if (httpResponseMessage.Content != null)
                     {
                         string data = await httpResponseMessage.Content.ReadAsStringAsync();
                         // Each claim configuration gets its own cache key, so summaries for
                         // different configurations never overwrite one another offline.
-                        await BlobCache.UserAccount.InsertObject("GetInoviceClaimApprovalSummary_" + ClaimConfigID, data);
+                        if (httpResponseMessage.IsSuccessStatusCode)
+                        {
+                            await BlobCache.UserAccount.InsertObject("GetInoviceClaimApprovalSummary_" + ClaimConfigID, data);
+                        }
                         return new ServiceResponse(httpResponseMessage.StatusCode, data);
                     }
                     else
@@ -52,14 +55,14 @@ namespace ALNERIO.Achievo.Service.Services
         }
 
         /// <summary>
-        /// Offline, this returns whatever history was cached last under one shared key, whatever
-        /// page, page size or date filter the caller asked for, so the page returned may not match
-        /// the arguments.
+        /// Offline, this returns the history cached for the same page, page size and date filter
+        /// the caller asked for.
         /// </summary>
         public async Task<ServiceResponse> GetInventoryClaimHistory(int pageNumber, int itemPerPage)
         {
             try
             {
+                var cacheKey = "GetInventoryClaimHistory_" + pageNumber + "_" + itemPerPage + "_" + AppConstants.Settings.SalesClaimFilter.FromSellingDate + "_" + AppConstants.Settings.SalesClaimFilter.ToSellingDate;
                 if (NetworkConnector.CheckInternetConnectivity())
                 {
                     var path = AppConstants.ApiUrl.InstanceInfoData.ApiInstanceUrl + AppConstants.ApiUrl.InventoryClaimHistory;
@@ -82,14 +85,14 @@ namespace ALNERIO.Achievo.Service.Services
                     var data = await httpResponseMessage.Content.ReadAsStringAsync();
                     // The cache is written whatever the status code, so an error body from the
                     // server replaces the last good copy.
-                    await BlobCache.UserAccount.InsertObject("GetInventoryClaimHistory", data);
+                    await BlobCache.UserAccount.InsertObject(cacheKey, data);
                     return new ServiceResponse(httpResponseMessage.StatusCode, data);
                 }
                 else
                 {
                     // Akavache throws KeyNotFoundException when nothing has been cached yet; the
                     // catch below turns that into an InternalServerError with an empty body.
-                    var data = await BlobCache.UserAccount.GetObject<string>("GetInventoryClaimHistory");
+                    var data = await BlobCache.UserAccount.GetObject<string>(cacheKey);
                     return new ServiceResponse(System.Net.HttpStatusCode.OK, data);
                 }
             }
@@ -109,14 +112,14 @@ namespace ALNERIO.Achievo.Service.Services
                 {
                     HttpResponseMessage httpResponseMessage = await NetworkConnector.CreateGetRequest(AppConstants.ApiUrl.InstanceInfoData.ApiInstanceUrl + string.Format(AppConstants.ApiUrl.InvoiceClaimFields, configurationId), AppConstants.bearerToken);
                     string data = await httpResponseMessage.Content.ReadAsStringAsync();
-                    // One key is shared by every configurationId, so offline this returns the
-                    // fields of whichever configuration was fetched last.
-                    await BlobCache.UserAccount.InsertObject("InvoiceAdditionalFields", data);
+                    // Each configurationId gets its own key, so offline this returns the
+                    // fields of the requested configuration.
+                    await BlobCache.UserAccount.InsertObject("InvoiceAdditionalFields_" + configurationId, data);
                     return new ServiceResponse(httpResponseMessage.StatusCode, data);
                 }
                 else
                 {
-                    var data = await BlobCache.UserAccount.GetObject<string>("InvoiceAdditionalFields");
+                    var data = await BlobCache.UserAccount.GetObject<string>("InvoiceAdditionalFields_" + configurationId);
                     return new ServiceResponse(System.Net.HttpStatusCode.OK, data);
                 }
             }
@@ -134,14 +137,14 @@ namespace ALNERIO.Achievo.Service.Services
                 {
                     HttpResponseMessage httpResponseMessage = await NetworkConnector.CreateGetRequest(AppConstants.ApiUrl.InstanceInfoData.ApiInstanceUrl + string.Format(AppConstants.ApiUrl.InvoiceBasedClaimGetFields, claimConfigId), AppConstants.bearerToken);
                     string data = await httpResponseMessage.Content.ReadAsStringAsync();
-                    // The key does not include claimConfigId; offline, the fields of the last
-                    // configuration fetched come back for any id.
-                    await BlobCache.UserAccount.InsertObject("GetInvoiceClaimFields", data);
+                    // The key includes claimConfigId; offline, the fields of the requested
+                    // configuration come back.
+                    await BlobCache.UserAccount.InsertObject("GetInvoiceClaimFields_" + claimConfigId, data);
                     return new ServiceResponse(httpResponseMessage.StatusCode, data);
                 }
                 else
                 {
-                    return await NetworkConnector.FetchCachedData("GetInvoiceClaimFields", false, System.Net.HttpStatusCode.OK);
+                    return await NetworkConnector.FetchCachedData("GetInvoiceClaimFields_" + claimConfigId, false, System.Net.HttpStatusCode.OK);
                 }
             }
             catch (Exception ex)
@@ -158,16 +161,15 @@ namespace ALNERIO.Achievo.Service.Services
                 {
                     HttpResponseMessage httpResponseMessage = await NetworkConnector.CreateGetRequest(AppConstants.ApiUrl.InstanceInfoData.ApiInstanceUrl + string.Format(AppConstants.ApiUrl.GetInvoiceMonthlyChart, year), AppConstants.bearerToken);
                     string data = await httpResponseMessage.Content.ReadAsStringAsync();
-                    // The key does not include the year, so offline the chart shows the last year
-                    // fetched, not the year requested.
-                    await BlobCache.UserAccount.InsertObject("GetInvoiceGraph", data);
+                    // The key includes the year, so offline the chart shows the year requested.
+                    await BlobCache.UserAccount.InsertObject("GetInvoiceGraph_" + year, data);
                     return new ServiceResponse(httpResponseMessage.StatusCode, data);
                 }
                 else
                 {
                     // With no cached chart yet, GetObject throws and the catch reports
                     // InternalServerError with an empty body.
-                    var data = await BlobCache.UserAccount.GetObject<string>("GetInvoiceGraph");
+                    var data = await BlobCache.UserAccount.GetObject<string>("GetInvoiceGraph_" + year);
                     return new ServiceResponse(System.Net.HttpStatusCode.OK, data);
                 }
             }
