@@ -79,9 +79,9 @@ namespace ALNERIO.Achievo.Service.Services
             }
             catch (Exception ex)
             {
-                // The response is created before the try block, so a failure before the post
-                // returns its default status code with an empty body rather than throwing.
-                return new ServiceResponse(httpResponseMessage.StatusCode, "");
+                // A failure before or during the post returns a failure status code with an
+                // empty body rather than throwing.
+                return new ServiceResponse(HttpStatusCode.ServiceUnavailable, "");
             }
         }
 
@@ -125,7 +125,7 @@ namespace ALNERIO.Achievo.Service.Services
             }
             catch (Exception ex)
             {
-                return new ServiceResponse(httpResponseMessage.StatusCode, "");
+                return new ServiceResponse(HttpStatusCode.ServiceUnavailable, "");
             }
         }
     }
