@@ -125,12 +125,12 @@ namespace ALNERIO.Achievo.Service.Services
                     HttpResponseMessage httpResponseMessage = await NetworkConnector.CreateGetRequest(AppConstants.ApiUrl.InstanceInfoData.ApiInstanceUrl + string.Format(AppConstants.ApiUrl.GetDealerProfile, product), AppConstants.bearerToken);
                     string responseData = await httpResponseMessage.Content.ReadAsStringAsync();
 
-                    await BlobCache.UserAccount.InsertObject("DealerList", responseData);
+                    await BlobCache.UserAccount.InsertObject("DealerProfiles", responseData);
                     return new ServiceResponse(httpResponseMessage.StatusCode, responseData);
                 }
                 else
                 {
-                    return await NetworkConnector.FetchCachedData("DealerList");
+                    return await NetworkConnector.FetchCachedData("DealerProfiles");
                 }
             }
             catch (Exception)
@@ -161,12 +161,12 @@ namespace ALNERIO.Achievo.Service.Services
                     var httpResponseMessage = await NetworkConnector.CreatePostRequest(datacontext, contents);
                     string responseData = await httpResponseMessage.Content.ReadAsStringAsync();
 
-                    await BlobCache.UserAccount.InsertObject("DealerStates", responseData);
+                    await BlobCache.UserAccount.InsertObject("DealerThickness", responseData);
                     return new ServiceResponse(httpResponseMessage.StatusCode, responseData);
                 }
                 else
                 {
-                    return await NetworkConnector.FetchCachedData("DealerStates");
+                    return await NetworkConnector.FetchCachedData("DealerThickness");
                 }
             }
             catch (Exception)
