@@ -22,17 +22,17 @@ namespace ALNERIO.Achievo.Service.Services
                     var response = await NetworkConnector.CreateGetRequest(AppConstants.ApiUrl.InstanceInfoData.ApiInstanceUrl + string.Format(AppConstants.ApiUrl.QuestionPagesArticles, Guid, Global.userdata.culture), AppConstants.bearerToken);
 
                     var json = await response.Content.ReadAsStringAsync();
-                    // The cache key is fixed, not per Guid, so the offline fallback returns
-                    // whichever question page was fetched last. The body is cached whatever the
+                    // The cache key is per Guid, so the offline fallback returns the matching
+                    // question page. The body is cached whatever the
                     // status code, error bodies included.
-                    await BlobCache.UserAccount.InsertObject("GetFaqArticles", json);
+                    await BlobCache.UserAccount.InsertObject("GetFaqArticles_" + Guid, json);
 
                     return new ServiceResponse(response.StatusCode, json);
                 }
                 else
                 {
                     // The offline path always reports OK.
-                    return await NetworkConnector.FetchCachedData("GetFaqArticles", false, HttpStatusCode.OK);
+                    return await NetworkConnector.FetchCachedData("GetFaqArticles_" + Guid, false, HttpStatusCode.OK);
                 }
             }
             catch (Exception)
