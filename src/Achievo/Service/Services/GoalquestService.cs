@@ -30,9 +30,8 @@ namespace ALNERIO.Achievo.Service.Services
                     string responseContent = await response.Content.ReadAsStringAsync();
 
                     // The body is cached whatever the status code, so an error response can later
-                    // be replayed when offline. Each cache key holds one entry, so only the latest
-                    // gqID is kept and offline reads ignore the gqID argument.
-                    await BlobCache.UserAccount.InsertObject("GetGQData", responseContent);
+                    // be replayed when offline. Each gqID is cached under its own key.
+                    await BlobCache.UserAccount.InsertObject("GetGQData_" + gqID, responseContent);
 
                     return new ServiceResponse(response.StatusCode, responseContent);
                 }
@@ -40,7 +39,7 @@ namespace ALNERIO.Achievo.Service.Services
                 {
                     // The offline answer comes from the cache key written above, so this key must
                     // stay the same as the one used when storing.
-                    return await NetworkConnector.FetchCachedData("GetGQData");
+                    return await NetworkConnector.FetchCachedData("GetGQData_" + gqID);
                 }
             }
             catch (Exception)
@@ -70,15 +69,14 @@ namespace ALNERIO.Achievo.Service.Services
                     var response = await NetworkConnector.CreatePostRequest(endPoint, content, AppConstants.bearerToken);
                     string responseContent = await response.Content.ReadAsStringAsync();
 
-                    // Only one body is cached for all GUID and payload pairs, so offline calls
-                    // return the most recent hub response.
-                    await BlobCache.UserAccount.InsertObject("GetGoalQuestData", responseContent);
+                    // Each GUID and payload pair is cached under its own key.
+                    await BlobCache.UserAccount.InsertObject("GetGoalQuestData_" + GUID + "_" + payload, responseContent);
 
                     return new ServiceResponse(response.StatusCode, responseContent);
                 }
                 else
                 {
-                    return await NetworkConnector.FetchCachedData("GetGoalQuestData");
+                    return await NetworkConnector.FetchCachedData("GetGoalQuestData_" + GUID + "_" + payload);
                 }
             }
             catch (Exception ex)
@@ -106,14 +104,14 @@ namespace ALNERIO.Achievo.Service.Services
                     string responseContent = await response.Content.ReadAsStringAsync();
 
                     // The save response is cached under its own key. Offline, no request is sent
-                    // and the reward is not saved; the caller only gets the last cached reply.
+                    // and the reward is not saved, so the caller gets an error status.
                     await BlobCache.UserAccount.InsertObject("SetSelectedReward", responseContent);
 
                     return new ServiceResponse(response.StatusCode, responseContent);
                 }
                 else
                 {
-                    return await NetworkConnector.FetchCachedData("SetSelectedReward");
+                    return new ServiceResponse(HttpStatusCode.ServiceUnavailable, "");
                 }
             }
             catch (Exception)
@@ -133,15 +131,14 @@ namespace ALNERIO.Achievo.Service.Services
                     var response = await NetworkConnector.CreateGetRequest(endPoint, AppConstants.bearerToken);
                     string responseContent = await response.Content.ReadAsStringAsync();
 
-                    // Only one manager view is cached, so offline calls return the last view
-                    // whatever guid is passed.
-                    await BlobCache.UserAccount.InsertObject("GetGQManagerView", responseContent);
+                    // Each guid's manager view is cached under its own key.
+                    await BlobCache.UserAccount.InsertObject("GetGQManagerView_" + guid, responseContent);
 
                     return new ServiceResponse(response.StatusCode, responseContent);
                 }
                 else
                 {
-                    return await NetworkConnector.FetchCachedData("GetGQManagerView");
+                    return await NetworkConnector.FetchCachedData("GetGQManagerView_" + guid);
                 }
             }
             catch (Exception)
