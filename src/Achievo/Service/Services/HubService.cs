@@ -100,7 +100,7 @@ namespace ALNERIO.Achievo.Service.Services
                     // The slash replacement here is a no-op in effect, since the ID was already
                     // cut to the text after its last slash; it keeps the key identical to the one
                     // built by the offline branch.
-                    await BlobCache.UserAccount.InsertObject("GetHubDataAsync_" + HubPageID.Replace("/","_"), responseString);
+                    await BlobCache.UserAccount.InsertObject("GetHubDataAsync_" + HubPageID?.Replace("/","_"), responseString);
                     
                     // This marker entry is written on every online hub load, alongside the
                     // per-page entry above it.
@@ -159,9 +159,16 @@ namespace ALNERIO.Achievo.Service.Services
         
         public async Task<Stream> GetImageStream(string src)
         {
-            // This limit and the bearer header are set on the shared client and stay in effect for
-            // later requests made through it.
-            NetworkConnector._client.MaxResponseContentBufferSize = 256000;
+            // This limit (when the client still accepts it) and the bearer header are set on the
+            // shared client and stay in effect for later requests made through it.
+            try
+            {
+                NetworkConnector._client.MaxResponseContentBufferSize = 256000;
+            }
+            catch (InvalidOperationException ex)
+            {
+                Console.WriteLine(ex);
+            }
             NetworkConnector._client.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue(AppStrings.Bearer, AppConstants.bearerToken);
 
             // src is appended as given, without encoding, after the image template path.
@@ -187,15 +194,15 @@ namespace ALNERIO.Achievo.Service.Services
                     
                     var responseString = await response.Content.ReadAsStringAsync();
                         
-                    // The key ignores messagePageId and articleId, so offline reads return
-                    // whichever article was loaded last.
-                    await BlobCache.UserAccount.InsertObject("GetArticleContentAsync", responseString);
+                    // The key includes messagePageId and articleId, so offline reads return
+                    // the content stored for that article.
+                    await BlobCache.UserAccount.InsertObject("GetArticleContentAsync_" + messagePageId + "_" + articleId, responseString);
 
                     return new ServiceResponse(response.StatusCode, responseString);
                 }
                 else
                 {
-                    return await NetworkConnector.FetchCachedData("GetArticleContentAsync"); 
+                    return await NetworkConnector.FetchCachedData("GetArticleContentAsync_" + messagePageId + "_" + articleId); 
                 }
             }
             catch (Exception ex)
