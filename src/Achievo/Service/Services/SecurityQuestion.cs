@@ -45,8 +45,8 @@ namespace ALNERIO.Achievo.Service.Services
                     var data = await response.Content.ReadAsStringAsync();
                     return new ServiceResponse(response.StatusCode, data);
                 }
-                // With no connection nothing is sent, and the caller gets OK with an empty body.
-                return new ServiceResponse(HttpStatusCode.OK, "");            
+                // With no connection nothing is sent, and the caller gets ServiceUnavailable with an empty body.
+                return new ServiceResponse(HttpStatusCode.ServiceUnavailable, "");            
             }
             catch (Exception)
             {
@@ -81,9 +81,9 @@ namespace ALNERIO.Achievo.Service.Services
                 }
                 else
                 {
-                    // Offline, the cached body is returned with status OK; a missing key comes
+                    // Offline, the cached body is returned with status ServiceUnavailable; a missing key comes
                     // back as BadRequest with the key-not-found marker instead.
-                    return await NetworkConnector.FetchCachedData("UpdateSecurityQuestionAsync", false, HttpStatusCode.OK);
+                    return await NetworkConnector.FetchCachedData("UpdateSecurityQuestionAsync", false, HttpStatusCode.ServiceUnavailable);
                 }
             }
             catch (Exception)
