@@ -64,7 +64,7 @@ namespace ALNERIO.Achievo.Util
                     return false;
                 else
                 {
-                    if (!IsNumeric(larray[0]) && (larray.Length < 2 || !IsNumeric(larray[1])))
+                    if (!IsNumeric(string.Concat(larray)))
                         return false;
                 }
             }
