@@ -53,9 +53,9 @@ namespace ALNERIO.Achievo.ViewModels
                     if (AppConstants.NetworkStatus == NetworkAccess.Internet)
                     {
                         ServiceResponse serviceResponse = await App.menuService.GetPageContentAsync(AppConstants.bearerToken, guid);
-                        // This check runs before the null test below, so serviceResponse is
-                        // dereferenced here without a guard.
-                        if(NetworkConnector.CheckForOfflineData(serviceResponse.Content))
+                        // This check runs before the content test below, so serviceResponse is
+                        // tested for null here first.
+                        if(serviceResponse != null && NetworkConnector.CheckForOfflineData(serviceResponse.Content))
                         {
                             DependencyService.Get<IToast>().ShowToastMsg("The requested page has no offline cached to show in offline mode!");
                             // Leaves the page when there is no cached content to show offline, and
