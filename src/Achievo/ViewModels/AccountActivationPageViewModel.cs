@@ -393,7 +393,7 @@ namespace ALNERIO.Achievo.ViewModels
                                 // "legal/privacypolicy" segment removed. For example, a value
                                 // ending in "/legal/privacypolicy" becomes the same address ending
                                 // in "/", and relative links in the page resolve against it.
-                                var baseUrl = AppConstants.ApiUrl.InstanceInfoData.PrivacyPolicyUrl.Replace("legal/privacypolicy","");
+                                var baseUrl = AppConstants.ApiUrl.InstanceInfoData?.PrivacyPolicyUrl?.Replace("legal/privacypolicy","");
                                 // The pre-registration callback always resolves with success, so
                                 // the hosted form goes ahead without any check on the app side.
                                 HtmlWebViewSource htmlWebViewSource = new HtmlWebViewSource
