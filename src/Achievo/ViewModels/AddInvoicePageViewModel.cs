@@ -184,7 +184,7 @@ namespace ALNERIO.Achievo.ViewModels
             // LineItemCollection is the same collection instance as
             // AppConstants.ClaimItems.lineItems, so products added on AddNewProductPage appear
             // here without any copying. Submit validates and reads the static list, not this
-            // property. SetEmptyValues later gives the two properties separate new collections.
+            // property. SetEmptyValues later gives both properties one new shared collection.
             LineItemCollection = AppConstants.ClaimItems.lineItems;
             AttributesDtos = new ObservableCollection<AttributesDto>();
             // Each product row takes 70 units of height. For example, 3 products give 210, and an
@@ -1288,6 +1288,9 @@ namespace ALNERIO.Achievo.ViewModels
                                             }
                                             catch (Exception)
                                             {
+                                                DependencyService.Get<IToast>().ShowToastMsg(AppConstants.ApiUrl.SelectedCultureTrans.SomethigWentWrongTrans);
+                                                SubmitBtnEnable = true;
+                                                return;
                                             }
                                         }
                                         else if (claimRequest.Count >= 1 && claimRequest.Any(c => c.invoiceNumber == _request.invoiceNumber))
@@ -1314,16 +1317,21 @@ namespace ALNERIO.Achievo.ViewModels
                                         }
                                         catch (Exception)
                                         {
+                                            DependencyService.Get<IToast>().ShowToastMsg(AppConstants.ApiUrl.SelectedCultureTrans.SomethigWentWrongTrans);
+                                            SubmitBtnEnable = true;
+                                            return;
                                         }
                                     }
                                     catch (Exception ex)
                                     {
                                         Console.WriteLine(ex);
+                                        DependencyService.Get<IToast>().ShowToastMsg(AppConstants.ApiUrl.SelectedCultureTrans.SomethigWentWrongTrans);
+                                        SubmitBtnEnable = true;
+                                        return;
                                     }
 
                                     // The form is cleared once the queue write has run, even if a
-                                    // duplicate invoice number stopped the queuing or the write
-                                    // failed.
+                                    // duplicate invoice number stopped the queuing.
                                     SetEmptyValues();
                                 }
                                 else
@@ -1349,8 +1357,7 @@ namespace ALNERIO.Achievo.ViewModels
                                         var invoiceResponse = JsonConvert.DeserializeObject<InvoiceSuccessResponse>(response.Content);
                                         // The file uploads run one after another against the
                                         // InvoiceID returned by the claim submission.
-                                        // addfileStatus ends up holding the result of the last
-                                        // upload only.
+                                        // addfileStatus is false if any upload fails.
                                         foreach (var fileUpload in InvoiceFileList.ToList())
                                         {
                                             var fileresponse = await App.claimService.SubmitInvoiceFileUpload(invoiceResponse.InvoiceID, fileUpload.fileData, fileUpload.fileName);
@@ -1361,6 +1368,7 @@ namespace ALNERIO.Achievo.ViewModels
                                             else
                                             {
                                                 addfileStatus = false;
+                                                break;
                                             }
                                         }
                                         if (addfileStatus)
@@ -1522,6 +1530,9 @@ namespace ALNERIO.Achievo.ViewModels
                                             }
                                             catch (Exception)
                                             {
+                                                DependencyService.Get<IToast>().ShowToastMsg(AppConstants.ApiUrl.SelectedCultureTrans.SomethigWentWrongTrans);
+                                                SubmitBtnEnable = true;
+                                                return;
                                             }
                                         }
                                         else if (claimRequest.Count >= 1 && claimRequest.Any(c => c.invoiceNumber == _request.invoiceNumber))
@@ -1548,11 +1559,17 @@ namespace ALNERIO.Achievo.ViewModels
                                         }
                                         catch (Exception)
                                         {
+                                            DependencyService.Get<IToast>().ShowToastMsg(AppConstants.ApiUrl.SelectedCultureTrans.SomethigWentWrongTrans);
+                                            SubmitBtnEnable = true;
+                                            return;
                                         }
                                     }
                                     catch (Exception ex)
                                     {
                                         Console.WriteLine(ex);
+                                        DependencyService.Get<IToast>().ShowToastMsg(AppConstants.ApiUrl.SelectedCultureTrans.SomethigWentWrongTrans);
+                                        SubmitBtnEnable = true;
+                                        return;
                                     }
 
                                     SetEmptyValues();
@@ -1592,6 +1609,7 @@ namespace ALNERIO.Achievo.ViewModels
                                             else
                                             {
                                                 addfileStatus = false;
+                                                break;
                                             }
                                         }
                                         if (addfileStatus)
@@ -1624,6 +1642,11 @@ namespace ALNERIO.Achievo.ViewModels
                                         await Microsoft.Maui.Controls.Application.Current.MainPage.Navigation.PushAsync(new InvoiceHistoryContentPage());
                                     }
                                 }
+                                else
+                                {
+                                    DependencyService.Get<IToast>().ShowToastMsg(AppConstants.ApiUrl.SelectedCultureTrans.InvocieSubmissionFailedTrans);
+                                    SubmitBtnEnable = true;
+                                }
                             }
                         }
                     }
@@ -1648,9 +1671,9 @@ namespace ALNERIO.Achievo.ViewModels
             InvoiceDate = DateTime.Now;
             LineItemCollection = new ObservableCollection<InvoiceSubmissionRequest.SalesLineItem>();
             InvoiceFileList = new ObservableCollection<FileHolder>();
-            // A new static list is created, so LineItemCollection and the shared list are no
-            // longer the same instance after this reset.
-            AppConstants.ClaimItems.lineItems = new ObservableCollection<InvoiceSubmissionRequest.SalesLineItem>();
+            // A new static list is created and LineItemCollection is pointed at it, so both stay
+            // the same instance after this reset.
+            LineItemCollection = AppConstants.ClaimItems.lineItems = new ObservableCollection<InvoiceSubmissionRequest.SalesLineItem>();
             InvoiceFileListHeight = ProductListHeight = 0;
             AddItemsVisible = InvoiceFileListVisible = false;
             invoiceResubmitId = string.Empty;
