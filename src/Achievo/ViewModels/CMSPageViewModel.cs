@@ -57,7 +57,7 @@ namespace ALNERIO.Achievo.ViewModels
                         
                         // An offline marker in the response means no cached copy exists, so the
                         // user is sent back to the previous page.
-                        if (ALNERIO.Achievo.Service.Services.Networking.NetworkConnector.CheckForOfflineData(responseWrapper.Content))
+                        if (responseWrapper != null && ALNERIO.Achievo.Service.Services.Networking.NetworkConnector.CheckForOfflineData(responseWrapper.Content))
                         {
                             DependencyService.Get<IToast>().ShowToastMsg("The requested page has no offline cached to show in offline mode!");
                             ALNERIO.Achievo.Service.Services.Networking.NetworkConnector.NavigateToPreviousPage();
