@@ -68,19 +68,30 @@ namespace ALNERIO.Achievo.ViewModels
             ListOfCoupon = new List<claimcouponlist>();
             MainThread.BeginInvokeOnMainThread(async () =>
             {
-                AppConstants.Settings.SearchFilter.itemsPerPage = 50;
-                AppConstants.Settings.SearchFilter.pageNumber = 1;
-                var couponHistoryDetailsResponse = await App.claimService.GetCouponClaimHistory(AppConstants.Settings.SearchFilter);
-                // With no cached copy offline, the page shows a toast and returns to the previous
-                // page instead of rendering empty data.
-                if (NetworkConnector.CheckForOfflineData(couponHistoryDetailsResponse.Content))
+                try
                 {
-                    DependencyService.Get<IToast>().ShowToastMsg("The requested page has no offline cached to show in offline mode!");
-                    NetworkConnector.NavigateToPreviousPage();
-                    return;
+                    AppConstants.Settings.SearchFilter.itemsPerPage = 50;
+                    AppConstants.Settings.SearchFilter.pageNumber = 1;
+                    var couponHistoryDetailsResponse = await App.claimService.GetCouponClaimHistory(AppConstants.Settings.SearchFilter);
+                    if (couponHistoryDetailsResponse == null)
+                    {
+                        return;
+                    }
+                    // With no cached copy offline, the page shows a toast and returns to the previous
+                    // page instead of rendering empty data.
+                    if (NetworkConnector.CheckForOfflineData(couponHistoryDetailsResponse.Content))
+                    {
+                        DependencyService.Get<IToast>().ShowToastMsg("The requested page has no offline cached to show in offline mode!");
+                        NetworkConnector.NavigateToPreviousPage();
+                        return;
+                    }
+                    var couponHistoryFilteredResponse = JsonConvert.DeserializeObject<ClaimCouponHistoryList>(couponHistoryDetailsResponse.Content);
+                    GetDataByDate(couponHistoryFilteredResponse?.items);
                 }
-                var couponHistoryFilteredResponse = JsonConvert.DeserializeObject<ClaimCouponHistoryList>(couponHistoryDetailsResponse.Content);
-                GetDataByDate(couponHistoryFilteredResponse.items);
+                catch (Exception ex)
+                {
+                    Console.WriteLine(ex);
+                }
             });
         }
         private int totalCoupon;
