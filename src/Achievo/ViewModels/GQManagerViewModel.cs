@@ -616,7 +616,7 @@ namespace ALNERIO.Achievo.ViewModels
                                     this.Participants = true;
                                     this.TitleSelectedGoal = false;
                                     this.TitleAchievedGoal = true;
-                                    if (GQmList.isMinimumQualifierEnabled = true)
+                                    if (GQmList.isMinimumQualifierEnabled == true)
                                     {
                                         // Only the last item's selector count is kept. Each
                                         // iteration overwrites the property, so the totals below
@@ -754,6 +754,7 @@ namespace ALNERIO.Achievo.ViewModels
                                         // grouping below groups participants by how much they
                                         // achieved. Convert.ToInt32 turns a null into 0.
                                         participantGoalSelection.targetLevel = Convert.ToInt32(item.targetAchievedTill);
+                                        participantGoalSelection.userId = item.userId;
                                         participantGoalSelection.userName = item.userName;
                                         participantGoalSelection.organisation = item.organisation;
                                         this.ParticipantGoalSelections.Add(participantGoalSelection);
@@ -798,13 +799,15 @@ namespace ALNERIO.Achievo.ViewModels
                                                 participant.userName = y.userName;
                                                 participant.organisation = y.organisation;
 
-                                                // There is no userId filter in this branch, so every
-                                                // participant gets the achieved and target values of
-                                                // the last entry in participantGoalAchievement.
+                                                // Matched by userId, so each participant shows their
+                                                // own achieved and target values.
                                                 foreach (var uitem in GQmList.participantGoalAchievement.ToList())
                                                 {
-                                                    this.AchievedTargetTotalForByTeam = uitem.targetAchievedTill.Value;
-                                                    this.TargetTotalForByTeam = (int)uitem.selectedTarget.Value;
+                                                    if (uitem.userId == y.userId)
+                                                    {
+                                                        this.AchievedTargetTotalForByTeam = uitem.targetAchievedTill.Value;
+                                                        this.TargetTotalForByTeam = (int)uitem.selectedTarget.Value;
+                                                    }
                                                 }
                                                 participant.TotalTargetString = this.AchievedTargetTotalForByTeam.ToString() + "/" + this.TargetTotalForByTeam.ToString();
 
@@ -817,20 +820,20 @@ namespace ALNERIO.Achievo.ViewModels
                                                 totalAchievedTarget = (double)(achievedUserCount / toatlusercount) * 100;
                                                 totalAchievedTarget = (totalAchievedTarget >= 100) ? 100 : totalAchievedTarget;
                                                 List<ChartEntry> entries1 = new List<ChartEntry>();
-                                                // Above zero, the entries are a full 100 orange
-                                                // slice plus, under 100, a grey slice equal to the
-                                                // percentage. For 75 the ring is split 100 to 75. At
+                                                // Above zero, the entries are an orange slice equal
+                                                // to the percentage plus, under 100, a grey slice for
+                                                // the remainder. For 75 the ring is split 75 to 25. At
                                                 // 100 the ring is all orange, and at zero or NaN it
                                                 // is all grey.
                                                 if (totalAchievedTarget > 0)
                                                 {
-                                                    entries1.Add(new ChartEntry(float.Parse((100).ToString()))
+                                                    entries1.Add(new ChartEntry(float.Parse(totalAchievedTarget.ToString()))
                                                     {
                                                         Color = SkiaSharp.SKColor.Parse("#f7931e")
                                                     });
                                                     if (totalAchievedTarget < 100)
                                                     {
-                                                        entries1.Add(new ChartEntry(float.Parse(totalAchievedTarget.ToString()))
+                                                        entries1.Add(new ChartEntry(100 - float.Parse(totalAchievedTarget.ToString()))
                                                         {
                                                             Color = SkiaSharp.SKColor.Parse("#e0e0e0")
                                                         });
@@ -891,13 +894,13 @@ namespace ALNERIO.Achievo.ViewModels
                                         List<ChartEntry> entries1 = new List<ChartEntry>();
                                         if(noOfUsersAchievedGoal > 0)
                                         {
-                                            entries1.Add(new ChartEntry(float.Parse((100).ToString()))
+                                            entries1.Add(new ChartEntry(float.Parse(noOfUsersAchievedGoal.ToString()))
                                             {
                                                 Color = SkiaSharp.SKColor.Parse("#f7931e")
                                             });
                                             if (noOfUsersAchievedGoal < 100)
                                             {
-                                                entries1.Add(new ChartEntry(float.Parse(noOfUsersAchievedGoal.ToString()))
+                                                entries1.Add(new ChartEntry(100 - float.Parse(noOfUsersAchievedGoal.ToString()))
                                                 {
                                                     Color = SkiaSharp.SKColor.Parse("#e0e0e0")
                                                 });
@@ -942,7 +945,7 @@ namespace ALNERIO.Achievo.ViewModels
                                     // This block repeats the final-results computation for the
                                     // period between the selection and promotion dates, with the
                                     // same accumulation and last-item rules.
-                                    if (GQmList.isMinimumQualifierEnabled = true)
+                                    if (GQmList.isMinimumQualifierEnabled == true)
                                     {
                                         foreach (var item in GQmList.goalsAchievedUsersCounts.ToList())
                                         {
@@ -1189,13 +1192,13 @@ namespace ALNERIO.Achievo.ViewModels
                                                 List<ChartEntry> entries1 = new List<ChartEntry>();
                                                 if (totalAchievedTarget > 0)
                                                 {
-                                                    entries1.Add(new ChartEntry(float.Parse((100).ToString()))
+                                                    entries1.Add(new ChartEntry(float.Parse(totalAchievedTarget.ToString()))
                                                     {
                                                         Color = SkiaSharp.SKColor.Parse("#f7931e")
                                                     });
                                                     if (totalAchievedTarget < 100)
                                                     {
-                                                        entries1.Add(new ChartEntry(float.Parse(totalAchievedTarget.ToString()))
+                                                        entries1.Add(new ChartEntry(100 - float.Parse(totalAchievedTarget.ToString()))
                                                         {
                                                             Color = SkiaSharp.SKColor.Parse("#e0e0e0")
                                                         });
