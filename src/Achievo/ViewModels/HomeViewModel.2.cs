@@ -39,7 +39,7 @@ namespace ALNERIO.Achievo.ViewModels
         private string _Rewards = string.Empty;
         private string _training = string.Empty;
         private string trainingIcon = string.Empty;
-        private string homeTextColor = !string.IsNullOrEmpty(AppConstants.ApiUrl.InstanceInfoData.PrimaryColor) ? AppConstants.ApiUrl.InstanceInfoData.PrimaryColor : "#f7931e";
+        private string homeTextColor = !string.IsNullOrEmpty(AppConstants.ApiUrl.InstanceInfoData?.PrimaryColor) ? AppConstants.ApiUrl.InstanceInfoData.PrimaryColor : "#f7931e";
         private string rewardsTextColor = "#555555";
         private string contestTextColor = "#555555";
         private string trainingTextColor = "#555555";
@@ -112,10 +112,16 @@ namespace ALNERIO.Achievo.ViewModels
 
 
                     // The UI culture comes from the stored user culture; a null or unknown culture
-                    // name throws here and skips the rest of this block, including the token
-                    // check.
-                    System.Globalization.CultureInfo.CurrentUICulture =
+                    // name is logged and the current UI culture is kept.
+                    try
+                    {
+                        System.Globalization.CultureInfo.CurrentUICulture =
                                             new System.Globalization.CultureInfo(Global.userdata.culture);
+                    }
+                    catch (Exception cultureEx)
+                    {
+                        Console.WriteLine(cultureEx);
+                    }
 
                                      // These loaders are async void or synchronous and are not
                                      // awaited, so they start in this order but may complete in
@@ -277,8 +283,7 @@ namespace ALNERIO.Achievo.ViewModels
                             {
                                 // Both values must be plain integers: build "42" against store
                                 // "43" shows the alert, while a dotted version such as "1.2" makes
-                                // int.Parse throw and the catch swallows it, so no loader state is
-                                // updated.
+                                // int.Parse throw and the catch logs it and shows the content.
                                 var playStoreVersion = int.Parse(appUpdate.androidStoreVersion);
 
                                 var currentAppVersion = int.Parse(VersionTracking.CurrentBuild); //get current app version
@@ -364,11 +369,18 @@ namespace ALNERIO.Achievo.ViewModels
 
 
                         }
+                        else
+                        {
+                            this.IsContentVisible = true;
+                            this.IsLoaderVisible = false;
+                        }
 
                     }
                     catch (Exception ex)
                     {
                         Console.WriteLine(ex);
+                        this.IsContentVisible = true;
+                        this.IsLoaderVisible = false;
                     }
                 });
             }
