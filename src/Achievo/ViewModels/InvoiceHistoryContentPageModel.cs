@@ -196,6 +196,8 @@ namespace ALNERIO.Achievo.ViewModels
             {
                 MainThread.BeginInvokeOnMainThread(async () =>
                 {
+                    try
+                    {
                     if (String.IsNullOrEmpty(year))
                     {
                         year = DateTime.Now.ToString("yyyy");
@@ -239,6 +241,11 @@ namespace ALNERIO.Achievo.ViewModels
 
                         };
                         BarChartValue = chart;
+                    }
+                    }
+                    catch (Exception ex)
+                    {
+                        Console.WriteLine(ex);
                     }
                 });
             }
@@ -504,8 +511,8 @@ namespace ALNERIO.Achievo.ViewModels
         }
 
         /// <summary>
-        /// Finds the date group that holds the invoice and returns that group's first item, which
-        /// may be a different invoice on the same date. If nothing matches, the index throws and a
+        /// Finds the date group that holds the invoice and returns that invoice from the group.
+        /// If nothing matches, the index throws and a
         /// blank InvoiceHistory is returned.
         /// </summary>
         public InvoiceHistory listviewProduct(string classId)
@@ -513,7 +520,7 @@ namespace ALNERIO.Achievo.ViewModels
             try
             {
                 var selected = ListOfInvoice.Where(x => x.ToList().Any(a => a.invoiceId == classId)).ToList();
-                return selected[0][0];
+                return selected[0].First(a => a.invoiceId == classId);
             }
             catch (Exception ex)
             {
@@ -558,10 +565,9 @@ namespace ALNERIO.Achievo.ViewModels
                 while (fileCount < data.Count)
                 {
                     // Splitting on '.' assumes the file name has an extension. A name without a
-                    // dot makes ext[1] throw, and because this code is outside the try, the async
-                    // void method fails.
+                    // dot has no ext[1] and is left as it is.
                     var ext = data[fileCount].fileName.Split('.');
-                    ext[1] = "." + ext[1];
+                    if (ext.Length > 1) ext[1] = "." + ext[1];
 
                     var downloadFile = await App.claimService.DownloadFile(data[fileCount].fileLocation, data[fileCount].fileName, data[fileCount].filePath, data[fileCount].fileType, invoiceId);
                     if (downloadFile.StatusCode == HttpStatusCode.OK)
