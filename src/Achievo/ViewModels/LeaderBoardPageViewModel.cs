@@ -190,7 +190,7 @@ namespace ALNERIO.Achievo.ViewModels
 
                     // The offline check runs before the status check. In that case the page shows
                     // a toast and goes back instead of rendering.
-                    if (NetworkConnector.CheckForOfflineData(response_leagueHubPageResponse.Content))
+                    if (response_leagueHubPageResponse != null && NetworkConnector.CheckForOfflineData(response_leagueHubPageResponse.Content))
                     {
                         DependencyService.Get<DependencyServices.IToast>().ShowToastMsg("The requested page has no offline cached to show in offline mode!");
                         NetworkConnector.NavigateToPreviousPage();
@@ -202,9 +202,8 @@ namespace ALNERIO.Achievo.ViewModels
                         LeagueHub leagueHub = JsonConvert.DeserializeObject<LeagueHub>(response_leagueHubPageResponse.Content);
 
                         // The leader's Result is the denominator for every Percentage below. An
-                        // empty Items list makes Max throw, and that exception goes to the outer
-                        // catch.
-                        double targetAmt = leagueHub.Items.Max(a => a.Result);
+                        // empty Items list gives 0, and the loop below then does not run.
+                        double targetAmt = leagueHub.Items.Count > 0 ? leagueHub.Items.Max(a => a.Result) : 0;
 
                         // Profile pictures are requested one participant at a time, so load time
                         // grows with the number of participants.
@@ -298,6 +297,8 @@ namespace ALNERIO.Achievo.ViewModels
             catch (System.Exception ex)
             {
                 System.Console.WriteLine(ex);
+                IsLoaderVisible = false;
+                IsContentVisible = true;
             }
         }
 
