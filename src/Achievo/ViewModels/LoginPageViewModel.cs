@@ -494,6 +494,8 @@ public class LoginPageViewModel : ReactiveObject
     {
         Microsoft.Maui.ApplicationModel.MainThread.BeginInvokeOnMainThread(async () =>
         {
+            try
+            {
             mobileText = UsernameText;
             var result = await App.loginService.GetUserAccountDetails(mobileText, LoginMode);
 
@@ -590,6 +592,13 @@ public class LoginPageViewModel : ReactiveObject
                 {
                     DependencyService.Get<IToast>().ShowToastMsg($"something went wrong");
                 }
+            }
+            }
+            catch (Exception ex)
+            {
+                Console.WriteLine(ex);
+                this.Loginbtns = true;
+                this.IsEnable = true;
             }
         });
 
@@ -878,6 +887,10 @@ public class LoginPageViewModel : ReactiveObject
             catch (Exception e)
             {
                 Console.WriteLine(e.Message);
+                IsLoaderVisible = false;
+                IsLoading = false;
+                IsContentVisible = true;
+                DependencyService.Get<IToast>().ShowToastMsg(AppConstants.ApiUrl.SelectedCultureTrans.SomethigWentWrongTrans);
             }
         });
 
