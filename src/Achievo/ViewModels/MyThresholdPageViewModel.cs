@@ -218,10 +218,9 @@ namespace ALNERIO.Achievo.ViewModels
                         // starting flag.
                         TheMenuList menu = new TheMenuList();
                         menu.product = "Start";
-                        // This comparison has no null check, unlike the one above, so a promotion
-                        // without attributesJson or without runPromotionMetricsOn throws here and
-                        // the rest of the load is skipped.
-                        if (AppConstants.Threshold.promotionMetricsOn.ToLower() == "quantity")
+                        // A promotion without attributesJson or without runPromotionMetricsOn has
+                        // no metric here and gets the value labels.
+                        if (AppConstants.Threshold.promotionMetricsOn?.ToLower() == "quantity")
                         {
                             menu.minName = "Min Units: ";
                             menu.maxName = "Max Units: ";
@@ -240,7 +239,7 @@ namespace ALNERIO.Achievo.ViewModels
                         foreach (ThresholdSku sku in SKU)
                         {
                             TheMenuList menuList = new TheMenuList();
-                            if (AppConstants.Threshold.promotionMetricsOn.ToLower() == "quantity")
+                            if (AppConstants.Threshold.promotionMetricsOn?.ToLower() == "quantity")
                             {
                                 menuList.minName = "Min Units: ";
                                 menuList.maxName = "Max Units: ";
