@@ -457,6 +457,8 @@ public class SalesHistoryPageViewModel :ReactiveObject
         {
             MainThread.BeginInvokeOnMainThread(async () =>
             {
+                try
+                {
                 // The button is hidden while the submissions run. It is set again only when a
                 // later check toggle recomputes it.
                 ShowClaimButton = false;
@@ -471,9 +473,9 @@ public class SalesHistoryPageViewModel :ReactiveObject
                         if (y.isChecked == true)
                         {
                             ServiceResponse response = await App.claimService.SalesClaimSubmit(y.saleId, salesClaimURL.salesClaimUrl);
-                            // In this batch path only Accepted with a non-empty body counts as
-                            // success; OK is counted as a failure.
-                            if (response.StatusCode != HttpStatusCode.Accepted || string.IsNullOrEmpty(response.Content))
+                            // As in the single-sale path, Accepted or OK with a non-empty body
+                            // counts as success.
+                            if (((response.StatusCode != HttpStatusCode.Accepted) && (response.StatusCode != HttpStatusCode.OK)) || string.IsNullOrEmpty(response.Content))
                             {
                                 failueCount++;
                             }
@@ -491,6 +493,11 @@ public class SalesHistoryPageViewModel :ReactiveObject
                 {
                     GetSalesClaim();
                     DependencyService.Get<IToast>().ShowToastMsg(AppConstants.ApiUrl.SelectedCultureTrans.ClaimSuccessful);
+                }
+                }
+                catch (Exception ex)
+                {
+                    Console.WriteLine(ex);
                 }
             });
 
@@ -662,6 +669,8 @@ public class SalesHistoryPageViewModel :ReactiveObject
 
             MainThread.BeginInvokeOnMainThread(async () =>
             {
+                try
+                {
 
                 // An empty year falls back to the current year and is written back to the
                 // property, so later toggles reuse it.
@@ -679,7 +688,7 @@ public class SalesHistoryPageViewModel :ReactiveObject
                     var  currentMonth = DateTime.Now.ToString("MMM").ToLower(); ;
                     foreach (var item in chartData.ToList())
                     {
-                            var entry = new ChartEntry((float)item.valueClaimed)
+                            var entry = new ChartEntry((float)item.quantityClaimed)
                             {
                                 Label = item.month,
                                 ValueLabel = item.quantityClaimed.ToString().Length == 4 ? item.quantityClaimed.ToString().Substring(0,1) + "K" : item.quantityClaimed.ToString().Length == 5 ? item.quantityClaimed.ToString().Substring(0,2) + "K" :
@@ -700,6 +709,11 @@ public class SalesHistoryPageViewModel :ReactiveObject
                     };
 
                     BarChartValue = barchart;
+                }
+                }
+                catch (Exception ex)
+                {
+                    Console.WriteLine(ex);
                 }
             }); 
         }
