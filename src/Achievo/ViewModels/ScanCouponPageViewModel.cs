@@ -590,19 +590,14 @@ namespace ALNERIO.Achievo.ViewModels
             {
                 MainThread.BeginInvokeOnMainThread(async () =>
                 {
+                    try
+                    {
                     UserDialogs.Instance.ShowLoading("Processing Please Wait...");
                     EnablePage = true;
 
                     if (couponCodes != null && couponCodes.Count > 0)
                     {
                         CouponSubmissionRequest data = new CouponSubmissionRequest();
-                        foreach (var item in couponCodes)
-                        {
-                            // Codes go into the shared list before the request is sent. They
-                            // therefore stay there even if SubmitClaim fails, and a retry adds
-                            // them again.
-                            AppConstants.ApiUrl.couponCodesList.Add(item);
-                        }
 
                         data.coupons = couponCodes;
                         data.isWeb = "false";
@@ -617,6 +612,12 @@ namespace ALNERIO.Achievo.ViewModels
 
                         if (response != null && response.StatusCode == HttpStatusCode.OK)
                         {
+                            // Codes go into the shared list only after the claim request succeeds.
+                            foreach (var item in couponCodes)
+                            {
+                                AppConstants.ApiUrl.couponCodesList.Add(item);
+                            }
+
                             var claimresult = JsonConvert.DeserializeObject<ClaimResulSet>(response.Content).claimResult;
 
                             if (claimresult != null)
@@ -654,8 +655,16 @@ namespace ALNERIO.Achievo.ViewModels
                             DependencyService.Get<IToast>().ShowToastMsg(AppConstants.ApiUrl.SelectedCultureTrans.SomethingWentWrong);
                         }
                     }
+                    }
+                    catch (Exception ex)
+                    {
+                        Console.WriteLine(ex);
+                    }
+                    finally
+                    {
                     this.IsLoaderVisible = false;
                     UserDialogs.Instance.HideLoading();
+                    }
                 });
             }
             catch (Exception ex)
