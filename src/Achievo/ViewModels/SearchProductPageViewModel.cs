@@ -15,6 +15,7 @@ using System.Linq;
 using System.Net;
 using System.Reactive;
 using System.Reactive.Linq;
+using System.Threading.Tasks;
 
 namespace ALNERIO.Achievo.ViewModels
 {
@@ -90,7 +91,7 @@ namespace ALNERIO.Achievo.ViewModels
                     // the other.
                     ProductsList = MasterProductsList;
                 }
-            });
+            }).ContinueWith(t => SentrySdk.CaptureException(t.Exception), TaskContinuationOptions.OnlyOnFaulted);
         }
         /// <summary>
         /// Overwrites the shared MultiLanguage and SelectedCultureTrans, so other screens reading
