@@ -446,7 +446,8 @@ namespace ALNERIO.Achievo.ViewModels
                     if (response.StatusCode.Equals(HttpStatusCode.OK))
                     {
                         DependencyService.Get<IToast>().ShowToastMsg(Constants.AppConstants.ApiUrl.SelectedCultureTrans.PasswordChangedSuccess);
-                        Microsoft.Maui.Storage.Preferences.Set("Password", ConfirmPassword);
+                        await Microsoft.Maui.Storage.SecureStorage.Default.SetAsync("Password", ConfirmPassword);
+                        Microsoft.Maui.Storage.Preferences.Remove("Password");
                         CurrentPassword = string.Empty;
                         Password = string.Empty;
                         ConfirmPassword = string.Empty;
