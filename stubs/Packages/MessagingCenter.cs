@@ -24,6 +24,16 @@ public static class MessagingCenter
         }
     }
 
+    public static void Unsubscribe<TSender, TArgs>(object subscriber, string message)
+        where TSender : class
+    {
+        lock (Gate)
+        {
+            Subscriptions.RemoveAll(s => s.Subscriber == subscriber && s.Message == message
+                && s.SenderType == typeof(TSender) && s.ArgsType == typeof(TArgs));
+        }
+    }
+
     public static void Send<TSender, TArgs>(TSender sender, string message, TArgs args)
         where TSender : class
     {

@@ -47,8 +47,8 @@ public partial class ActivationCodePage : ReactiveContentPage<ActivationCodePage
             this.OneWayBind(ViewModel, x => x.Step7, x => x.step7.Text).DisposeWith(disposable);
             this.OneWayBind(ViewModel, x => x.Step8, x => x.step8.Text).DisposeWith(disposable);
             var _receiver = new ListenToSms();
-            // Runs on every activation and has no matching Unsubscribe here, so each return to
-            // this page adds another "ACTIVATION" handler on this page.
+            // Runs on every activation and is unsubscribed on deactivation below, so this page
+            // holds at most one "ACTIVATION" handler.
             MessagingCenter.Subscribe<object, string>(this, "ACTIVATION", (sender, otppassword) =>
             {
                 // The message may arrive off the UI thread, and Entry text and focus must be set
@@ -81,6 +81,7 @@ public partial class ActivationCodePage : ReactiveContentPage<ActivationCodePage
                     }
                 });
             });
+            Disposable.Create(() => MessagingCenter.Unsubscribe<object, string>(this, "ACTIVATION")).DisposeWith(disposable);
             // Two-way, so the view model both drives and reads the overlay and content visibility.
             this.Bind(ViewModel, vm => vm.IsLoaderVisible, v => v.loaderView.IsVisible).DisposeWith(disposable);
             this.Bind(ViewModel, vm => vm.IsContentVisible, v => v.ContentBlk.IsVisible).DisposeWith(disposable);
