@@ -243,9 +243,9 @@ public partial class AddInvoicePage : ReactiveUI.Maui.ReactiveContentPage<ALNERI
                                 }
                                 else if (fieldDetail.dataType.name.ToString().ToLower().Equals("email"))
                                 {
-                                    // Email fields reuse the decimal layout, so they get a numeric
-                                    // keyboard and store their value only on unfocus.
-                                    sLayout = SetEntryDecimalLayout(Additionfield.headerFields[i]);
+                                    // Email fields reuse the decimal layout with an email
+                                    // keyboard, and store their value only on unfocus.
+                                    sLayout = SetEntryEmailLayout(Additionfield.headerFields[i]);
                                 }
                                 else if (fieldDetail.dataType.name == "Date")
                                 {
@@ -316,7 +316,7 @@ public partial class AddInvoicePage : ReactiveUI.Maui.ReactiveContentPage<ALNERI
                                 }
                                 else if (fieldDetail.dataType.name.ToString().ToLower().Equals("email"))
                                 {
-                                    sLayout = SetEntryDecimalLayout(additionResubmitHeaderFields[i]);
+                                    sLayout = SetEntryEmailLayout(additionResubmitHeaderFields[i]);
                                 }
                                 else if (fieldDetail.dataType.name == "Date")
                                 {
@@ -381,7 +381,7 @@ public partial class AddInvoicePage : ReactiveUI.Maui.ReactiveContentPage<ALNERI
                             }
                             else if (fieldDetail.dataType.name.ToString().ToLower().Equals("email"))
                             {
-                                sLayout = SetEntryDecimalLayout(Additionfield.headerFields[i]);
+                                sLayout = SetEntryEmailLayout(Additionfield.headerFields[i]);
                             }
                             else if (fieldDetail.dataType.name == "Date")
                             {
@@ -542,6 +542,19 @@ public partial class AddInvoicePage : ReactiveUI.Maui.ReactiveContentPage<ALNERI
         };
         slayout.Children.Add(label);
         slayout.Children.Add(itemEntry);
+        return slayout;
+    }
+
+    private StackLayout SetEntryEmailLayout(FieldArray data)
+    {
+        StackLayout slayout = SetEntryDecimalLayout(data);
+        foreach (var child in slayout.Children)
+        {
+            if (child is Entry entry)
+            {
+                entry.Keyboard = Keyboard.Email;
+            }
+        }
         return slayout;
     }
 }
