@@ -31,7 +31,7 @@ public partial class EarnedPointsShowPopup : Mopups.Pages.PopupPage
             ImageStatus.Source = "pointsearned.svg";
             // This reads the culture selected before getLanguage runs below, so the message
             // follows the previously stored selection.
-            StatusMessage.Text = AppConstants.ApiUrl.SelectedCultureTrans.CongratulationText;
+            StatusMessage.Text = AppConstants.ApiUrl.SelectedCultureTrans?.CongratulationText ?? StatusMessage.Text;
         }
         getLanguage();
     }
