@@ -91,8 +91,8 @@ public partial class EditProfilePage : ReactiveContentPage<EditProfilePageViewMo
 			if (loadCount == 0)
 			{
 				loadCount++;
-				// Blocks the calling thread for two seconds before redirecting.
-				Thread.Sleep(2000);
+				// Waits two seconds before redirecting.
+				await Task.Delay(2000);
 
 				var URLGo = "window.location='" + URLSource + "'";
 				ActivationWeb.Eval(URLGo);
