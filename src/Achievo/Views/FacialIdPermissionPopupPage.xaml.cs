@@ -69,6 +69,8 @@ public partial class FacialIdPermissionPopupPage
         {
             MainThread.BeginInvokeOnMainThread(async () =>
             {
+              try
+              {
                 Preferences.Set(AppStrings.IsFacialIdAllowed, false);
                 Preferences.Set(AppStrings.UserIDForFacial, Global.userdata.username);
                 Preferences.Set(AppStrings.IsFacialIdDisabled, true);
@@ -80,6 +82,11 @@ public partial class FacialIdPermissionPopupPage
                 // The last argument is the facial-recognition choice sent as a string, "false"
                 // here and "true" in FacialID_Clicked.
                 await App.loginService.CreatePlayerID(Global.userdata.id, Global.userdata.id, playerDeviceName, playerDeviceModel, playerDeviceVersion, playerPlatform,"false");
+              }
+              catch (Exception ex)
+              {
+                Console.WriteLine(ex);
+              }
             });
             await MopupService.Instance.PopAllAsync();
         }
@@ -102,6 +109,8 @@ public partial class FacialIdPermissionPopupPage
             // the lambda are not caught by this try.
             MainThread.BeginInvokeOnMainThread(async () =>
             {
+              try
+              {
                 string playerDeviceName = DeviceInfo.Name;
                 string playerPlatform = DeviceInfo.Platform.ToString();
                 string playerDeviceModel = DeviceInfo.Manufacturer;
@@ -113,6 +122,11 @@ public partial class FacialIdPermissionPopupPage
                 Preferences.Set(AppStrings.UserNameForFacialMobile, Global.userdata.mobileNumber);
                 Preferences.Set(AppStrings.UserNameForFacialMail, Global.userdata.email);
                 Preferences.Set(AppStrings.UserIDForFacial, Global.userdata.id);
+              }
+              catch (Exception ex)
+              {
+                Console.WriteLine(ex);
+              }
             });
             await MopupService.Instance.PopAllAsync();
         }
