@@ -31,42 +31,41 @@ public partial class FilterPage : PopupPage
 					ClaimMonth1.BackgroundColor = bgColor;
 					ClaimMonth1.TextColor = textColor;
 					// The button text must parse as a full month name plus two-digit year in the
-					// current culture, or ParseExact throws. Only the month is kept; the range is
-					// rebuilt in the current year, so "December 24" read in January gives 1 Dec to
-					// 31 Dec of the current year.
+					// current culture, or ParseExact throws. The range is built in the year shown
+					// on the button, so "December 24" gives 1 Dec to 31 Dec of that year.
 					DateTime monthDateTime1 = DateTime.ParseExact(ClaimMonth1.Text, "MMMM yy", CultureInfo.CurrentCulture);
-					ClaimFromDate = new DateTime(DateTime.Now.Year, monthDateTime1.Month, 1);
+					ClaimFromDate = new DateTime(monthDateTime1.Year, monthDateTime1.Month, 1);
 					// DaysInMonth sets the range end to the last day of that month, e.g. February
-					// gives 28 or 29 by the current year, so the whole month is covered.
-					ClaimToDate = new DateTime(DateTime.Now.Year, monthDateTime1.Month, DateTime.DaysInMonth(DateTime.Now.Year, monthDateTime1.Month));
+					// gives 28 or 29 by that year, so the whole month is covered.
+					ClaimToDate = new DateTime(monthDateTime1.Year, monthDateTime1.Month, DateTime.DaysInMonth(monthDateTime1.Year, monthDateTime1.Month));
 					break;
 				case "Month2":
 					ClaimMonth2.BackgroundColor = bgColor;
 					ClaimMonth2.TextColor = textColor;
 					DateTime monthDateTime2 = DateTime.ParseExact(ClaimMonth2.Text, "MMMM yy", CultureInfo.CurrentCulture);
-					ClaimFromDate = new DateTime(DateTime.Now.Year, monthDateTime2.Month, 1);
-					ClaimToDate = new DateTime(DateTime.Now.Year, monthDateTime2.Month, DateTime.DaysInMonth(DateTime.Now.Year, monthDateTime2.Month));
+					ClaimFromDate = new DateTime(monthDateTime2.Year, monthDateTime2.Month, 1);
+					ClaimToDate = new DateTime(monthDateTime2.Year, monthDateTime2.Month, DateTime.DaysInMonth(monthDateTime2.Year, monthDateTime2.Month));
 					break;
 				case "Month3":
 					ClaimMonth3.BackgroundColor = bgColor;
 					ClaimMonth3.TextColor = textColor;
 					DateTime monthDateTime3 = DateTime.ParseExact(ClaimMonth3.Text, "MMMM yy", CultureInfo.CurrentCulture);
-					ClaimFromDate = new DateTime(DateTime.Now.Year, monthDateTime3.Month, 1);
-					ClaimToDate = new DateTime(DateTime.Now.Year, monthDateTime3.Month, DateTime.DaysInMonth(DateTime.Now.Year, monthDateTime3.Month));
+					ClaimFromDate = new DateTime(monthDateTime3.Year, monthDateTime3.Month, 1);
+					ClaimToDate = new DateTime(monthDateTime3.Year, monthDateTime3.Month, DateTime.DaysInMonth(monthDateTime3.Year, monthDateTime3.Month));
 					break;
 				case "Month4":
 					ClaimMonth4.BackgroundColor = bgColor;
 					ClaimMonth4.TextColor = textColor;
 					DateTime monthDateTime4 = DateTime.ParseExact(ClaimMonth4.Text, "MMMM yy", CultureInfo.CurrentCulture);
-					ClaimFromDate = new DateTime(DateTime.Now.Year, monthDateTime4.Month, 1);
-					ClaimToDate = new DateTime(DateTime.Now.Year, monthDateTime4.Month, DateTime.DaysInMonth(DateTime.Now.Year, monthDateTime4.Month));
+					ClaimFromDate = new DateTime(monthDateTime4.Year, monthDateTime4.Month, 1);
+					ClaimToDate = new DateTime(monthDateTime4.Year, monthDateTime4.Month, DateTime.DaysInMonth(monthDateTime4.Year, monthDateTime4.Month));
 					break;
 				case "Month5":
 					ClaimMonth5.BackgroundColor = bgColor;
 					ClaimMonth5.TextColor = textColor;
 					DateTime monthDateTime5 = DateTime.ParseExact(ClaimMonth5.Text, "MMMM yy", CultureInfo.CurrentCulture);
-					ClaimFromDate = new DateTime(DateTime.Now.Year, monthDateTime5.Month, 1);
-					ClaimToDate = new DateTime(DateTime.Now.Year, monthDateTime5.Month, DateTime.DaysInMonth(DateTime.Now.Year, monthDateTime5.Month));
+					ClaimFromDate = new DateTime(monthDateTime5.Year, monthDateTime5.Month, 1);
+					ClaimToDate = new DateTime(monthDateTime5.Year, monthDateTime5.Month, DateTime.DaysInMonth(monthDateTime5.Year, monthDateTime5.Month));
 					break;
 				case "ChooseDate":
 					ClaimChooseDate.BackgroundColor = bgColor;
