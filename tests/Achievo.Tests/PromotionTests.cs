@@ -172,6 +172,7 @@ public class PromotionTests
         Assert.Contains("== GamePage \"Reports\"", output);
         Assert.Contains("web      " + report, output);
         Assert.Matches(@"\[web\] run .*document\.cookie = 'access_token = [\w-]{20,}'", output);
+        Assert.Contains("\"userName\":\"asha\"", output);
         Assert.Contains("web      " + server.BaseUrl + "//engage/gamearcade/index/g-spin-3e4f", output);
         Assert.Contains("web      " + server.BaseUrl + "/quizsurvey/quizandquestionnaire/index/q-tiles-7a8b", output);
         Assert.Contains("web      " + server.BaseUrl + "/quizsurvey/quizandquestionnaire/index/q-tiles-7a8b", Phone.LastScreen(output));

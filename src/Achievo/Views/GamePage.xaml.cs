@@ -101,9 +101,9 @@ namespace ALNERIO.Achievo.Views
                     access_token = ALNERIO.Achievo.Constants.AppConstants.bearerToken.ToString(),
                     token_type = "bearer",
                     expires_in = 599,
-                    userName = ALNERIO.Achievo.Constants.AppConstants.bearerToken.ToString(),
+                    userName = ALNERIO.Achievo.Models.Global.userdata.username,
                     issued = ALNERIO.Achievo.Constants.AppConstants.expiresUTC.AddDays(1),
-                    expires = ALNERIO.Achievo.Models.Global.userdata.username,
+                    expires = ALNERIO.Achievo.Constants.AppConstants.expiresUTC,
                     agreement = true
                 };
                 System.Net.Cookie Cookie = new System.Net.Cookie("token", param.access_token);
