@@ -78,6 +78,7 @@ public partial class HomePage : ReactiveUI.Maui.ReactiveContentPage<HomeViewMode
 
             if (!status.Equals(PermissionStatus.Granted))
             {
+                this.ViewModel!.IsBusy = false;
                 return;
             }
 
@@ -93,6 +94,7 @@ public partial class HomePage : ReactiveUI.Maui.ReactiveContentPage<HomeViewMode
             })).ConfigureAwait(false);
 
             await Task.Delay(TimeSpan.FromSeconds(0.3));
+            this.ViewModel!.IsBusy = false;
             return;
         }
 #endif
@@ -126,6 +128,7 @@ public partial class HomePage : ReactiveUI.Maui.ReactiveContentPage<HomeViewMode
             } while (!StationState.ShutdownRequested && this.NavigationPage.CurrentPage is not StationInitializationPage);
         }
 
+        this.ViewModel!.IsBusy = false;
         return;
 
         static Task OnWithUIThread(Task task)
