@@ -127,9 +127,9 @@ public partial class InvoiceApprovalContentPage : ReactiveContentPage<InvoiceApp
         }
         MainThread.BeginInvokeOnMainThread(() =>
         {
-            // Reloads with "" whatever filter button is highlighted, so after a filter change the
-            // list shows all statuses while the highlighted button may still show another one.
-            ViewModel.GetInvoiceClaimApprovalList("");
+            // Reloads with the status of the highlighted filter button, so the selection is kept
+            // after a filter change.
+            ViewModel.GetInvoiceClaimApprovalList(selectedStatus);
         });
 
     }
