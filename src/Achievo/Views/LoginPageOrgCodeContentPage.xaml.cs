@@ -245,6 +245,7 @@ public partial class LoginPageOrgCodeContentPage : ReactiveContentPage<LoginOrgC
             else
             {
                 await Application.Current.MainPage.Navigation.PushAsync(new LoginPage(false));
+                Preferences.Set(AppStrings.IsLoggedIn, "false");
                 if (response.StatusCode.Equals(System.Net.HttpStatusCode.BadRequest))
                 {
                     Preferences.Set(AppStrings.IsLoggedIn, "false");
@@ -306,6 +307,7 @@ public partial class LoginPageOrgCodeContentPage : ReactiveContentPage<LoginOrgC
         }
         else
         {
+            Preferences.Set(AppStrings.IsLoggedIn, "false");
             await Application.Current.MainPage.Navigation.PushAsync(new LoginPage(false));
             DependencyService.Get<IToast>().ShowToastMsg("Sorry, there was a problem. Please try again later.");
         }
@@ -313,12 +315,15 @@ public partial class LoginPageOrgCodeContentPage : ReactiveContentPage<LoginOrgC
     public async Task GetUserData()
     {
         var response = await App.loginService.FetchProfileInfoAsync(AppConstants.bearerToken);
-        if (response != null && response.StatusCode != HttpStatusCode.Unauthorized)
+        if (response != null && response.StatusCode == HttpStatusCode.OK)
         {
             Preferences.Set(AppStrings.UserData, response.Content);
             await SecureStorage.SetAsync(AppStrings.UserData, response.Content);
             Models.Global.userdata = JsonConvert.DeserializeObject<UserData>(response.Content);
-            CultureInfo.CurrentUICulture = new CultureInfo(Models.Global.userdata.culture);
+            if (!string.IsNullOrEmpty(Models.Global.userdata.culture))
+            {
+                CultureInfo.CurrentUICulture = new CultureInfo(Models.Global.userdata.culture);
+            }
             if (!Models.Global.userdata.isAdmin)
             {
                 SaveUserInfoAsync();
