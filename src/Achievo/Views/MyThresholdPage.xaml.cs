@@ -19,12 +19,12 @@ namespace ALNERIO.Achievo.Views
             try
             {
                 InitializeComponent();
-                GQManagerText.Text = Constants.AppConstants.ApiUrl.SelectedCultureTrans.TextThresholdBasedPromotion;
-                lblPointsEarned.Text = Constants.AppConstants.ApiUrl.SelectedCultureTrans.TextPointsEarned;
-                lblDaysLeft.Text = Constants.AppConstants.ApiUrl.SelectedCultureTrans.DaysLeftTrans;
-                lblSelectProduct.Text = Constants.AppConstants.ApiUrl.SelectedCultureTrans.TextSelectProduct;
-                lblPoinstStructure.Text = Constants.AppConstants.ApiUrl.SelectedCultureTrans.TextPointsStructure;
-                DescriptionText.Text = Constants.AppConstants.ApiUrl.SelectedCultureTrans.TextDescription;
+                GQManagerText.Text = Constants.AppConstants.ApiUrl.SelectedCultureTrans?.TextThresholdBasedPromotion;
+                lblPointsEarned.Text = Constants.AppConstants.ApiUrl.SelectedCultureTrans?.TextPointsEarned;
+                lblDaysLeft.Text = Constants.AppConstants.ApiUrl.SelectedCultureTrans?.DaysLeftTrans;
+                lblSelectProduct.Text = Constants.AppConstants.ApiUrl.SelectedCultureTrans?.TextSelectProduct;
+                lblPoinstStructure.Text = Constants.AppConstants.ApiUrl.SelectedCultureTrans?.TextPointsStructure;
+                DescriptionText.Text = Constants.AppConstants.ApiUrl.SelectedCultureTrans?.TextDescription;
                 // With no background image passed in, the bundled fallback banner is shown.
                 if (selectedBgImage != null)
                 {
