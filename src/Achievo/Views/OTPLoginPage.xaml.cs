@@ -116,6 +116,7 @@ public partial class OTPLoginPage : ReactiveUI.Maui.ReactiveContentPage<OTPLogin
                     });
 
                 },null);
+                Disposable.Create(() => MessagingCenter.Unsubscribe<object, string>(this, "OTP")).DisposeWith(disposable);
 
 
                 this.OneWayBind(ViewModel, x => x.TheReSendOTPCommand, x => x.BtnReSendOTP.Command).DisposeWith(disposable);
