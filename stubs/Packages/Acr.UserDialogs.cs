@@ -16,6 +16,8 @@ namespace Acr.UserDialogs
 
         IDisposable Alert(AlertConfig config);
 
+        Task AlertAsync(string message, string title = null, string okText = null);
+
         IDisposable Confirm(ConfirmConfig config);
 
         IDisposable Toast(string title);
@@ -95,6 +97,13 @@ namespace Acr.UserDialogs
                 Print($"[alert] {config.Message} [{config.OkText}]");
                 Dismiss(config);
                 return Disposable.Empty;
+            }
+
+            /// <summary>Completes when the alert is dismissed with its button.</summary>
+            public Task AlertAsync(string message, string title = null, string okText = null)
+            {
+                Print($"[alert] {Join(title, message)} [{okText ?? "Ok"}]");
+                return AlertAnswer(new AlertConfig { Message = message, OkText = okText ?? "Ok" });
             }
 
             public IDisposable Confirm(ConfirmConfig config)

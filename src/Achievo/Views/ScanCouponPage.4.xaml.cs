@@ -23,6 +23,8 @@ namespace ALNERIO.Achievo.Views;
 
 public partial class ScanCouponPage : ReactiveContentPage<ScanCouponPageViewModel>
 {
+    private bool offlineAlertShown;
+
     private async void LoadWindDataAsync()
     {
         try
@@ -167,9 +169,17 @@ public partial class ScanCouponPage : ReactiveContentPage<ScanCouponPageViewMode
                         // Trigger the command when a barcode is detected
                         ViewModel.ExecuteCouponSubmission(myList);
                     }
-                    else
+                    else if (!offlineAlertShown)
                     {
-                        UserDialogs.Instance.Alert("No Internet!! you cannot do Scan", "Alert", "OK");
+                        offlineAlertShown = true;
+                        try
+                        {
+                            await UserDialogs.Instance.AlertAsync("No Internet!! you cannot do Scan", "Alert", "OK");
+                        }
+                        finally
+                        {
+                            offlineAlertShown = false;
+                        }
                     }
 
                 }
