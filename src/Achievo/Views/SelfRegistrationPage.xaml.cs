@@ -86,8 +86,9 @@ public partial class SelfRegistrationPage : ReactiveContentPage<ExternalWebViewM
             // The token JSON goes into localStorage under 'token' and the same token into an
             // access_token cookie. The UI culture name, such as "en-GB", is stored as a JSON
             // string under 'ngStorage-culture'.
-            string js = "localStorage.setItem('token',JSON.stringify(" + abcd.ToString() + "));$('.btn-link').click();document.cookie = 'access_token = "
-                + body.access_token + "';localStorage.setItem('ngStorage-culture',JSON.stringify('" + System.Globalization.CultureInfo.CurrentUICulture.Name.ToString() + "'));";
+            string js = "if (window.location.origin === '" + registrationUri.GetLeftPart(UriPartial.Authority) + "') {"
+                + "localStorage.setItem('token',JSON.stringify(" + abcd.ToString() + "));$('.btn-link').click();document.cookie = 'access_token = "
+                + body.access_token + "';localStorage.setItem('ngStorage-culture',JSON.stringify('" + System.Globalization.CultureInfo.CurrentUICulture.Name.ToString() + "'));}";
 
             await registerwebview.EvaluateJavaScriptAsync(js);
         }
