@@ -160,6 +160,11 @@ namespace ALNERIO.Achievo.ViewModels
                 changeLabelText = "Email ID";
             else
                 changeLabelText = "User ID";
+
+            this.RaisePropertyChanged(nameof(UserNameChecked));
+            this.RaisePropertyChanged(nameof(EmailChecked));
+            this.RaisePropertyChanged(nameof(MobileNumberChecked));
+            this.RaisePropertyChanged(nameof(ChangeLabelText));
         }
 
         public ReactiveCommand<Unit, Unit> TheActivateCodeCommand { get; }
@@ -294,10 +299,10 @@ namespace ALNERIO.Achievo.ViewModels
                     DependencyService.Get<DependencyServices.IToast>().ShowToastMsg(AppConstants.ApiUrl.SelectedCultureTrans.InternetTrans);
                     // On this early return, and on the cached-data return below, the loader stays
                     // visible and the content stays hidden. The final two assignments are skipped.
-                    // The same holds when an exception is caught.
+                    // A caught exception instead hides the loader and shows the content.
                     return; // exit if no internet connection
                 }
-                else if (NetworkConnector.CheckForOfflineData(response.Content))
+                else if (response != null && NetworkConnector.CheckForOfflineData(response.Content))
                 {
                     DependencyService.Get<DependencyServices.IToast>().ShowToastMsg(AppConstants.ApiUrl.SelectedCultureTrans.CachecTrans);
                     NetworkConnector.NavigateToPreviousPage(); // exit if cached data is displayed
@@ -327,6 +332,8 @@ namespace ALNERIO.Achievo.ViewModels
             catch (Exception ex)
             {
                 System.Console.WriteLine(ex);
+                IsLoaderVisible = false;
+                IsContentVisible = true;
             }
         }
         /// <summary>
@@ -340,7 +347,7 @@ namespace ALNERIO.Achievo.ViewModels
             if (mobileNumberChecked)
             {
                 // The mobile messages are fixed English text, while the email and user ID messages
-                // come from the selected culture's translations.
+                // come from the selected culture's translations when one is selected.
                 if (string.IsNullOrEmpty(inputText))
                 {
                     DependencyService.Get<DependencyServices.IToast>().ShowToastMsg("Mobile Number is mandatory");
@@ -361,12 +368,12 @@ namespace ALNERIO.Achievo.ViewModels
             {
                 if (string.IsNullOrEmpty(inputText))
                 {
-                    DependencyService.Get<DependencyServices.IToast>().ShowToastMsg(AppConstants.ApiUrl.SelectedCultureTrans.EmailMandatory);
+                    DependencyService.Get<DependencyServices.IToast>().ShowToastMsg(AppConstants.ApiUrl.SelectedCultureTrans?.EmailMandatory ?? "Email ID is mandatory");
                     return false;
                 }
                 else if (!rEmail.IsMatch(inputText.Trim()))
                 {
-                    DependencyService.Get<DependencyServices.IToast>().ShowToastMsg(AppConstants.ApiUrl.SelectedCultureTrans.ValidEmailToast);
+                    DependencyService.Get<DependencyServices.IToast>().ShowToastMsg(AppConstants.ApiUrl.SelectedCultureTrans?.ValidEmailToast ?? "Please enter a valid Email ID");
                     return false;
                 }
             }
@@ -374,7 +381,7 @@ namespace ALNERIO.Achievo.ViewModels
             {
                 if (string.IsNullOrEmpty(inputText))
                 {
-                    DependencyService.Get<DependencyServices.IToast>().ShowToastMsg(AppConstants.ApiUrl.SelectedCultureTrans.userMandatory);  //"User ID is mandatory"
+                    DependencyService.Get<DependencyServices.IToast>().ShowToastMsg(AppConstants.ApiUrl.SelectedCultureTrans?.userMandatory ?? "User ID is mandatory");  //"User ID is mandatory"
                     return false;
                 }
             }
@@ -516,8 +523,9 @@ namespace ALNERIO.Achievo.ViewModels
                         }
                         else
                         {
-                            // This route has no try around it, so a failure here ends the queued
-                            // work before the loader is hidden.
+                            // A failure here is caught, so the loader is still hidden below.
+                            try
+                            {
                             var response = await App.loginService.GetUserAccountDetails(inputText, AppConstants.Settings.LoginType); //1
 
                             if (response.StatusCode == HttpStatusCode.OK)
@@ -567,6 +575,11 @@ namespace ALNERIO.Achievo.ViewModels
                                 if (mobileNumberChecked) { DependencyService.Get<DependencyServices.IToast>().ShowToastMsg("Please check the Mobile Number entered"); }
                                 else if (userNameChecked) { DependencyService.Get<DependencyServices.IToast>().ShowToastMsg("Please check the User ID entered"); }
                                 else { DependencyService.Get<DependencyServices.IToast>().ShowToastMsg("Please check the Email ID entered"); }
+                            }
+                            }
+                            catch (Exception ex)
+                            {
+                                System.Console.WriteLine(ex);
                             }
                         }
                     }
