@@ -148,9 +148,9 @@ namespace ALNERIO.Achievo.ViewModels
         {
             try
             {
-                // When no line item matches, indexing the empty result throws. The catch then
+                // When no line item matches, First throws. The catch then
                 // returns a blank InvoiceHistory instead of null.
-                return ListOfInvoice.Where(x => x.Any(b => b.ProductList.Any(a => a.lineItemID == classId))).ToList()[0][0];
+                return ListOfInvoice.SelectMany(x => x).First(b => b.ProductList.Any(a => a.lineItemID == classId));
             }
             catch (Exception ex)
             {
@@ -162,9 +162,9 @@ namespace ALNERIO.Achievo.ViewModels
         {
             try
             {
-                // This returns the first invoice of the first date group that holds the id. When
+                // This returns the first invoice that holds the id. When
                 // nothing matches, it falls back to a blank InvoiceHistory.
-                return ListOfInvoice.Where(x => x.Any(a => a.invoiceId == classId)).ToList()[0][0];
+                return ListOfInvoice.SelectMany(x => x).First(a => a.invoiceId == classId);
             }
             catch (Exception ex)
             {
