@@ -428,8 +428,8 @@ public partial class HomeViewModel : ReactiveObject
                     if (result.Authenticated)
                     {
                         // IsLoggedIn is set to "True" before the server has accepted the token.
-                        // PerformFPAuthentication sets it back to "false" only on a BadRequest
-                        // response.
+                        // PerformFPAuthentication sets it back to "false" when the server reply
+                        // fails.
                         Preferences.Set(AppStrings.IsLoggedIn, "True");
                         // The fingerprint token is the AES encryption of the stored user id joined
                         // with the platform, manufacturer and device name, with hyphens removed
@@ -539,16 +539,18 @@ public partial class HomeViewModel : ReactiveObject
     {
         ServiceResponse response = await App.loginService.FetchProfileInfoAsync(AppConstants.bearerToken);
         
-        // response is dereferenced before the null test, so the null check does not protect the
-        // status read. Any status other than 401 is treated as success and the content is stored.
-        if (response.StatusCode != HttpStatusCode.Unauthorized && response != null)
+        // Only an OK reply's content is stored.
+        if (response != null && response.StatusCode == HttpStatusCode.OK)
         {
             Microsoft.Maui.Storage.Preferences.Set(AppStrings.UserData, response.Content);
             await Microsoft.Maui.Storage.SecureStorage.SetAsync(AppStrings.UserData, response.Content);
             Global.userdata = JsonConvert.DeserializeObject<UserData>(response.Content);
-            // The culture string comes from the profile; an unknown or null culture makes this
-            // constructor throw, and the exception propagates to the caller.
-            CultureInfo.CurrentUICulture = new CultureInfo(Global.userdata.culture);
+            // The culture string comes from the profile; the UI culture is changed only when the
+            // profile has one.
+            if (!string.IsNullOrEmpty(Global.userdata.culture))
+            {
+                CultureInfo.CurrentUICulture = new CultureInfo(Global.userdata.culture);
+            }
 
             // Admin accounts are not sent on to the home page; they only see a toast pointing them
             // to the web site.
@@ -607,11 +609,11 @@ public partial class HomeViewModel : ReactiveObject
                 // Any non-OK response sends the user to the password login first, then shows a
                 // toast that explains why.
                 await App.Current.MainPage.Navigation.PushAsync(new LoginPage(false));
+                Microsoft.Maui.Storage.Preferences.Set(Constants.AppStrings.IsLoggedIn, "false");
 
                 if (response.StatusCode.Equals(HttpStatusCode.BadRequest))
                 {
-                    // Only a BadRequest clears the logged-in flag, both in Preferences and in
-                    // secure storage. Other failures leave the earlier values in place.
+                    // A BadRequest also clears the logged-in flag in secure storage.
                     Microsoft.Maui.Storage.Preferences.Set(Constants.AppStrings.IsLoggedIn, "false");
                     await Microsoft.Maui.Storage.SecureStorage.SetAsync(Constants.AppStrings.IsLoggedIn, "false");
                     BadRequestResponse res = null;
@@ -675,6 +677,7 @@ public partial class HomeViewModel : ReactiveObject
         }
        else
         {
+            Microsoft.Maui.Storage.Preferences.Set(Constants.AppStrings.IsLoggedIn, "false");
             await App.Current.MainPage.Navigation.PushAsync(new LoginPage(false));
             DependencyService.Get<IToast>().ShowToastMsg("Sorry, there was a problem. Please try again later.");
         }

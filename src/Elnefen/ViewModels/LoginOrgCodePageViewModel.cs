@@ -122,18 +122,29 @@ namespace ALNERIO.Achievo.ViewModels
         }
 
         /// <summary>
-        /// Acts only when a box is ticked: ticking one clears the other two, so at most one login
-        /// type is ever selected. Unticking changes nothing, so the last ticked box stays set. It
-        /// writes the fields directly, so no change notification is raised for any of the three.
+        /// Ticking one box clears the other two, so at most one login type is ever selected.
+        /// Unticking clears only that box. A change notification is raised for each changed box.
         /// </summary>
         private void setCheckBoxValue(bool value, string str)
         {
             if (value == true)
             {
-                userNameChecked = (str == "userNameChecked") ? true : false;
-                emailChecked = (str == "emailChecked") ? true : false;
-                mobileNumberChecked = (str == "mobileNumberChecked") ? true : false;
+                this.RaiseAndSetIfChanged(ref userNameChecked, (str == "userNameChecked") ? true : false, nameof(UserNameChecked));
+                this.RaiseAndSetIfChanged(ref emailChecked, (str == "emailChecked") ? true : false, nameof(EmailChecked));
+                this.RaiseAndSetIfChanged(ref mobileNumberChecked, (str == "mobileNumberChecked") ? true : false, nameof(MobileNumberChecked));
                 
+            }
+            else if (str == "userNameChecked")
+            {
+                this.RaiseAndSetIfChanged(ref userNameChecked, false, nameof(UserNameChecked));
+            }
+            else if (str == "emailChecked")
+            {
+                this.RaiseAndSetIfChanged(ref emailChecked, false, nameof(EmailChecked));
+            }
+            else if (str == "mobileNumberChecked")
+            {
+                this.RaiseAndSetIfChanged(ref mobileNumberChecked, false, nameof(MobileNumberChecked));
             }
         }
 
@@ -485,8 +496,8 @@ namespace ALNERIO.Achievo.ViewModels
                         {
 
                             // Marked logged in once the local fingerprint check passes, before the
-                            // server replies. It is set back to "false" only on a BadRequest
-                            // reply.
+                            // server replies. It is set back to "false" when the server reply
+                            // fails.
                             Preferences.Set(AppStrings.IsLoggedIn, "True");
 
 
@@ -559,15 +570,15 @@ namespace ALNERIO.Achievo.ViewModels
                     }
                     catch (JsonException)
                     {
-
+                        Preferences.Set(AppStrings.IsLoggedIn, "false");
                     }
                 }
                 else
                 {
                     await Microsoft.Maui.Controls.Application.Current.MainPage.Navigation.PushAsync(new LoginPage(false));
 
-                    // Only BadRequest clears the logged-in flag. Other status codes leave the
-                    // "True" set after the fingerprint check.
+                    // Any failed reply clears the "True" set after the fingerprint check.
+                    Preferences.Set(AppStrings.IsLoggedIn, "false");
                     if (response.StatusCode.Equals(HttpStatusCode.BadRequest))
                     {
                         Preferences.Set(AppStrings.IsLoggedIn, "false");
@@ -638,28 +649,31 @@ namespace ALNERIO.Achievo.ViewModels
             }
             else
             {
+                Preferences.Set(AppStrings.IsLoggedIn, "false");
                 await Microsoft.Maui.Controls.Application.Current.MainPage.Navigation.PushAsync(new LoginPage(false));
                 DependencyService.Get<IToast>().ShowToastMsg("Sorry, there was a problem. Please try again later.");
             }
         }
 
         /// <summary>
-        /// An Unauthorized or null reply leaves the saved profile and Global.userdata as they were.
+        /// A null or non-OK reply leaves the saved profile and Global.userdata as they were.
         /// </summary>
         public async Task GetUserData()
         {
             var response = await App.loginService.FetchProfileInfoAsync(AppConstants.bearerToken);
 
-            if (response != null && response.StatusCode != HttpStatusCode.Unauthorized)
+            if (response != null && response.StatusCode == HttpStatusCode.OK)
             {
                 Preferences.Set(AppStrings.UserData, response.Content);
                 await SecureStorage.SetAsync(AppStrings.UserData, response.Content);
 
                 Global.userdata = JsonConvert.DeserializeObject<UserData>(response.Content);
 
-                // The CultureInfo constructor throws when the profile has no culture, and that
-                // exception goes to the caller.
-                CultureInfo.CurrentUICulture = new CultureInfo(Global.userdata.culture);
+                // The UI culture is changed only when the profile has a culture.
+                if (!string.IsNullOrEmpty(Global.userdata.culture))
+                {
+                    CultureInfo.CurrentUICulture = new CultureInfo(Global.userdata.culture);
+                }
 
 
                 // Admin profiles are still cached above, but their login details are never saved
