@@ -484,17 +484,17 @@ namespace ALNERIO.Achievo.ViewModels
                                             contestTarget.gridWidth = 250;
                                         }
                                         // The ring draws on a 0–100 scale. With any achievement,
-                                        // it draws a full red slice and then a grey slice of the
-                                        // floored percent, for example 25 when 25.7%. At 100% or
+                                        // it draws a red slice of the floored percent, for example
+                                        // 25 when 25.7%, and a grey slice for the rest. At 100% or
                                         // more, only the red slice remains. With nothing achieved,
                                         // it draws a single grey ring.
                                         if (AchievedAmount > 0)
                                         {
-                                            var per = Math.Floor(percent);
-                                            input.Add(new ChartEntry(100) { Color = SKColor.Parse("#d53a37") });
+                                            var per = Math.Min(Math.Floor(percent), 100);
+                                            input.Add(new ChartEntry((float)per) { Color = SKColor.Parse("#d53a37") });
                                             if (per < 100)
                                             {
-                                                input.Add(new ChartEntry(float.Parse(per.ToString())) { Color = SKColor.Parse("#e0e0e0") });
+                                                input.Add(new ChartEntry((float)(100 - per)) { Color = SKColor.Parse("#e0e0e0") });
                                             }
                                         }
                                         else
@@ -549,8 +549,8 @@ namespace ALNERIO.Achievo.ViewModels
                     {
                         IsLineChartVisible = false;
                         ServiceResponse hubResult = await App.PagesService.GetHubPIndividualComponents(AppConstants.bearerToken, hubItem.selectedItem.id, content);
-                        var cmsItem = JsonConvert.DeserializeObject<IndividualHub>(hubResult.Content);
-                        if (!string.IsNullOrEmpty(cmsItem.cmsContent))
+                        var cmsItem = hubResult != null && hubResult.StatusCode == System.Net.HttpStatusCode.OK ? JsonConvert.DeserializeObject<IndividualHub>(hubResult.Content) : null;
+                        if (!string.IsNullOrEmpty(cmsItem?.cmsContent))
                         {
                             BannerHeight = 0;
                             if (cmsItem.cmsContent.Contains("img"))
@@ -559,9 +559,10 @@ namespace ALNERIO.Achievo.ViewModels
                                 // The offset of 10 is the length of the text http-src=" and moves
                                 // past it to the start of the URL. The URL ends at the next double
                                 // quote.
-                                int startIndex = cmsItem.cmsContent.IndexOf("http-src=\"") + 10; // Move forward by the length of the attribute and '="'
-                                int endIndex = cmsItem.cmsContent.IndexOf("\"", startIndex);
-                                string contentString = cmsItem.cmsContent.Substring(startIndex, endIndex - startIndex);
+                                int attrIndex = cmsItem.cmsContent.IndexOf("http-src=\"");
+                                int startIndex = attrIndex + 10; // Move forward by the length of the attribute and '="'
+                                int endIndex = attrIndex < 0 ? -1 : cmsItem.cmsContent.IndexOf("\"", startIndex);
+                                string contentString = endIndex < 0 ? null : cmsItem.cmsContent.Substring(startIndex, endIndex - startIndex);
                                 if (!string.IsNullOrEmpty(contentString))
                                 {
                                     var Stream = await App.hubService.GetImageStream(contentString);
@@ -590,7 +591,7 @@ namespace ALNERIO.Achievo.ViewModels
                             var leagueHub = JsonConvert.DeserializeObject<LeagueHub>(hubResult.Content);
                             // The highest result in the league is the yardstick for every bar, so
                             // the leader's bar is full.
-                            var targetAmt = leagueHub.Items.Max(a => a.Result);
+                            var targetAmt = leagueHub.Items.Count > 0 ? leagueHub.Items.Max(a => a.Result) : 0;
                             foreach (var leagueitem in leagueHub.Items.ToList())
                             {
                                 // Profile pictures are fetched one member at a time, in list
