@@ -147,7 +147,7 @@ public class PointsStatementViewModel : ReactiveUI.ReactiveObject
                 }
                 else
                 {
-                    var items = await App.PagesService.GetRedeemedPointStatement(isFilter, AppConstants.Settings.FromDate.ToString("yyyy MM dd") + "T00:00:00", AppConstants.Settings.ToDate.ToString("yyyy MM dd") + "T23:59:59.999", AppConstants.Settings.promotionId);
+                    var items = await App.PagesService.GetRedeemedPointStatement(isFilter, AppConstants.Settings.FromDate.ToString("yyyy-MM-dd") + "T00:00:00", AppConstants.Settings.ToDate.ToString("yyyy-MM-dd") + "T23:59:59.999", AppConstants.Settings.promotionId);
                     if (items.Content is not null && items.StatusCode == HttpStatusCode.OK)
                     {
                         // The chosen range is reset to today only after a successful response, so
@@ -188,7 +188,7 @@ public class PointsStatementViewModel : ReactiveUI.ReactiveObject
                 }
                 else
                 {
-                    var items = await App.PagesService.GetEarnedPointStatement(isFilter, AppConstants.Settings.FromDate.ToString("yyyy MM dd") + "T00:00:00", AppConstants.Settings.ToDate.ToString("yyyy MM dd") + "T23:59:59.999", AppConstants.Settings.promotionId);
+                    var items = await App.PagesService.GetEarnedPointStatement(isFilter, AppConstants.Settings.FromDate.ToString("yyyy-MM-dd") + "T00:00:00", AppConstants.Settings.ToDate.ToString("yyyy-MM-dd") + "T23:59:59.999", AppConstants.Settings.promotionId);
                     if (items.Content is not null && items.StatusCode == HttpStatusCode.OK)
                     {
                         // Reset to today only after a successful response, as in the redeemed
