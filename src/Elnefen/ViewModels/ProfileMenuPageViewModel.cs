@@ -37,6 +37,7 @@ namespace ALNERIO.Achievo.ViewModels
         /// menu group stays open at a time.
         /// </summary>
         MenuViewModel _oldMenu = null;
+        private bool _countRefreshTried;
         private string _RedeemBtnText;
         public string RedeemBtnText
         {
@@ -276,21 +277,36 @@ namespace ALNERIO.Achievo.ViewModels
 
         /// <summary>
         /// Fetches the unread notification count and caches it in settings. Any non-OK status is
-        /// treated as an expired token: it refreshes the token, and a successful refresh calls this
-        /// method again.
+        /// treated as an expired token: it refreshes the token once, and a successful refresh calls
+        /// this method again.
         /// </summary>
         private async Task GetNotificationUnreadCount()
         {
             ServiceResponse response = await App.menuService.GetNotificationUnreadCount(AppConstants.bearerToken);
             if (response.StatusCode == HttpStatusCode.OK)
             {
+                _countRefreshTried = false;
                 NotificationUnreadCount notification = Newtonsoft.Json.JsonConvert.DeserializeObject<NotificationUnreadCount>(response.Content);
                 NotificationCount = notification.count.ToString();
                 AppConstants.Settings.NotificationCount = NotificationCount;
             }
-            else
+            else if (!_countRefreshTried)
             {
+                _countRefreshTried = true;
                 updateTokenCall();
+            }
+        }
+
+        private static string GetMenuName(MenuModel.MenuItem item)
+        {
+            try
+            {
+                string name = item.Translations[Global.userdata.culture];
+                return string.IsNullOrEmpty(name) ? item.Name : name;
+            }
+            catch (Exception)
+            {
+                return item.Name;
             }
         }
 
@@ -436,7 +452,7 @@ namespace ALNERIO.Achievo.ViewModels
                     for (int i = 0; i < menus.Count; i++)
                     {
                         menu = new Mainmenu();
-                        menuitems.Clear();
+                        menuitems = new ObservableCollection<MenuModel.MenuItem>();
                         if (menus[i].Children != null)
                         {
                             if (menus[i].Children.Length != 0)
@@ -466,7 +482,7 @@ namespace ALNERIO.Achievo.ViewModels
                             NotificationCount = AppConstants.Settings.NotificationCount,
                             MenuItems = menuitems,
 
-                            Name = string.IsNullOrEmpty(menus[i].Translations[Global.userdata.culture]) ? menus[i].Name : menus[i].Translations[Global.userdata.culture],
+                            Name = GetMenuName(menus[i]),
                             MenuICon = menus[i].MenuIcon,
                             notificationIcon = menus[i].Name.ToLower().Equals("notifications") ? true : false,
                             isExpandMenu = true,
@@ -765,6 +781,7 @@ namespace ALNERIO.Achievo.ViewModels
             if (menuNme.Equals(AppConstants.ApiUrl.SelectedCultureTrans.logoutTrans))
             {
                 SecureStorage.RemoveAll();
+                Preferences.Remove(AppStrings.TokenResponse);
                 Akavache.JsonSerializationMixin.InsertObject<bool>(Akavache.BlobCache.UserAccount, "Logout", true);
                 Preferences.Set(AppStrings.IsLoggedIn, "false");
                 Application.Current.MainPage = new NavigationPage(new LoginPage(false));
