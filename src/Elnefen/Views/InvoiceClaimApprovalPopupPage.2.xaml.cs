@@ -132,12 +132,12 @@ public partial class InvoiceClaimApprovalPopupPage : PopupPage
                 invoiceNumber = InvoiceClaimRepository.Instance.LibraryClaimInformationList.Count > 0 ? InvoiceClaimRepository.Instance.LibraryClaimInformationList[0].InvoiceNo : "";
                 this.InvoiceNumber.Text = "" + invoiceNumber;
                 claimedBy = InvoiceClaimRepository.Instance.LibraryClaimInformationList.Count > 0 ? InvoiceClaimRepository.Instance.LibraryClaimInformationList[0].InvoiceClaimedByUserNM : "";
-                status = InvoiceClaimRepository.Instance.LibraryClaimInformationList.Count > 0 ? InvoiceClaimRepository.Instance.LibraryClaimInformationList[0].Status : "";
+                this.status = InvoiceClaimRepository.Instance.LibraryClaimInformationList.Count > 0 ? InvoiceClaimRepository.Instance.LibraryClaimInformationList[0].Status : "";
                 claimDate = InvoiceClaimRepository.Instance.LibraryClaimInformationList.Count > 0 ? InvoiceClaimRepository.Instance.LibraryClaimInformationList[0].ClaimedOn : "";
                 this.InvoiceDate.Text = "" + Utility.DateTimeToShortDateTimeFormat(claimDate);
                 // This overwrites the remarks field, so an approve or reject sends the stored
                 // remarks unless the approver finishes the reject-reason entry afterwards.
-                remarks = InvoiceClaimRepository.Instance.LibraryClaimInformationList.Count > 0 ? InvoiceClaimRepository.Instance.LibraryClaimInformationList[0].Remarks : "";
+                this.remarks = InvoiceClaimRepository.Instance.LibraryClaimInformationList.Count > 0 ? InvoiceClaimRepository.Instance.LibraryClaimInformationList[0].Remarks : "";
             }
         }
         catch (Exception e)
@@ -690,7 +690,8 @@ public partial class InvoiceClaimApprovalPopupPage : PopupPage
         SingleButtonView = new Grid
         {
             VerticalOptions = LayoutOptions.End,
-            HorizontalOptions = LayoutOptions.Fill
+            HorizontalOptions = LayoutOptions.Fill,
+            ColumnDefinitions = { new ColumnDefinition(GridLength.Star), new ColumnDefinition(GridLength.Star) }
         };
         SingleButtonView.Add(ApproveBtnSingle, 0, 0);
         SingleButtonView.Add(RejectBtnSingle, 1, 0);
