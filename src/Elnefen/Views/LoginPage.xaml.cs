@@ -17,6 +17,7 @@ using ReactiveUI;
 using ReactiveUI.Maui;
 using System;
 using System.Globalization;
+using System.Linq;
 using System.Net;
 using System.Reactive;
 using System.Reactive.Disposables;
@@ -273,7 +274,10 @@ public partial class LoginPage : ReactiveContentPage<ViewModels.LoginPageViewMod
                 }
                 else
                 {
-                    await Application.Current.MainPage.Navigation.PushAsync(new Views.LoginPage(false));
+                    if (Application.Current.MainPage.Navigation.NavigationStack.LastOrDefault() is not LoginPage)
+                    {
+                        await Application.Current.MainPage.Navigation.PushAsync(new Views.LoginPage(false));
+                    }
                 }
             });
         }
@@ -385,12 +389,14 @@ public partial class LoginPage : ReactiveContentPage<ViewModels.LoginPageViewMod
             }
             else
             {
+                Preferences.Set(AppStrings.IsLoggedIn, "false");
                 DependencyService.Get<IToast>().ShowToastMsg("Sorry, there was a problem. Please try again later.");
 
             }
         }
         else
         {
+            Preferences.Set(AppStrings.IsLoggedIn, "false");
             DependencyService.Get<IToast>().ShowToastMsg("Sorry, there was a problem. Please try biometric login again later.");
 
         }
@@ -399,14 +405,17 @@ public partial class LoginPage : ReactiveContentPage<ViewModels.LoginPageViewMod
     {
         var response = await App.loginService.FetchProfileInfoAsync(AppConstants.bearerToken);
 
-        if (response!=null && response.StatusCode!=HttpStatusCode.Unauthorized)
+        if (response!=null && response.StatusCode==HttpStatusCode.OK)
         {
             Preferences.Set(AppStrings.UserData, response.Content);
 
             await SecureStorage.SetAsync(AppStrings.UserData, response.Content);
             Models.Global.userdata = Newtonsoft.Json.JsonConvert.DeserializeObject<UserData>(response.Content);
 
-            System.Globalization.CultureInfo.CurrentUICulture = new System.Globalization.CultureInfo(Models.Global.userdata.culture);
+            if (!string.IsNullOrEmpty(Models.Global.userdata.culture))
+            {
+                System.Globalization.CultureInfo.CurrentUICulture = new System.Globalization.CultureInfo(Models.Global.userdata.culture);
+            }
             if (Models.Global.userdata.isAdmin == false)
             {
                 SaveUserInfoAsync();
