@@ -91,9 +91,14 @@ public partial class ProductAttributePopup : Mopups.Pages.PopupPage
                     }
                     else
                     {
-                        // First throws if no custom printer matches the current serial, and
-                        // CustomPrinters must not be null.
-                        var printer = printLabelViewModel.CustomPrinters!.First(x => x.Serial == printLabelViewModel.CurrentPrinterSerial);
+                        // Without a custom printer matching the current serial nothing changes and
+                        // the handler returns early.
+                        var printer = printLabelViewModel.CustomPrinters?.FirstOrDefault(x => x.Serial == printLabelViewModel.CurrentPrinterSerial);
+                        if (printer == null)
+                        {
+                            await CustomPrintFormatsPicker.FadeTo(1);
+                            return;
+                        }
 
                         var pf = printer.PrintFormats!.FirstOrDefault(x => x.Name == spof.FormatName);
                         // When the printer has no format of that name, an alert is shown and the
@@ -114,6 +119,7 @@ public partial class ProductAttributePopup : Mopups.Pages.PopupPage
                         printLabelViewModel.CurrentPrintSetting = printSettings;
                     }
                 }
+                vm.PrintSettings = printLabelViewModel.CurrentPrintSetting;
                 await CustomPrintFormatsPicker.FadeTo(1);                
             };
             #endregion
