@@ -58,6 +58,7 @@ namespace ALNERIO.Achievo.Views
                             lblAttribute.Text = Helpers.Constants._AcceptableParms.Where(t => t.Code == "Must Texturizing").FirstOrDefault()?.Description;
                             break;
                         case "produkttypisvegan":
+                        case "producttypeisvegan":
                             lblAttribute.Text = Helpers.Constants._AcceptableParms.Where(t => t.Code == "Is Vegan").FirstOrDefault()?.Description;
                             break;
                         case "producttypevegetarian":
