@@ -67,10 +67,13 @@ public partial class QuizPage : ContentPage
             CookieJar.Add(new Uri(Global.QuizUrlUpdate), cookie);
 
             var token = JsonConvert.SerializeObject(userStore).ToString();
-            var script = "localStorage.setItem('token',JSON.stringify(" + token.ToString() + "));" +
+            var quizOrigin = new Uri(Global.QuizUrlUpdate).GetLeftPart(UriPartial.Authority).ToLowerInvariant();
+            var script = "if (window.location.origin.toLowerCase() === '" + quizOrigin + "') {" +
+                "localStorage.setItem('token',JSON.stringify(" + token.ToString() + "));" +
                 "$('.btn-link').click();" +
                 "document.cookie = 'access_token = " + userStore.access_token + "';" +
-                "localStorage.setItem('ngStorage-culture',JSON.stringify('" + CultureInfo.CurrentUICulture.Name.ToString() + "'));";
+                "localStorage.setItem('ngStorage-culture',JSON.stringify('" + CultureInfo.CurrentUICulture.Name.ToString() + "'));" +
+                "}";
 
             await QuizWeb.EvaluateJavaScriptAsync(script);
         }
