@@ -207,11 +207,11 @@ namespace ALNERIO.Achievo.ViewModels
             get => gQleaderboardListHeight;
             set => this.RaiseAndSetIfChanged(ref gQleaderboardListHeight, value);
         }
-        private int gQOverAllleaderboardLst;
-        public int GQOverAllleaderboardLst
+        private int gQOverAllleaderboardListHeight;
+        public int GQOverAllleaderboardListHeight
         {
-            get => gQOverAllleaderboardLst;
-            set => this.RaiseAndSetIfChanged(ref gQOverAllleaderboardLst, value);
+            get => gQOverAllleaderboardListHeight;
+            set => this.RaiseAndSetIfChanged(ref gQOverAllleaderboardListHeight, value);
         }
         private string gQPromotionLastDate;
         public string GQPromotionLastDate
@@ -601,7 +601,7 @@ namespace ALNERIO.Achievo.ViewModels
                                 this.GQleaderboardListHeight = this.ParticipantGoalSelections.Count > 0 ? this.ParticipantGoalSelections.Count * 80 : 0;
                                 // Overall rows are assumed to be 68 units tall, so 4 goals give
                                 // 272.
-                                this.GQOverAllleaderboardLst = this.ParticipantOverAllGoalSelections.Count > 0 ? this.ParticipantOverAllGoalSelections.Count * 68 : 0;
+                                this.GQOverAllleaderboardListHeight = this.ParticipantOverAllGoalSelections.Count > 0 ? this.ParticipantOverAllGoalSelections.Count * 68 : 0;
                             }
                             else if (currentDate > selectionDate)
                             {
@@ -932,7 +932,7 @@ namespace ALNERIO.Achievo.ViewModels
                                     this.ParticipantGoalSelections = ucount1;
                                     this.RewardsPoints = GQmList.managerEarnedPoints.ToString();
                                     this.GQleaderboardListHeight = this.ParticipantGoalSelections.Count > 0 ? this.ParticipantGoalSelections.Count * 97 : 0;
-                                    this.GQOverAllleaderboardLst = this.ParticipantOverAllGoalSelections.Count > 0 ? this.ParticipantOverAllGoalSelections.Count * 93 : 0;
+                                    this.GQOverAllleaderboardListHeight = this.ParticipantOverAllGoalSelections.Count > 0 ? this.ParticipantOverAllGoalSelections.Count * 93 : 0;
                                 }
                                 else
                                 {
@@ -1284,7 +1284,7 @@ namespace ALNERIO.Achievo.ViewModels
                                     // The row heights match the post-promotion branch, 97 and 93
                                     // units per row.
                                     this.GQleaderboardListHeight = this.ParticipantGoalSelections.Count > 0 ? this.ParticipantGoalSelections.Count * 97 : 0;
-                                    this.GQOverAllleaderboardLst = this.ParticipantOverAllGoalSelections.Count > 0 ? this.ParticipantOverAllGoalSelections.Count  * 93 : 0;
+                                    this.GQOverAllleaderboardListHeight = this.ParticipantOverAllGoalSelections.Count > 0 ? this.ParticipantOverAllGoalSelections.Count  * 93 : 0;
                                 }
 
                             }

@@ -101,7 +101,7 @@ public partial class GQManagerView : ReactiveContentPage<GQManagerViewModel>
                 this.Bind(ViewModel, x => x.GQleaderboardListHeight, x => x.GQleaderboardLst.HeightRequest)
                     .DisposeWith(disposable);
 
-                this.Bind(ViewModel, x => x.GQOverAllleaderboardLst, x => x.GQOverAllleaderboardLst.HeightRequest)
+                this.Bind(ViewModel, x => x.GQOverAllleaderboardListHeight, x => x.GQOverAllleaderboardLst.HeightRequest)
                     .DisposeWith(disposable);
 
                 this.Bind(ViewModel, x => x.GQOverAllLeaderBrdFrameVisible, x => x.GQOverAllleaderboardframe.IsVisible)
