@@ -6,7 +6,7 @@ namespace ALNERIO.Achievo.Views;
 
 /// <summary>
 /// The named controls of the page and the loaders of its list templates. InitializeComponent
-/// (ScanCouponPage.3.xaml.cs) builds and assigns every control and creates the loaders under
+/// (ScanCouponPage.Layout.xaml.cs) builds and assigns every control and creates the loaders under
 /// these names. Each LoadDataTemplate call builds a new cell.
 /// </summary>
 public partial class ScanCouponPage

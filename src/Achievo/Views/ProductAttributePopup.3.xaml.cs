@@ -1,5 +1,0 @@
-namespace ALNERIO.Achievo.Views;
-
-public partial class ProductAttributePopup
-{
-}
