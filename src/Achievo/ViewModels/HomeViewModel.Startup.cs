@@ -277,7 +277,7 @@ namespace ALNERIO.Achievo.ViewModels
                         // a null response object lands in the catch below.
                         if (response.Content != null & response.StatusCode == System.Net.HttpStatusCode.OK)
                         {
-                            AppUpdate appUpdate = (AppUpdate)JsonConvert.DeserializeObject<AppUpdate>(response.Content);
+                            AppUpdate appUpdate = JsonConvert.DeserializeObject<AppUpdate>(response.Content);
 
                             if (appUpdate.androidStoreVersion != null)
                             {
@@ -400,7 +400,7 @@ namespace ALNERIO.Achievo.ViewModels
                 if (response.Content != null && response.StatusCode == System.Net.HttpStatusCode.OK)
                 {
                     var responseContent = response.Content;
-                    LanguageResponse languagedata = (LanguageResponse)JsonConvert.DeserializeObject<LanguageResponse>(responseContent);
+                    LanguageResponse languagedata = JsonConvert.DeserializeObject<LanguageResponse>(responseContent);
                     // Only the first catalogue reference is used, and the bool casts require
                     // non-null values.
                     AppConstants.catalogReferencesFlag.isMerchandise = (bool)languagedata.catalogueReferences[0].isEnableMerchandise;
@@ -478,7 +478,7 @@ namespace ALNERIO.Achievo.ViewModels
                 if (response.StatusCode.Equals(System.Net.HttpStatusCode.OK))
                 {
 
-                    LanguageResponse appSettings = (LanguageResponse)JsonConvert.DeserializeObject<LanguageResponse>(response.Content);
+                    LanguageResponse appSettings = JsonConvert.DeserializeObject<LanguageResponse>(response.Content);
 
                     if (appSettings != null)
                     {
@@ -542,7 +542,7 @@ namespace ALNERIO.Achievo.ViewModels
                     if (response.StatusCode.Equals(System.Net.HttpStatusCode.OK))
                     {
 
-                        LanguageResponse appSettings = (LanguageResponse)JsonConvert.DeserializeObject<LanguageResponse>(response.Content);
+                        LanguageResponse appSettings = JsonConvert.DeserializeObject<LanguageResponse>(response.Content);
 
                         if (appSettings != null)
                         {
@@ -654,7 +654,7 @@ namespace ALNERIO.Achievo.ViewModels
                     if (response.StatusCode.Equals(System.Net.HttpStatusCode.OK))
                     {
 
-                        LanguageResponse appSettings = (LanguageResponse)JsonConvert.DeserializeObject<LanguageResponse>(response.Content);
+                        LanguageResponse appSettings = JsonConvert.DeserializeObject<LanguageResponse>(response.Content);
 
                         if (appSettings != null)
                         {
