@@ -102,7 +102,7 @@ namespace Acr.UserDialogs
             /// <summary>Completes when the alert is dismissed with its button.</summary>
             public Task AlertAsync(string message, string title = null, string okText = null)
             {
-                Print($"[alert] {Join(title, message)} [{okText ?? "Ok"}]");
+                Alert(message, title, okText);
                 return AlertAnswer(new AlertConfig { Message = message, OkText = okText ?? "Ok" });
             }
 
