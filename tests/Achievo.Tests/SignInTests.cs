@@ -30,7 +30,8 @@ public class SignInTests
     public async Task PasswordSignInRefusesEmptyAndWrongThenOpensHome()
     {
         await using var server = await BackendServer.StartAsync();
-        var output = Phone.Run(Phone.NewDataDirectory(), server.InstanceFetchUrl,
+        var dataDir = Phone.NewDataDirectory();
+        var output = Phone.Run(dataDir, server.InstanceFetchUrl,
             "tap 4", "type 2 ACHIEVO", "tap 3", "tap 6", "type 2 asha", "type 4 Wrong@1234", "tap 6", "type 4 Asha@1234", "tap 6");
 
         Assert.Contains("Toast: Username is required", output);
@@ -38,6 +39,15 @@ public class SignInTests
         var home = Phone.LastScreen(output);
         Assert.Contains("== HomePage  [GetStartedContentPage > LoginPageOrgCodeContentPage > LoginPage > HomePage]", home);
         Assert.Contains("Hey Asha,", home);
+        // The password is kept nowhere on the phone, and the tokens only in secure storage.
+        Assert.DoesNotContain(Directory.GetFiles(dataDir, "*.json", SearchOption.AllDirectories), f => File.ReadAllText(f).Contains("Asha@1234"));
+        Assert.DoesNotContain("access_token", File.ReadAllText(Path.Combine(dataDir, "preferences.json")));
+
+        // Signed out and offline, only the last account's password opens home.
+        output = Phone.Run(dataDir, server.InstanceFetchUrl, "tap 33", "tap 4", "tap 33", "offline",
+            "type 2 asha", "type 4 Wrong@1234", "tap 6", "type 4 Asha@1234", "tap 6");
+        Assert.Contains("Toast: You are offline. Please sign in with the account last used on this device.", output);
+        Assert.Contains("== HomePage  [LoginPage > HomePage]", Phone.LastScreen(output));
     }
 
     [Fact]

@@ -5,7 +5,7 @@ namespace ALNERIO.Achievo.Models
 {
     /// <summary>
     /// The token endpoint's answer (password, OTP, fingerprint and refresh sign-in). The raw JSON
-    /// is kept in SecureStorage and Preferences under AppStrings.TokenResponse and read back at
+    /// is kept in SecureStorage under AppStrings.TokenResponse and read back at
     /// start-up, so the keys below are those of the stored text as well.
     /// </summary>
     public class BearerTokenResponse

@@ -643,6 +643,14 @@ public class LoginPageViewModel : ReactiveObject
             Console.WriteLine(e);
         }
     }
+    /// <summary>
+    /// The offline sign-in keeps only this salted hash of the password, never the password itself.
+    /// </summary>
+    static string HashPassword(string username, string password)
+    {
+        return Convert.ToBase64String(System.Security.Cryptography.Rfc2898DeriveBytes.Pbkdf2(password, System.Text.Encoding.UTF8.GetBytes(username), 100000, System.Security.Cryptography.HashAlgorithmName.SHA256, 32));
+    }
+
     private IObservable<Unit> ExecuteSubmitCommand()
     {
         Microsoft.Maui.ApplicationModel.MainThread.BeginInvokeOnMainThread(async () =>
@@ -676,7 +684,7 @@ public class LoginPageViewModel : ReactiveObject
 
                     if (IsInternetConnected)
                     {
-                        if (lastLoggedUser != UsernameText.Trim() || lastLoggedUserPass != PasswordText.Trim())
+                        if (lastLoggedUser != UsernameText.Trim() || lastLoggedUserPass != HashPassword(UsernameText.Trim(), PasswordText.Trim()))
                         {
                             DependencyService.Get<IToast>().ShowToastMsg(AppConstants.ApiUrl.SelectedCultureTrans.PreviousLoginToast);
                             return;
@@ -768,7 +776,6 @@ public class LoginPageViewModel : ReactiveObject
                                     {
                                         await Microsoft.Maui.Storage.SecureStorage.SetAsync(AppStrings.IsFirstLoggedIn, "true");
                                     }
-                                    Microsoft.Maui.Storage.Preferences.Set(AppStrings.TokenResponse, result.Content);
                                     await Microsoft.Maui.Storage.SecureStorage.SetAsync(AppStrings.TokenResponse, result.Content);
                                     var result1 = Newtonsoft.Json.JsonConvert.DeserializeObject<BearerTokenResponse>(result.Content);
                                     await Microsoft.Maui.Storage.SecureStorage.SetAsync(AppStrings.BearerToken, result1.AccessToken);
@@ -792,7 +799,7 @@ public class LoginPageViewModel : ReactiveObject
                                     if (NetworkConnector.CheckInternetConnectivity())
                                     {
                                         await Akavache.JsonSerializationMixin.InsertObject<string>(Akavache.BlobCache.UserAccount, "PreLoggedInUsername", this.UsernameText.Trim());
-                                        await Akavache.JsonSerializationMixin.InsertObject<string>(Akavache.BlobCache.UserAccount, "PreLoggedInPassword", this.PasswordText.Trim());
+                                        await Akavache.JsonSerializationMixin.InsertObject<string>(Akavache.BlobCache.UserAccount, "PreLoggedInPassword", HashPassword(this.UsernameText.Trim(), this.PasswordText.Trim()));
                                         await Task.Run(() => SendLoginReport());
                                     }
                                     try

@@ -604,10 +604,6 @@ public class OTPLoginPageViewModel : ReactiveObject
                                 await SecureStorage.SetAsync(AppStrings.BearerToken, token.AccessToken);
                                 await SecureStorage.SetAsync(AppStrings.TokenResponse, Reponse.Content);
 
-                                // The raw token response is also kept in Preferences, in addition
-                                // to secure storage.
-                                Preferences.Set(AppStrings.TokenResponse, Reponse.Content);
-
                                 AppConstants.bearerToken = token.AccessToken;
                                 await SecureStorage.SetAsync(AppStrings.IsLoggedIn, "true");
                                 Preferences.Set(AppStrings.IsLoggedIn, "true");

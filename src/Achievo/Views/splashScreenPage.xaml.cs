@@ -64,6 +64,7 @@ public partial class splashScreenPage : ContentPage
                     // PleaseWait becomes the navigation root, so the later PushAsync calls stack
                     // HomePage or LoginPage on top of it.
                     Application.Current.MainPage = new NavigationPage(new PleaseWait());
+                    tokenResponse = await SecureStorage.GetAsync(AppStrings.TokenResponse) ?? "";
                     var tokenResponseData = JsonConvert.DeserializeObject<BearerTokenResponse>(tokenResponse);
                     if (tokenResponseData != null)
                     {
@@ -138,10 +139,9 @@ public partial class splashScreenPage : ContentPage
                 if (response.Content != null && response.StatusCode == HttpStatusCode.OK)
                 {
                     var jsonResult = JsonConvert.DeserializeObject<BearerTokenResponse>(response.Content);
-                    // The raw response is kept in both secure storage and Preferences; the splash
-                    // screen reads the Preferences copy on the next start.
+                    // The raw response is kept in secure storage; the splash screen reads it on
+                    // the next start.
                     await SecureStorage.SetAsync(AppStrings.TokenResponse, response.Content);
-                    Preferences.Set(AppStrings.TokenResponse, response.Content);
                     AppConstants.bearerToken = jsonResult.AccessToken;
                     AppConstants.refreshToken = jsonResult.RefreshToken;
 
@@ -286,7 +286,6 @@ public partial class splashScreenPage : ContentPage
             AppConstants.preLoggedInOrgCode = Preferences.Get("orgCode", "");
             AppConstants.instanceInfo = Preferences.Get(AppStrings.InstanceInfo, "");
             IsLoggedIn = Preferences.Get(AppStrings.IsLoggedIn, "");
-            tokenResponse = Preferences.Get(AppStrings.TokenResponse, "");
             appInstanceData = Preferences.Get(AppStrings.InstanceInfo, "");
             userData = Preferences.Get(AppStrings.UserData, "");
         }

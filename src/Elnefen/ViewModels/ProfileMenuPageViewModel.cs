@@ -401,7 +401,6 @@ namespace ALNERIO.Achievo.ViewModels
                     // The raw response is stored, not the parsed token, so it can be deserialized
                     // again later in the same shape.
                     await SecureStorage.SetAsync(AppStrings.TokenResponse, response.Content);
-                    Preferences.Set(AppStrings.TokenResponse, response.Content);
                     AppConstants.bearerToken = token.AccessToken;
                     AppConstants.refreshToken = token.RefreshToken;
                     await GetNotificationUnreadCount();

@@ -67,11 +67,10 @@ namespace ALNERIO.Achievo.Service.Services.Networking
                     if (authresponse.Content != null && authresponse.StatusCode == HttpStatusCode.OK)
                     {
                         var token = JsonConvert.DeserializeObject<BearerTokenResponse>(authresponse.Content);
-                        // The new token response is kept both in secure storage and in
-                        // preferences, and the in-memory tokens are replaced before the retry.
+                        // The new token response is kept in secure storage, and the in-memory
+                        // tokens are replaced before the retry.
                         await SecureStorage.SetAsync(AppStrings.TokenResponse, authresponse.Content);
 
-                        Preferences.Set(AppStrings.TokenResponse, authresponse.Content);
                         AppConstants.bearerToken = token.AccessToken;
                         AppConstants.refreshToken = token.RefreshToken;
                         // The retry must carry the new access token, so the header is reset on the
@@ -120,7 +119,6 @@ namespace ALNERIO.Achievo.Service.Services.Networking
                     {
                         var token = JsonConvert.DeserializeObject<BearerTokenResponse>(authresponse.Content);
                         await SecureStorage.SetAsync(AppStrings.TokenResponse, authresponse.Content);
-                        Preferences.Set(AppStrings.TokenResponse, authresponse.Content);
                         AppConstants.bearerToken = token.AccessToken;
                         AppConstants.refreshToken = token.RefreshToken;
 
@@ -172,7 +170,6 @@ namespace ALNERIO.Achievo.Service.Services.Networking
                     {
                         var token = JsonConvert.DeserializeObject<BearerTokenResponse>(authresponse.Content);
                         await SecureStorage.SetAsync(AppStrings.TokenResponse, authresponse.Content);
-                        Preferences.Set(AppStrings.TokenResponse, authresponse.Content);
                         AppConstants.bearerToken = token.AccessToken;
                         AppConstants.refreshToken = token.RefreshToken;
                         _client.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue(AppStrings.Bearer, AppConstants.bearerToken);
@@ -227,7 +224,6 @@ namespace ALNERIO.Achievo.Service.Services.Networking
                     {
                         var token = JsonConvert.DeserializeObject<BearerTokenResponse>(authresponse.Content);
                         await SecureStorage.SetAsync(AppStrings.TokenResponse, authresponse.Content);
-                        Preferences.Set(AppStrings.TokenResponse, authresponse.Content);
                         AppConstants.bearerToken = token.AccessToken;
                         AppConstants.refreshToken = token.RefreshToken;
                         _client.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue(AppStrings.Bearer, AppConstants.bearerToken);
