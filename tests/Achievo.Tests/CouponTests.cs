@@ -80,6 +80,26 @@ public class CouponTests
     }
 
     [Fact]
+    public async Task OfflineCouponHistoryShowsOnlyTheYearAndFiltersFetchedBefore()
+    {
+        await using var server = await BackendServer.StartAsync();
+        int year = DateTime.Now.Year;
+        var output = Phone.Run(Phone.NewDataDirectory(), server.InstanceFetchUrl, Steps(Phone.SignIn, new[]
+        {
+            "tap 33", "tap 30", "wait 500", $"pick 8 {year - 1}", "wait 500", $"pick 8 {year}", "wait 500", $"pick 8 {year - 1}", "wait 500",
+            "offline", $"pick 8 {year}", "wait 300", "tap 5", "tap 9", "tap 13", "wait 300",
+        }));
+
+        // Offline, the year's chart is the one fetched for that year, not the last year fetched.
+        var offline = output[output.LastIndexOf("> offline", StringComparison.Ordinal)..];
+        var online = output[output.IndexOf($"> pick 8 {year}", StringComparison.Ordinal)..];
+        var chart = online[online.IndexOf("chart ", StringComparison.Ordinal)..].Split('\n')[0];
+        Assert.Contains(chart, Phone.LastScreen(output));
+        // The history was fetched without filters; filtered by status offline it is not shown as the result.
+        Assert.Contains("Toast: The requested page has no offline cached to show in offline mode!", offline);
+    }
+
+    [Fact]
     public async Task UnclaimedSalesAreClaimedOneByOneOrByDateGroup()
     {
         await using var server = await BackendServer.StartAsync();

@@ -15,8 +15,8 @@ namespace ALNERIO.Achievo.Service.Services
     {
         /// <summary>
         /// Online, the raw body is returned with the server's status and always overwrites the
-        /// cached copy, even when that status is an error; offline, the cached copy is returned as
-        /// OK.
+        /// year's cached copy, even when that status is an error; offline, that year's cached copy
+        /// is returned as OK.
         /// </summary>
         public async Task<ServiceResponse> GetCouponGraph(string year)
         {
@@ -29,9 +29,7 @@ namespace ALNERIO.Achievo.Service.Services
 
                     string content = await response.Content.ReadAsStringAsync();
 
-                    // The cache key holds no year, so offline this returns whichever year was
-                    // fetched last.
-                    await BlobCache.UserAccount.InsertObject<string>("GetCouponGraph", content);
+                    await BlobCache.UserAccount.InsertObject<string>("GetCouponGraph_" + year, content);
 
                     return new ServiceResponse(response.StatusCode, content);
                 }
@@ -39,7 +37,7 @@ namespace ALNERIO.Achievo.Service.Services
                 {
                     // Akavache signals a missing key by throwing KeyNotFoundException, which lands
                     // in the catch and yields InternalServerError with an empty body.
-                    var response = await BlobCache.UserAccount.GetObject<string>("GetCouponGraph");
+                    var response = await BlobCache.UserAccount.GetObject<string>("GetCouponGraph_" + year);
 
                     return new ServiceResponse(HttpStatusCode.OK, response);
                 }
@@ -87,9 +85,9 @@ namespace ALNERIO.Achievo.Service.Services
 
                     string content = await response.Content.ReadAsStringAsync();
 
-                    // One cache key serves every filter combination, so offline the last fetched
-                    // history comes back whatever filters are passed now.
-                    await BlobCache.UserAccount.InsertObject<string>("GetCouponClaimHistoryResponse", content);
+                    // Each filter combination has its own cache key, so offline only a history
+                    // fetched with the same filters comes back.
+                    await BlobCache.UserAccount.InsertObject<string>("GetCouponClaimHistoryResponse_" + JsonConvert.SerializeObject(_filterSettings), content);
 
                     return new ServiceResponse(response.StatusCode, content);
                 }
@@ -97,7 +95,7 @@ namespace ALNERIO.Achievo.Service.Services
                 {
                     // Offline reads go through FetchCachedData with OK as the status to report,
                     // unlike GetCouponGraph, which reads the cache directly.
-                    var Responsedata = await NetworkConnector.FetchCachedData("GetCouponClaimHistoryResponse", canBeReDirected: false, HttpStatusCode.OK);
+                    var Responsedata = await NetworkConnector.FetchCachedData("GetCouponClaimHistoryResponse_" + JsonConvert.SerializeObject(_filterSettings), canBeReDirected: false, HttpStatusCode.OK);
                     return Responsedata;
                 }
             }
@@ -124,16 +122,15 @@ namespace ALNERIO.Achievo.Service.Services
                         return new ServiceResponse(HttpStatusCode.InternalServerError, "");
                     string content = await response.Content.ReadAsStringAsync();
 
-                    // Cached under one key for all invoices, so offline this returns the last file
-                    // fetched, not necessarily the one for InvoiceID.
-                    await BlobCache.UserAccount.InsertObject<string>("GetFileInfoResponse", content);
+                    // Cached per invoice, so offline this returns only the file fetched for InvoiceID.
+                    await BlobCache.UserAccount.InsertObject<string>("GetFileInfoResponse_" + InvoiceID, content);
 
                     return new ServiceResponse(response.StatusCode, content);
                 }
                 else
                 {
                     // The file body is cached as text; offline callers get that same string back.
-                    var Responsedata = await NetworkConnector.FetchCachedData("GetFileInfoResponse", canBeReDirected: false, HttpStatusCode.OK);
+                    var Responsedata = await NetworkConnector.FetchCachedData("GetFileInfoResponse_" + InvoiceID, canBeReDirected: false, HttpStatusCode.OK);
                     return Responsedata;
                 }
             }
@@ -198,15 +195,13 @@ namespace ALNERIO.Achievo.Service.Services
 
                     string content = await response.Content.ReadAsStringAsync();
 
-                    // The key ignores claimConfigId, so offline the organisations for the last
-                    // fetched configuration are returned.
-                    await BlobCache.UserAccount.InsertObject<string>("GetEligibleOrganisation", content);
+                    await BlobCache.UserAccount.InsertObject<string>("GetEligibleOrganisation_" + claimConfigId, content);
 
                     return new ServiceResponse(response.StatusCode, content);
                 }
                 else
                 {
-                    var Responsedata = await NetworkConnector.FetchCachedData("GetEligibleOrganisation", canBeReDirected: false, HttpStatusCode.OK);
+                    var Responsedata = await NetworkConnector.FetchCachedData("GetEligibleOrganisation_" + claimConfigId, canBeReDirected: false, HttpStatusCode.OK);
                     return Responsedata;
                 }
             }
@@ -224,7 +219,7 @@ namespace ALNERIO.Achievo.Service.Services
                 if (NetworkConnector.CheckInternetConnectivity())
                 {
                     // As in GetFileInfo, formatting covers the whole joined URL, and the body is
-                    // cached under a key that does not vary with guid.
+                    // cached per guid.
                     HttpResponseMessage response = await NetworkConnector.CreateGetRequest(string.Format(AppConstants.ApiUrl.InstanceInfoData.ApiInstanceUrl + AppConstants.ApiUrl.DownloadGQMFiles, guid), AppConstants.bearerToken);
 
                     if (response.Content == null)
@@ -232,13 +227,13 @@ namespace ALNERIO.Achievo.Service.Services
 
                     string content = await response.Content.ReadAsStringAsync();
 
-                    await BlobCache.UserAccount.InsertObject<string>("GetGQFileInfo", content);
+                    await BlobCache.UserAccount.InsertObject<string>("GetGQFileInfo_" + guid, content);
 
                     return new ServiceResponse(response.StatusCode, content);
                 }
                 else
                 {
-                    var Responsedata = await NetworkConnector.FetchCachedData("GetGQFileInfo", canBeReDirected: false, HttpStatusCode.OK);
+                    var Responsedata = await NetworkConnector.FetchCachedData("GetGQFileInfo_" + guid, canBeReDirected: false, HttpStatusCode.OK);
                     return Responsedata;
                 }
             }

@@ -21,20 +21,20 @@ namespace ALNERIO.Achievo.Service.Services
                 if (NetworkConnector.CheckInternetConnectivity())
                 {
                     // Any response status is cached below, so a non-success body also replaces the
-                    // last good offline copy under "GetClaimHistory".
+                    // last good offline copy of this resolvingId.
                     HttpResponseMessage response = await NetworkConnector.CreateGetRequest(AppConstants.ApiUrl.InstanceInfoData.ApiInstanceUrl + string.Format(AppConstants.ApiUrl.GetClaimHistory, resolvingId), AppConstants.bearerToken);
 
                     string responseData = await response.Content.ReadAsStringAsync();
 
-                    await Akavache.BlobCache.UserAccount.InsertObject("GetClaimHistory", responseData);
+                    await Akavache.BlobCache.UserAccount.InsertObject("GetClaimHistory_" + resolvingId, responseData);
 
                     return new ServiceResponse(response.StatusCode, responseData);
                 }
                 else
                 {
-                    // Offline, the last body stored under "GetClaimHistory" is returned; what
-                    // comes back when nothing is cached depends on FetchCachedData.
-                    return await NetworkConnector.FetchCachedData("GetClaimHistory");
+                    // Offline, the last body stored for this resolvingId is returned; what comes
+                    // back when nothing is cached depends on FetchCachedData.
+                    return await NetworkConnector.FetchCachedData("GetClaimHistory_" + resolvingId);
                 }
             }
             catch (Exception ex)
@@ -59,10 +59,8 @@ namespace ALNERIO.Achievo.Service.Services
                 }
                 string responseData = await response.Content.ReadAsStringAsync();
 
-                // The "SubmitClaimResponse" key is shared with GetProductByAttributes and
-                // getResubmissionProductsByAttributes, so whichever of the three ran last owns the
-                // cached copy.
-                await Akavache.BlobCache.UserAccount.InsertObject("SubmitClaimResponse", responseData);
+                // Kept under its own key, apart from the product lookups' "SubmitClaimResponse".
+                await Akavache.BlobCache.UserAccount.InsertObject("ProductListSelection", responseData);
 
                 return new ServiceResponse(response.StatusCode, responseData);
 
@@ -85,8 +83,8 @@ namespace ALNERIO.Achievo.Service.Services
         public Task<ServiceResponse> DealerSelection(string state) => App.dealerService.GetDealerList(state);
 
         /// <summary>
-        /// Fetches the claim history header; its offline copy lives under "GetClaimHistoryHeader",
-        /// kept apart from the full history.
+        /// Fetches the claim history header; its offline copy lives under "GetClaimHistoryHeader_"
+        /// and the resolvingId, kept apart from the full history.
         /// </summary>
         public async Task<ServiceResponse> getclaimhistoryheader(string resolvingId)
         {
@@ -98,13 +96,13 @@ namespace ALNERIO.Achievo.Service.Services
 
                     string responseData = await response.Content.ReadAsStringAsync();
 
-                    await Akavache.BlobCache.UserAccount.InsertObject("GetClaimHistoryHeader", responseData);
+                    await Akavache.BlobCache.UserAccount.InsertObject("GetClaimHistoryHeader_" + resolvingId, responseData);
 
                     return new ServiceResponse(response.StatusCode, responseData);
                 }
                 else
                 {
-                    return await NetworkConnector.FetchCachedData("GetClaimHistoryHeader");
+                    return await NetworkConnector.FetchCachedData("GetClaimHistoryHeader_" + resolvingId);
                 }
             }
             catch (Exception ex)
@@ -116,8 +114,7 @@ namespace ALNERIO.Achievo.Service.Services
         }
 
         /// <summary>
-        /// Only one chart is cached, under "GetSalesGraph", whatever the year, so offline the last
-        /// fetched year is returned even when a different year is asked for.
+        /// One chart is cached per year, so offline only a year fetched before is returned.
         /// </summary>
         public async Task<ServiceResponse> GetSalesGraph(string year)
         {
@@ -129,7 +126,7 @@ namespace ALNERIO.Achievo.Service.Services
 
                     string responseData = await response.Content.ReadAsStringAsync();
 
-                    await Akavache.BlobCache.UserAccount.InsertObject("GetSalesGraph", responseData);
+                    await Akavache.BlobCache.UserAccount.InsertObject("GetSalesGraph_" + year, responseData);
 
                     return new ServiceResponse(response.StatusCode, responseData);
                 }
@@ -138,7 +135,7 @@ namespace ALNERIO.Achievo.Service.Services
                     // Reads the cache directly instead of through FetchCachedData, and always
                     // reports 200 for a cache hit. If the key is missing, Akavache throws
                     // KeyNotFoundException, which falls through to the catch as 500.
-                    string responseData = await Akavache.BlobCache.UserAccount.GetObject<string>("GetSalesGraph");
+                    string responseData = await Akavache.BlobCache.UserAccount.GetObject<string>("GetSalesGraph_" + year);
                     return new ServiceResponse(HttpStatusCode.OK, responseData);
                 }
             }
@@ -164,15 +161,15 @@ namespace ALNERIO.Achievo.Service.Services
 
                     string responseData = await response.Content.ReadAsStringAsync();
 
-                    // A single key covers every product and claim pair, so offline the header from
-                    // the last lookup is returned no matter which ids are passed.
-                    await Akavache.BlobCache.UserAccount.InsertObject("GetProductHeader", responseData);
+                    // Each product and claim pair has its own key, so offline only the header
+                    // fetched for these ids is returned.
+                    await Akavache.BlobCache.UserAccount.InsertObject("GetProductHeader_" + productMasterID + "_" + claimhistoryId, responseData);
 
                     return new ServiceResponse(response.StatusCode, responseData);
                 }
                 else
                 {
-                    return await NetworkConnector.FetchCachedData("GetProductHeader");
+                    return await NetworkConnector.FetchCachedData("GetProductHeader_" + productMasterID + "_" + claimhistoryId);
                 }
             }
             catch (Exception ex)
@@ -194,13 +191,13 @@ namespace ALNERIO.Achievo.Service.Services
 
                     string responseData = await response.Content.ReadAsStringAsync();
 
-                    await Akavache.BlobCache.UserAccount.InsertObject("GetSalesResolvingAudienceFlag", responseData);
+                    await Akavache.BlobCache.UserAccount.InsertObject("GetSalesResolvingAudienceFlag_" + resolvingId, responseData);
 
                     return new ServiceResponse(response.StatusCode, responseData);
                 }
                 else
                 {
-                    return await NetworkConnector.FetchCachedData("GetSalesResolvingAudienceFlag");
+                    return await NetworkConnector.FetchCachedData("GetSalesResolvingAudienceFlag_" + resolvingId);
                 }
             }
             catch (Exception ex)
@@ -240,8 +237,8 @@ namespace ALNERIO.Achievo.Service.Services
                 else
                 {
                     // Offline, the reply to the last product lookup is returned whatever
-                    // attributes are passed now, and it may come from a resubmission or from
-                    // ProductListSelection.
+                    // attributes are passed now, and it may come from a resubmission or a coupon
+                    // claim.
                     return await NetworkConnector.FetchCachedData("SubmitClaimResponse");
                 }
             }
