@@ -73,6 +73,12 @@ public class PromotionTests
         Assert.Contains("label    Selected Goal", kept);
         Assert.Matches(@"label    Goal #2\n +\d+ label    Goal Target\n +\d+ label    90\b", kept);
         Assert.DoesNotContain("Selected Goal", Phone.LastScreen(output));
+
+        // Two days and some hours ahead, on the other side of noon from now: still two days.
+        var now = DateTime.Now;
+        server.Store.Data.GoalQuests.Single().GoalSelectionEndDate = now.Hour < 12 ? now.Date.AddDays(2).AddHours(12) : now.Date.AddDays(3).AddSeconds(43199);
+        output = Phone.Run(Phone.NewDataDirectory(), server.InstanceFetchUrl, AsAsha("tap 13", "wait 500"));
+        Assert.Matches(@"label    2\n +8 label    Days Left", After(output, "wait 500"));
     }
 
     [Fact]

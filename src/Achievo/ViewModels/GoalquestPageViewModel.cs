@@ -639,13 +639,13 @@ namespace ALNERIO.Achievo.ViewModels
                                     // both in UTC. dt6 is the current time in UTC. All period
                                     // checks compare these three values.
                                     var dt1 = gqResponse.GoalSelectionEndDate;
-                                    dt1 = DateTime.ParseExact(dt1.ToString("dd MM yyyy hh:mm:ss"), "dd MM yyyy hh:mm:ss", CultureInfo.InvariantCulture);
+                                    dt1 = DateTime.ParseExact(dt1.ToString("dd MM yyyy HH:mm:ss"), "dd MM yyyy HH:mm:ss", CultureInfo.InvariantCulture);
                                     var dt4 = dt1.ToUniversalTime();
                                     var dt2 = gqResponse.PromotionEndDate;
-                                    dt2 = DateTime.ParseExact(dt2.ToString("dd MM yyyy hh:mm:ss"), "dd MM yyyy hh:mm:ss", CultureInfo.InvariantCulture);
+                                    dt2 = DateTime.ParseExact(dt2.ToString("dd MM yyyy HH:mm:ss"), "dd MM yyyy HH:mm:ss", CultureInfo.InvariantCulture);
                                     var dt5 = dt2.ToUniversalTime();
                                     var dt3 = DateTime.Now;
-                                    dt3 = DateTime.ParseExact(dt3.ToString("dd MM yyyy hh:mm:ss"), "dd MM yyyy hh:mm:ss", CultureInfo.InvariantCulture);
+                                    dt3 = DateTime.ParseExact(dt3.ToString("dd MM yyyy HH:mm:ss"), "dd MM yyyy HH:mm:ss", CultureInfo.InvariantCulture);
                                     var dt6 = dt3.ToUniversalTime();
                                     // Whole days from now to the goal-selection end. It is
                                     // replaced below when the promotion period is running.
