@@ -815,8 +815,7 @@ public static class InvoiceEndpoints
         var product = store.Product(x.Line.ProductId);
         string status = x.Line.Status;
         bool open = status is "Submitted" or "Challenged" or "Resubmitted";
-        // The history shows the challenge icon when disableChallenge is true (its IsVisible is bound
-        // to it): only a rejected line can be challenged.
+        // Only a rejected line can be challenged; the history hides the challenge icon of the others.
         return new
         {
             lineItemID = x.Line.LineItemId,
@@ -838,7 +837,7 @@ public static class InvoiceEndpoints
             attributes = JsonConvert.SerializeObject(x.Invoice.Attributes.Select(a => new { a.Name, a.ValueAsString })),
             disableApprove = !open,
             disableReject = !open,
-            disableChallenge = status == "Rejected",
+            disableChallenge = status != "Rejected",
             phoneNumber = owner?.Mobile,
             emailId = owner?.Email,
             deviceId = owner?.Devices.LastOrDefault()?.PlayerId,

@@ -109,6 +109,9 @@ public class InvoiceTests
         var output = Phone.Run(Phone.NewDataDirectory(), server.InstanceFetchUrl, Phone.SignIn
             .Concat(new[] { "tap 28", "tap 16", "tap 4", "type 2 The copy is readable", "tap 4" }).ToArray());
 
+        // Only the rejected line (of the three invoices' lines) offers a challenge.
+        var history = output[output.IndexOf("> tap 28", StringComparison.Ordinal)..output.IndexOf("> tap 16", StringComparison.Ordinal)];
+        Assert.Equal(1, history.Split("[challenge.png]").Length - 1);
         Assert.Contains("Toast: Please enter a valid reason!", output);
         Assert.Contains("Toast: Invoice Challenged Successfully!", output);
         Assert.Contains("SKU-TIL-800 | Qty: | 10 | Challenged", Phone.LastScreen(output));

@@ -612,6 +612,14 @@ namespace ALNERIO.Achievo.Models {
                 }
             }
 
+            public bool isChallengeActionEnabled
+            {
+                get
+                {
+                    return disableChallenge != true;
+                }
+            }
+
             public Microsoft.Maui.Graphics.Color StatusTextColor
             {
                 get

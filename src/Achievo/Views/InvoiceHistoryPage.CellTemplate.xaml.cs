@@ -193,7 +193,7 @@ namespace ALNERIO.Achievo.Views
             // ClassId carries the bound id on the image itself, so the shared tap handler can tell
             // rows apart from the sender.
             challengeImage.SetBinding(Element.ClassIdProperty, "combineProductId");
-            challengeImage.SetBinding(VisualElement.IsVisibleProperty, "disableChallenge");
+            challengeImage.SetBinding(VisualElement.IsVisibleProperty, "isChallengeActionEnabled");
             // A recognizer and handler subscription is added per cell created, not once per page.
             var challengeTap = new TapGestureRecognizer();
             challengeTap.Tapped += Challenge_Tapped;
