@@ -68,7 +68,8 @@ public partial class InvoiceClaimApprovalPopupPage : PopupPage
                 TheClaimedDate.Text = currentInvoiceHistory.createdOn;
                 // The status is remapped from additionalData1. The mapped value is also written
                 // back into currentInvoiceHistory.invoiceStatus, so every later check in this page
-                // sees the mapped status, not the one the server sent.
+                // sees the mapped status, not the one the server sent (kept in serverStatus).
+                string serverStatus = invoiceHistory.invoiceStatus;
                 if (invoiceHistory.invoiceStatus == ALNERIO.Achievo.Util.AppConstants.InvoiceHistoryStatus.PENDFORAPPROVAL.ToString())
                 {
                     if (invoiceHistory.additionalData1 == ALNERIO.Achievo.Util.AppConstants.InvoiceHistoryStatus.PENDINGFORVPAPPROVAL.ToString())
@@ -76,7 +77,7 @@ public partial class InvoiceClaimApprovalPopupPage : PopupPage
                         Status.Text = InvoiceHistoryStatus.PENDINGFORVPAPPROVAL.ToString();
                         currentInvoiceHistory.invoiceStatus = InvoiceHistoryStatus.PENDINGFORVPAPPROVAL.ToString();
                     }
-                    else if (invoiceHistory.additionalData1.Equals(ALNERIO.Achievo.Util.AppConstants.InvoiceHistoryStatus.PENDINGFORGMAPPROVAL.ToString()))
+                    else if (invoiceHistory.additionalData1 == ALNERIO.Achievo.Util.AppConstants.InvoiceHistoryStatus.PENDINGFORGMAPPROVAL.ToString())
                     {
                         Status.Text = InvoiceHistoryStatus.PENDINGFORGMAPPROVAL.ToString();
                         currentInvoiceHistory.invoiceStatus = InvoiceHistoryStatus.PENDINGFORGMAPPROVAL.ToString();
@@ -99,7 +100,7 @@ public partial class InvoiceClaimApprovalPopupPage : PopupPage
                         Status.Text = InvoiceHistoryStatus.PENDINGFORVPAPPROVAL.ToString();
                         currentInvoiceHistory.invoiceStatus = InvoiceHistoryStatus.PENDINGFORVPAPPROVAL.ToString();
                     }
-                    else if (invoiceHistory.additionalData1.Equals(ALNERIO.Achievo.Util.AppConstants.InvoiceHistoryStatus.PENDINGFORGMAPPROVAL.ToString()))
+                    else if (invoiceHistory.additionalData1 == ALNERIO.Achievo.Util.AppConstants.InvoiceHistoryStatus.PENDINGFORGMAPPROVAL.ToString())
                     {
                         Status.Text = InvoiceHistoryStatus.PENDINGFORGMAPPROVAL.ToString();
                         currentInvoiceHistory.invoiceStatus = InvoiceHistoryStatus.PENDINGFORGMAPPROVAL.ToString();
@@ -139,7 +140,7 @@ public partial class InvoiceClaimApprovalPopupPage : PopupPage
                 // Nothing in this block runs for a claim already approved, either by
                 // additionalData1 or by the shown status. The button rows then keep the visibility
                 // set in markup or above.
-                if (!currentInvoiceHistory.additionalData1.Equals(InvoiceStatus.Approved.ToString()) && Status.Text != InvoiceStatus.Approved.ToString().ToUpper())
+                if (currentInvoiceHistory.additionalData1 != InvoiceStatus.Approved.ToString() && Status.Text != InvoiceStatus.Approved.ToString().ToUpper())
                 {
                     if (lineItemId == "")
                     {
@@ -184,7 +185,7 @@ public partial class InvoiceClaimApprovalPopupPage : PopupPage
                             // original status. It fails when the status was remapped, for example
                             // to RECHECK. VP users here may act only on a plain PENDFORAPPROVAL
                             // status.
-                            if ((Preferences.Default.Get(ConApp.NRICType, "").Equals(UserType.Finance.ToString()) && Status.Text.Equals(invoiceHistory.invoiceStatus.ToUpperInvariant())) ||
+                            if ((Preferences.Default.Get(ConApp.NRICType, "").Equals(UserType.Finance.ToString()) && Status.Text.Equals(serverStatus.ToUpperInvariant())) ||
                             (Preferences.Default.Get(ConApp.NRICType, "").Equals(UserType.VP.ToString()) && Status.Text.Equals(InvoiceHistoryStatus.PENDFORAPPROVAL.ToString().ToUpper())))
                             {
                                 SingleButtonView.IsVisible = true;
