@@ -258,12 +258,12 @@ public partial class PerformanceHubPage : ReactiveContentPage<PerformanceHubPage
         var end = DateTime.UtcNow;
         if (Preferences.ContainsKey("WeeklyPage"))
         {
-            Preferences.Set("WeeklyPage", pageCount + 1);
+            Preferences.Set("WeeklyPage", ++pageCount);
 
         }
         else
         {
-            Preferences.Set("WeeklyPage", pageCount + 1);
+            Preferences.Set("WeeklyPage", ++pageCount);
         }
         var pageNo = Preferences.Get("WeeklyPage", 0);
         UpdateEventCommand command = new UpdateEventCommand(HttpStatusCode.OK);
@@ -272,6 +272,7 @@ public partial class PerformanceHubPage : ReactiveContentPage<PerformanceHubPage
         {
 
             ContributorsCollectionView.ItemsSource = null;
+            Lists.Clear();
             foreach (var item in result.LeaderBoardsSummaryList)
             {  
                 Lists.Add(new LeaderBoardModel { Rank = 0, ImgSrc = "user.png", Username = WebUtility.UrlEncode(item.FullName), Result = item.TrackedActivityViaAppSumDuration, OrganisationName = item.CollectiveOrganizationName, FirstName = item.FirstName, LastName = item.LastName, FullName = item.FullName, EmployeeCollectiveOrganizationId = item.EmployeeCollectiveOrganizationId, TrackedActivityViaAppSumDuration = item.TrackedActivityViaAppSumDuration });
@@ -291,16 +292,16 @@ public partial class PerformanceHubPage : ReactiveContentPage<PerformanceHubPage
         var start = DateTime.UtcNow.AddDays(-7);
         var end = DateTime.UtcNow;
         if (pageCount -1 <= 0)
-            pageCount = 0;
+            pageCount = 1;
 
         if (Preferences.ContainsKey("WeeklyPage"))
         {
-            Preferences.Set("WeeklyPage", pageCount - 1);
+            Preferences.Set("WeeklyPage", --pageCount);
 
         }
         else
         {
-            Preferences.Set("WeeklyPage", pageCount - 1);
+            Preferences.Set("WeeklyPage", --pageCount);
         }
         var pageNo = Preferences.Get("WeeklyPage", 0);
         UpdateEventCommand command = new UpdateEventCommand(HttpStatusCode.OK);
@@ -309,6 +310,7 @@ public partial class PerformanceHubPage : ReactiveContentPage<PerformanceHubPage
         {
 
             ContributorsCollectionView.ItemsSource = null;
+            Lists.Clear();
             foreach (var item in result.LeaderBoardsSummaryList)
             {
                 Lists.Add(new LeaderBoardModel { Rank = 0, ImgSrc = "user.png", Username = WebUtility.UrlEncode(item.FullName), Result = item.TrackedActivityViaAppSumDuration, OrganisationName = item.CollectiveOrganizationName, FirstName = item.FirstName, LastName = item.LastName, FullName = item.FullName, EmployeeCollectiveOrganizationId = item.EmployeeCollectiveOrganizationId, TrackedActivityViaAppSumDuration = item.TrackedActivityViaAppSumDuration });
