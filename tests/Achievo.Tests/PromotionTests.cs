@@ -90,6 +90,14 @@ public class PromotionTests
 
         Assert.Contains("button   (disabled) Submit", After(output, "screen"));
         Assert.Matches(@"\d+ button   Submit", Phone.LastScreen(output));
+
+        // Two goals with one target are marked together: submit refuses them and the page stays usable.
+        var goalQuest = server.Store.Data.GoalQuests.Single();
+        goalQuest.Levels[2].TargetIncrease = goalQuest.Levels[1].TargetIncrease;
+        goalQuest.Selections.Clear();
+        output = Phone.Run(Phone.NewDataDirectory(), server.InstanceFetchUrl, AsAsha("tap 13", "wait 500", "tap 13", "tap 17"));
+        Assert.Contains("Toast: Please select one goal", After(output, "tap 17"));
+        Assert.DoesNotContain("(loading", Phone.LastScreen(output));
     }
 
     [Fact]

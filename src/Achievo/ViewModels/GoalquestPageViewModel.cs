@@ -1089,6 +1089,7 @@ namespace ALNERIO.Achievo.ViewModels
                 else
                 {
                     // Reached when no reward, or more than one, is marked.
+                    UserDialogs.Instance.HideLoading();
                     DependencyService.Get<IToast>().ShowToastMsg(AppConstants.ApiUrl.SelectedCultureTrans.NoGoalSelectedTrans);
                 }
                 
