@@ -125,6 +125,7 @@ public class InvoiceTests
         await using var server = await BackendServer.StartAsync();
         var bytes = new byte[] { 0x25, 0x50, 0x44, 0x46, 7, 8 };
         Invoice(server, "INV-1002").Files.Add(new StoredFileRecord { Id = "f1", FileName = "inv-1002.pdf", ContentType = "application/pdf", Data = bytes });
+        Invoice(server, "INV-1002").Files.Add(new StoredFileRecord { Id = "f2", FileName = "inv-1002-scan", ContentType = "application/pdf", Data = bytes });
         var dataDir = Phone.NewDataDirectory();
         // The second line of INV-1002 (the first is rejected), then the one line of INV-1003.
         var output = Phone.Run(dataDir, server.InstanceFetchUrl,
@@ -133,6 +134,7 @@ public class InvoiceTests
 
         Assert.Contains("Success: File(s) downloaded!", output);
         Assert.Equal(bytes, File.ReadAllBytes(Path.Combine(dataDir, "storage", "Download", "inv-1002.pdf")));
+        Assert.Equal(bytes, File.ReadAllBytes(Path.Combine(dataDir, "storage", "Download", "inv-1002-scan")));
         Assert.Contains("Toast: Invoice Approved successfully!", output);
         Assert.Contains("Toast: Please fill in Reject Reason.", output);
         Assert.Contains("Toast: Invoice Rejected successfully!", output);

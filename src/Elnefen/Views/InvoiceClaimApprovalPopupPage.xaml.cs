@@ -319,10 +319,10 @@ public partial class InvoiceClaimApprovalPopupPage : PopupPage
             int fileCount = 0;
             while (fileCount < fileCollection.Count)
             {
-                // Each file name must contain a dot. A name without one throws here, outside the
-                // try block.
+                // Splitting on "." assumes the file name has an extension. A name without a dot has
+                // no fileName[1] and is left as it is.
                 var fileName = fileCollection[fileCount].fileName.Split(".");
-                fileName[1] = "." + fileName[1];
+                if (fileName.Length > 1) fileName[1] = "." + fileName[1];
                 FileResponse apiResult1 = await App.claimService.DownloadFile(fileCollection[fileCount].fileLocation, fileCollection[fileCount].fileName, fileCollection[fileCount].filePath, fileCollection[fileCount].fileType, invoiceId);
                 if (apiResult1.StatusCode == System.Net.HttpStatusCode.OK)
                 {
