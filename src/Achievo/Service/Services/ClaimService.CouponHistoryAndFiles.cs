@@ -14,9 +14,8 @@ namespace ALNERIO.Achievo.Service.Services
     public partial class ClaimService : IClaim
     {
         /// <summary>
-        /// Online, the raw body is returned with the server's status and always overwrites the
-        /// year's cached copy, even when that status is an error; offline, that year's cached copy
-        /// is returned as OK.
+        /// Online, the raw body is returned with the server's status and, when that status is OK,
+        /// overwrites the year's cached copy; offline, that year's cached copy is returned as OK.
         /// </summary>
         public async Task<ServiceResponse> GetCouponGraph(string year)
         {
@@ -29,7 +28,8 @@ namespace ALNERIO.Achievo.Service.Services
 
                     string content = await response.Content.ReadAsStringAsync();
 
-                    await BlobCache.UserAccount.InsertObject<string>("GetCouponGraph_" + year, content);
+                    if (response.StatusCode == HttpStatusCode.OK)
+                        await BlobCache.UserAccount.InsertObject<string>("GetCouponGraph_" + year, content);
 
                     return new ServiceResponse(response.StatusCode, content);
                 }
@@ -87,7 +87,8 @@ namespace ALNERIO.Achievo.Service.Services
 
                     // Each filter combination has its own cache key, so offline only a history
                     // fetched with the same filters comes back.
-                    await BlobCache.UserAccount.InsertObject<string>("GetCouponClaimHistoryResponse_" + JsonConvert.SerializeObject(_filterSettings), content);
+                    if (response.StatusCode == HttpStatusCode.OK)
+                        await BlobCache.UserAccount.InsertObject<string>("GetCouponClaimHistoryResponse_" + JsonConvert.SerializeObject(_filterSettings), content);
 
                     return new ServiceResponse(response.StatusCode, content);
                 }
@@ -123,7 +124,8 @@ namespace ALNERIO.Achievo.Service.Services
                     string content = await response.Content.ReadAsStringAsync();
 
                     // Cached per invoice, so offline this returns only the file fetched for InvoiceID.
-                    await BlobCache.UserAccount.InsertObject<string>("GetFileInfoResponse_" + InvoiceID, content);
+                    if (response.StatusCode == HttpStatusCode.OK)
+                        await BlobCache.UserAccount.InsertObject<string>("GetFileInfoResponse_" + InvoiceID, content);
 
                     return new ServiceResponse(response.StatusCode, content);
                 }
@@ -195,7 +197,8 @@ namespace ALNERIO.Achievo.Service.Services
 
                     string content = await response.Content.ReadAsStringAsync();
 
-                    await BlobCache.UserAccount.InsertObject<string>("GetEligibleOrganisation_" + claimConfigId, content);
+                    if (response.StatusCode == HttpStatusCode.OK)
+                        await BlobCache.UserAccount.InsertObject<string>("GetEligibleOrganisation_" + claimConfigId, content);
 
                     return new ServiceResponse(response.StatusCode, content);
                 }
@@ -227,7 +230,8 @@ namespace ALNERIO.Achievo.Service.Services
 
                     string content = await response.Content.ReadAsStringAsync();
 
-                    await BlobCache.UserAccount.InsertObject<string>("GetGQFileInfo_" + guid, content);
+                    if (response.StatusCode == HttpStatusCode.OK)
+                        await BlobCache.UserAccount.InsertObject<string>("GetGQFileInfo_" + guid, content);
 
                     return new ServiceResponse(response.StatusCode, content);
                 }
