@@ -297,9 +297,10 @@ namespace ALNERIO.Achievo.ViewModels
                 if (!NetworkConnector.CheckInternetConnectivity())
                 {
                     DependencyService.Get<DependencyServices.IToast>().ShowToastMsg(AppConstants.ApiUrl.SelectedCultureTrans.InternetTrans);
-                    // On this early return, and on the cached-data return below, the loader stays
-                    // visible and the content stays hidden. The final two assignments are skipped.
-                    // A caught exception instead hides the loader and shows the content.
+                    // The loader is hidden and the content shown, as after a caught exception. On
+                    // the cached-data return below the page is left instead.
+                    IsLoaderVisible = false;
+                    IsContentVisible = true;
                     return; // exit if no internet connection
                 }
                 else if (response != null && NetworkConnector.CheckForOfflineData(response.Content))
