@@ -138,6 +138,14 @@ public partial class InvoiceClaimApprovalPopupPage : PopupPage
                 // This overwrites the remarks field, so an approve or reject sends the stored
                 // remarks unless the approver finishes the reject-reason entry afterwards.
                 this.remarks = InvoiceClaimRepository.Instance.LibraryClaimInformationList.Count > 0 ? InvoiceClaimRepository.Instance.LibraryClaimInformationList[0].Remarks : "";
+                // PopUp passes no details: the labels it left blank are filled from the loaded line.
+                if (claimedUser == null)
+                {
+                    TheClaimedUser.Text = claimedBy;
+                    TheClaimedDate.Text = claimDate;
+                }
+                RemarksSection.Text = (remarks ?? this.remarks)?.ToUpper();
+                Status.Text = (status ?? this.status)?.ToUpper();
             }
         }
         catch (Exception e)
