@@ -275,7 +275,7 @@ public partial class PerformanceHubPage : ReactiveContentPage<PerformanceHubPage
             Lists.Clear();
             foreach (var item in result.LeaderBoardsSummaryList)
             {  
-                Lists.Add(new LeaderBoardModel { Rank = 0, ImgSrc = "user.png", Username = WebUtility.UrlEncode(item.FullName), Result = item.TrackedActivityViaAppSumDuration, OrganisationName = item.CollectiveOrganizationName, FirstName = item.FirstName, LastName = item.LastName, FullName = item.FullName, EmployeeCollectiveOrganizationId = item.EmployeeCollectiveOrganizationId, TrackedActivityViaAppSumDuration = item.TrackedActivityViaAppSumDuration });
+                Lists.Add(new LeaderBoardModel { Rank = pageNo * 5 + Lists.Count + 1, ImgSrc = "user.png", Username = item.FullName, Result = item.TrackedActivityViaAppSumDuration, OrganisationName = item.CollectiveOrganizationName, FirstName = item.FirstName, LastName = item.LastName, FullName = item.FullName, EmployeeCollectiveOrganizationId = item.EmployeeCollectiveOrganizationId, TrackedActivityViaAppSumDuration = item.TrackedActivityViaAppSumDuration });
             }
             ContributorsCollectionView.ItemsSource = Lists;
             IsLimitReached = false;
@@ -313,7 +313,7 @@ public partial class PerformanceHubPage : ReactiveContentPage<PerformanceHubPage
             Lists.Clear();
             foreach (var item in result.LeaderBoardsSummaryList)
             {
-                Lists.Add(new LeaderBoardModel { Rank = 0, ImgSrc = "user.png", Username = WebUtility.UrlEncode(item.FullName), Result = item.TrackedActivityViaAppSumDuration, OrganisationName = item.CollectiveOrganizationName, FirstName = item.FirstName, LastName = item.LastName, FullName = item.FullName, EmployeeCollectiveOrganizationId = item.EmployeeCollectiveOrganizationId, TrackedActivityViaAppSumDuration = item.TrackedActivityViaAppSumDuration });
+                Lists.Add(new LeaderBoardModel { Rank = pageNo * 5 + Lists.Count + 1, ImgSrc = "user.png", Username = item.FullName, Result = item.TrackedActivityViaAppSumDuration, OrganisationName = item.CollectiveOrganizationName, FirstName = item.FirstName, LastName = item.LastName, FullName = item.FullName, EmployeeCollectiveOrganizationId = item.EmployeeCollectiveOrganizationId, TrackedActivityViaAppSumDuration = item.TrackedActivityViaAppSumDuration });
             }
             ContributorsCollectionView.ItemsSource = Lists;
             IsLimitReached = false;
@@ -354,7 +354,7 @@ public partial class PerformanceHubPage : ReactiveContentPage<PerformanceHubPage
             Lists.Clear();
             foreach (var item in result.LeaderBoardsSummaryList)
             {
-                Lists.Add(new LeaderBoardModel { Rank =0, ImgSrc = "user.png", Username = WebUtility.UrlEncode(item.FullName), Result = item.TrackedActivityViaAppSumDuration, OrganisationName = item.CollectiveOrganizationName, FirstName = item.FirstName, LastName = item.LastName, FullName = item.FullName,  EmployeeCollectiveOrganizationId = item.EmployeeCollectiveOrganizationId, TrackedActivityViaAppSumDuration = item.TrackedActivityViaAppSumDuration });
+                Lists.Add(new LeaderBoardModel { Rank = pageNumber * 5 + Lists.Count + 1, ImgSrc = "user.png", Username = item.FullName, Result = item.TrackedActivityViaAppSumDuration, OrganisationName = item.CollectiveOrganizationName, FirstName = item.FirstName, LastName = item.LastName, FullName = item.FullName,  EmployeeCollectiveOrganizationId = item.EmployeeCollectiveOrganizationId, TrackedActivityViaAppSumDuration = item.TrackedActivityViaAppSumDuration });
             }
             ContributorsCollectionView.ItemsSource = Lists;
             IsLimitReached = false;
@@ -386,7 +386,7 @@ public partial class PerformanceHubPage : ReactiveContentPage<PerformanceHubPage
             Lists.Clear();
             foreach (var item in result.LeaderBoardsSummaryList)
             {
-                Lists.Add(new LeaderBoardModel { Rank = 0, ImgSrc = "user.png", Username = WebUtility.UrlEncode(item.FullName), Result = item.TrackedActivityViaAppSumDuration, OrganisationName = item.CollectiveOrganizationName, FirstName = item.FirstName, LastName = item.LastName, FullName = item.FullName, EmployeeCollectiveOrganizationId = item.EmployeeCollectiveOrganizationId, TrackedActivityViaAppSumDuration = item.TrackedActivityViaAppSumDuration });
+                Lists.Add(new LeaderBoardModel { Rank = pageNumber * 5 + Lists.Count + 1, ImgSrc = "user.png", Username = item.FullName, Result = item.TrackedActivityViaAppSumDuration, OrganisationName = item.CollectiveOrganizationName, FirstName = item.FirstName, LastName = item.LastName, FullName = item.FullName, EmployeeCollectiveOrganizationId = item.EmployeeCollectiveOrganizationId, TrackedActivityViaAppSumDuration = item.TrackedActivityViaAppSumDuration });
             }
             ContributorsCollectionView.ItemsSource = Lists;
             IsLimitReached = false;
