@@ -91,7 +91,7 @@ public class PromotionTests
         Assert.Contains("button   (disabled) Submit", After(output, "screen"));
         Assert.Matches(@"\d+ button   Submit", Phone.LastScreen(output));
 
-        // Two goals with one target are marked together: submit refuses them and the page stays usable.
+        // Two goals with one target are marked together: submit refuses them and leaves no loading indicator.
         var goalQuest = server.Store.Data.GoalQuests.Single();
         goalQuest.Levels[2].TargetIncrease = goalQuest.Levels[1].TargetIncrease;
         goalQuest.Selections.Clear();
